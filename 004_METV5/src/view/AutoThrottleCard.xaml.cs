@@ -1,0 +1,189 @@
+using System;
+using System.Collections.Generic;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+
+using METV5.Lang;
+
+namespace METV5.view
+{
+    /// <summary>
+    /// AutoThrottleCard.xaml 的交互逻辑
+    /// </summary>
+    public partial class AutoThrottleCard : UserControl
+    {
+        /// <summary>
+        /// Bubbles so that the container holding the cards can react when one is removed.
+        /// </summary>
+        public static readonly RoutedEvent CardRemove =
+            EventManager.RegisterRoutedEvent("CardRemoveEvent", RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(AutoThrottleCard));
+
+        public event RoutedEventHandler CardRemoveEventHandler
+        {
+            add { this.AddHandler(CardRemove, value); }
+            remove { this.RemoveHandler(CardRemove, value); }
+        }
+
+        int index;
+        int thPercent;
+        int timeHold;
+        string throSizeTitle;
+
+        public AutoThrottleCard()
+        {
+            InitializeComponent();
+            labThroSizeTitle.Content = Lang.StringResource.Throttle2;
+        }
+
+        /// <summary>
+        /// Lets the caller replace the default Throttle2 label text.
+        /// </summary>
+        public AutoThrottleCard(string throSizeTitle)
+        {
+            InitializeComponent();
+            labThroSizeTitle.Content = throSizeTitle;
+        }
+
+        public int Index
+        {
+            get { return index; }
+            set 
+            { 
+                index = value;                  
+                label_Index.Content = METV5.Lang.StringResource.periods+index.ToString()+":";
+            }
+        }
+        public int ThPercent
+        {
+            get { return thPercent; }
+            set
+            { 
+                thPercent = value;
+                text_ThPercent.Text = value.ToString();
+            }
+        }
+        public int TimeHold
+        {
+            get { return timeHold; }
+            set 
+            { 
+                timeHold = value;
+                text_TimeHole.Text = value.ToString();
+            }
+        }
+
+        public string ThroSizeTitle 
+        {
+            get { return throSizeTitle; } 
+            set 
+            { 
+                throSizeTitle = value;
+                labThroSizeTitle.Content = value.ToString();
+            } 
+        }
+
+
+        /// <summary>
+        /// Carries the Grid row of the card being removed.
+        /// </summary>
+        public class MyEventArge : RoutedEventArgs
+        {
+            public int  index;
+                
+            public MyEventArge(RoutedEvent routedEvent, object source) :base(routedEvent, source)
+            {
+                
+            }
+        }
+
+        private void Label_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            // This card must be a direct child of a Grid; the cast on Parent below throws
+            // otherwise.
+            int Ind = (int)GetValue(Grid.RowProperty);
+            MyEventArge Myevent = new MyEventArge(CardRemove, this);
+            Myevent.index = Ind;
+            // Raised before removal, while the card is still in the tree, so the event can bubble
+            // to its ancestors.
+            RaiseEvent(Myevent);
+
+            Grid grid = (Grid)Parent;
+            grid.Children.Remove(this);
+        }
+
+        private void Label_PreviewTextInput(object sender, TextCompositionEventArgs e)
+        {
+            // Digits only, so neither a sign nor a decimal point can be typed.
+            System.Text.RegularExpressions.Regex re = new System.Text.RegularExpressions.Regex("[^0-9]+");
+            e.Handled = re.IsMatch(e.Text);
+        }
+
+        /// <summary>
+        /// Hold time must be 1..2000; otherwise its box is reset to 200. Percent must be 1..100;
+        /// otherwise its box is reset to index*10, so card 3 gets "30". Empty text or a value
+        /// beyond Int16 throws. Any such failure, in either box, shows a notice and resets the
+        /// percent box to 10.
+        /// </summary>
+        public void ApplyValue()
+        {
+            try
+            {
+                timeHold = System.Convert.ToInt16(text_TimeHole.Text);
+                if (timeHold < 1 || timeHold > 2000)
+                {
+                    ToolFunction.ShowMessage("输入数值：   " + text_TimeHole.Text + "   超出范围，请重新输入");
+                    text_TimeHole.Text = "200";
+                }
+                if (text_ThPercent.Name=="text_ThPercent")
+                {
+                    thPercent = System.Convert.ToInt16(text_ThPercent.Text);
+                    if (thPercent < 1 || thPercent > 100)
+                    {
+                        ToolFunction.ShowMessage("输入数值：    " + text_ThPercent.Text + "   超出范围，请重新输入");
+                        text_ThPercent.Text = (this.index * 10).ToString();
+                    }
+                }
+            }
+            catch
+            {
+                ToolFunction.ShowMessage("输入数值：" + text_ThPercent.Text + "不能识别为数字，请重新输入");
+                text_ThPercent.Text = "10";
+            }
+        }
+
+        /// <summary>
+        /// Same ranges and resets as ApplyValue, applied only to the box that lost focus.
+        /// </summary>
+        private void textLostFocus(object sender, RoutedEventArgs e)
+        {
+            TextBox textBox = (TextBox)sender;
+            try
+            {
+                if (textBox.Name == "text_TimeHole")
+                {
+                    timeHold = System.Convert.ToInt16(textBox.Text);
+                    if (timeHold < 1 || timeHold > 2000)
+                    {
+                        ToolFunction.ShowMessage("输入数值：   " + textBox.Text + "   超出范围，请重新输入");
+                        textBox.Text = "200";
+                    }
+                }
+                if (textBox.Name == "text_ThPercent")
+                {
+                    thPercent = System.Convert.ToInt16(textBox.Text);
+                    if (thPercent < 1 || thPercent > 100)
+                    {
+                        ToolFunction.ShowMessage("输入数值：    " + textBox.Text + "   超出范围，请重新输入");
+                        textBox.Text = (this.index * 10).ToString();
+                    }
+                }
+            }
+            catch
+            {
+                ToolFunction.ShowMessage("输入数值：" + textBox.Text + "不能识别为数字，请重新输入");
+                textBox.Text = "10";
+            }
+        }
+    }
+}

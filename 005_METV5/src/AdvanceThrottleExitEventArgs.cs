@@ -1,0 +1,16 @@
+using System;
+using System.Windows;
+
+namespace METV5
+{
+    /// <summary>
+    /// Carries no data beyond the routed event and its source; handlers only learn that the event
+    /// was raised.
+    /// </summary>
+    internal class AdvanceThrottleExitEventArgs : RoutedEventArgs
+    {
+        public AdvanceThrottleExitEventArgs(RoutedEvent routedEvent, Object source) : base(routedEvent, source)
+        {
+        }
+    }
+}
