@@ -18,7 +18,7 @@ namespace MILETEC.Model
         /// </summary>
         ThrottleLock = 6,
         /// <summary>
-        /// The numbers run from 1 to 25 with no gaps, and 0 is not a command.
+        /// The numbers run from 1 to 28 with no gaps, and 0 is not a command.
         /// </summary>
         DevRoboot = 7,
         SetThrottleRange =8,
@@ -89,6 +89,18 @@ namespace MILETEC.Model
         /// <summary>
         /// @deprecated 为了6S和12S区分，不用这条命令
         /// </summary>
-        SetVolMulit = 25
+        SetVolMulit = 25,
+        /// <summary>
+        /// 电流清零
+        /// </summary>
+        ClearEleCurrent = 26,
+        /// <summary>
+        /// 转速控制（目标转速）
+        /// </summary>
+        SetSpeed = 27,
+        /// <summary>
+        /// 设置转速控制系数（阻尼，比例）
+        /// </summary>
+        SetSpeedCoefficient = 28
     }
 }

@@ -58,6 +58,24 @@ namespace MILETEC.Model
         public uint VolMulit { get; set; }
 
         /// <summary>
+        /// 转速控制阻尼系数
+        /// </summary>
+        public ushort SpeedDamping { get; set; }
+
+        /// <summary>
+        /// 转速控制比例系数
+        /// </summary>
+        public ushort SpeedRatio { get; set; }
+
+        public bool AirSpeedEnable { get { return airSpeedEnable; } }
+
+        public bool AirPressureEnable { get { return airPressureEnable; } }
+
+        public bool HumidityEnable { get { return humidityEnable; } }
+
+        public bool PhotoElectricityEnable { get { return photoelectricityEnable; } }
+
+        /// <summary>
         /// Each of the four low bits of dat turns on one optional sensor: bit 0 air speed, bit 1
         /// air pressure, bit 2 humidity and bit 3 photoelectric speed. For example, dat 0x05 sets
         /// air speed and humidity.

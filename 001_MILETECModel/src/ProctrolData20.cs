@@ -149,6 +149,21 @@ namespace MILETEC.Model
         /// </summary>
         public double OutPwmV { get; set; }
 
+        /// <summary>
+        /// 瞬时流量 ml/min
+        /// </summary>
+        public double Flow { get; set; }
+
+        /// <summary>
+        /// 耗油量 L
+        /// </summary>
+        public double OilUsed { get; set; }
+
+        /// <summary>
+        /// 最大震动 mm/s
+        /// </summary>
+        public double MaxVibrate { get; set; }
+
 
         //第二通道
         /// <summary>

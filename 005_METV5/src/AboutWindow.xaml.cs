@@ -15,8 +15,8 @@ namespace METV5
         {
             InitializeComponent();
             // The version text gets a "V" in front, so a ReleaseVersion of "3.0" shows as "V3.0".
-            this.verlabel.Content = "V" + Tools.ProductVer.ReleaseVersion;
-            this.ReleaseDatelabel.Content = Tools.ProductVer.ReleaseDate;
+            this.verlabel.Content = "V" + MILETEC.TOOL.AppVersion.ReleaseVersion;
+            this.ReleaseDatelabel.Content = MILETEC.TOOL.AppVersion.ReleaseDate;
         }
 
         private void Image_MouseDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
@@ -47,6 +47,7 @@ namespace METV5
 
             string FileName = System.Windows.Forms.Application.StartupPath;
             FileName = FileName + "\\" + "version.info";
+            RunExeFile(NotePad, FileName);
         }
     }
 }

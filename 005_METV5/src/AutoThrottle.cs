@@ -21,7 +21,7 @@ namespace METV5
         /// <summary>
         /// 车形图方式
         /// </summary>
-        private AutoThWorkMode mode = AutoThWorkMode.Linear;
+        private AutoThWorkMode mode = AutoThWorkMode.Increase;
         private int current_Throttle = 0;// 油门变量
         private int current_Throttle2 = 0;
         public int CurrentThrottle
@@ -102,7 +102,7 @@ namespace METV5
             isRuning = true;
             switch (Mode)
             {
-                case AutoThWorkMode.Linear:
+                case AutoThWorkMode.Increase:
                     if (DateTime.Now > dtrunEndTime)
                     {
                         // AutoThHoldTime is in milliseconds. With a hold of 10 and an increase of
@@ -151,7 +151,7 @@ namespace METV5
                         }
                     }
                     break;
-                case AutoThWorkMode.CStum:
+                case AutoThWorkMode.Costum:
                     if (DateTime.Now > dtrunEndTime)
                     {
                         // Card indices start at 1. The run is marked complete once currentCard
@@ -274,7 +274,7 @@ namespace METV5
             this.cyclehalf = true;
             // In custom mode the first card's levels apply at once, and its hold time sets the
             // first deadline.
-            if (mode == AutoThWorkMode.CStum)
+            if (mode == AutoThWorkMode.Costum)
             {
                 currentCard = 1;
                 current_Throttle = this.GetCardThPercent(1);

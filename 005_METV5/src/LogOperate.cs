@@ -658,7 +658,7 @@ namespace METV5
 		/// </summary>
 		/// <param name="pdata"></param>
 		/// <param name="pdata2"></param>
-		public void WriteLogNew(Proctrol.ProctrolData20 pdata, Proctrol.ProctrolData20 pdata2)
+		public void WriteLogNew(ProctrolData20 pdata, ProctrolData20 pdata2)
 		{
 			int nTemp1;
 			// This maps the throttle percentage onto the PWML..PWMH range. With PWML 1000 and PWMH
@@ -694,13 +694,13 @@ namespace METV5
 			{
 				Temp1 = pdata.Temp.ToString("f2");
 			}
-			if (pdata.EnvironmentTemp == -273.1)
+			if (pdata.AirTemp == -273.1)
 			{
 				envTemp = "-";
 			}
 			else
 			{
-				envTemp = pdata.EnvironmentTemp.ToString("f2");
+				envTemp = pdata.AirTemp.ToString("f2");
 			}
 
 			// The field order and the optional fields must follow the header from
@@ -738,7 +738,7 @@ namespace METV5
 			//光电转速rpm
 			if (this.photoElectricityEnable)
 			{
-				content += "," + pdata.LightEleSpeed.ToString("f2");
+				content += "," + pdata.LightSpeedV.ToString("f2");
 			}
 
 			//电机温度1℃
@@ -793,7 +793,7 @@ namespace METV5
 				//光电转速rpm
 				if (this.photoElectricityEnable)
 				{
-					content += "," + pdata2.LightEleSpeed.ToString("f2");
+					content += "," + pdata2.LightSpeedV.ToString("f2");
 				}
 				//电机温度1℃
 				content += "," + motor2Temp;
@@ -834,7 +834,7 @@ namespace METV5
 			//湿度3%
 			if (this.humidityEnable)
 			{
-				content += "," + pdata.Humidity.ToString();
+				content += "," + pdata.AirHumidity.ToString();
 			}
 
 
@@ -860,7 +860,7 @@ namespace METV5
 			//保存记录并写文件
 			WriteStr(content);
 		}
-		public void WriteLogNew(Proctrol.ProctrolData20 pdata)
+		public void WriteLogNew(ProctrolData20 pdata)
 		{
 			int nTemp1;
 			// Convert.ToInt32 rounds to nearest, with ties to even. For example, 1500.5 becomes
@@ -877,13 +877,13 @@ namespace METV5
 			{
 				Temp1 = pdata.Temp.ToString("f2");
 			}
-			if (pdata.EnvironmentTemp == -273.1)
+			if (pdata.AirTemp == -273.1)
 			{
 				envTemp = "-";
 			}
 			else
 			{
-				envTemp = pdata.EnvironmentTemp.ToString("f2");
+				envTemp = pdata.AirTemp.ToString("f2");
 			}
 			
 			// The field order and conditions must match the column line built in CreateFile2. An
@@ -926,7 +926,7 @@ namespace METV5
 			//光电转速rpm
 			if (this.photoElectricityEnable)
 			{
-				content += "," + pdata.LightEleSpeed.ToString("f2");
+				content += "," + pdata.LightSpeedV.ToString("f2");
 			}
 
 			//电机温度1℃
@@ -952,10 +952,10 @@ namespace METV5
 			if (this.deviceRunMode == (int)Const.DeviceRunMode.AUTOMATIC)
 			{
 				//动态螺旋桨效率%
-				content += "," + pdata.PropellerRateDymanic.ToString("f2");
+				content += "," + pdata.PropellerRate_Dymanic.ToString("f2");
 
 				//总动态效率%
-				content += "," + pdata.SysRateDymanic.ToString("f2");
+				content += "," + pdata.SysRate_Dymanic.ToString("f2");
 			}
 
 			//螺旋桨效率g/W
@@ -980,7 +980,7 @@ namespace METV5
 			//湿度3%
 			if (this.humidityEnable)
 			{
-				content += "," + pdata.Humidity.ToString();
+				content += "," + pdata.AirHumidity.ToString();
 			}
 
 
@@ -1009,7 +1009,7 @@ namespace METV5
 		/// </summary>
 		/// <param name="pdata"></param>
 		/// <param name="pdata2"></param>
-		public void WriteLogGARRORA(Proctrol.ProctrolData20 pdata, ECUData pdata2)
+		public void WriteLogGARRORA(ProctrolData20 pdata, ECUData pdata2)
 		{
 			int nTemp1;
 			// Rows from this method go to files made by CreateFileDorlaVik. That header has the
@@ -1026,13 +1026,13 @@ namespace METV5
 			{
 				Temp1 = pdata.Temp.ToString("f2");
 			}
-			if (pdata.EnvironmentTemp == -273.1)
+			if (pdata.AirTemp == -273.1)
 			{
 				envTemp = "-";
 			}
 			else
 			{
-				envTemp = pdata.EnvironmentTemp.ToString("f2");
+				envTemp = pdata.AirTemp.ToString("f2");
 			}
 
 			string content = "";
@@ -1073,7 +1073,7 @@ namespace METV5
 			//光电转速rpm
 			if (this.photoElectricityEnable)
 			{
-				content += "," + pdata.LightEleSpeed.ToString("f2");
+				content += "," + pdata.LightSpeedV.ToString("f2");
 			}
 
 			//电机温度1℃
@@ -1097,10 +1097,10 @@ namespace METV5
 			if (this.deviceRunMode == (int)Const.DeviceRunMode.AUTOMATIC)
 			{
 				//动态螺旋桨效率%
-				content += "," + pdata.PropellerRateDymanic.ToString("f2");
+				content += "," + pdata.PropellerRate_Dymanic.ToString("f2");
 
 				//总动态效率%
-				content += "," + pdata.SysRateDymanic.ToString("f2");
+				content += "," + pdata.SysRate_Dymanic.ToString("f2");
 			}
 
 			//螺旋桨效率g/W
@@ -1125,7 +1125,7 @@ namespace METV5
 			//湿度3%
 			if (this.humidityEnable)
 			{
-				content += "," + pdata.Humidity.ToString();
+				content += "," + pdata.AirHumidity.ToString();
 			}
 
 

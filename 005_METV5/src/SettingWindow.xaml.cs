@@ -7,6 +7,7 @@ using System.Windows.Controls;
 using System.Diagnostics;
 using METV5.view;
 using METV5.Lang;
+using MILETEC.Model;
 
 namespace METV5
 {
@@ -571,16 +572,15 @@ namespace METV5
         {
             try
             {
-                // A ComboBoxItem's SelectedValue turns into text of the form
-                // "System.Windows.Controls.ComboBoxItem: 自定义", so the part after ':' keeps a
-                // leading space and is compared with " " + StringResource.Costum. Changing the
-                // item type or the text format breaks this check.
+                // The custom item is the third one. Its text is StringResource.Costum in the
+                // language the window was built in, which Reload may change afterwards, so the
+                // item is found by position, as the switch below does.
                 string s = comb_AutoTestMode.SelectedValue.ToString();
                 string[] sArray = s.Split(':');
                 int index = comb_AutoTestMode.SelectedIndex;
 
 
-                if (sArray[1] == " " + StringResource.Costum)
+                if (index == 2)
                 {
                     text_ThHold.IsEnabled = false;
                     text_ThIncrease.IsEnabled = false;
@@ -1133,6 +1133,27 @@ namespace METV5
             {
                 ToolFunction.ShowMessage(StringResource.infomaxspeedErr);
             }
+            // 转速比例和阻尼只在开发者模式下可编辑：取输入值，存入 ini（HomeView 的转速环读取），并随下面的命令下发
+            if (DevelopmentMode)
+            {
+                try
+                {
+                    speedDamping = Convert.ToInt32(txtSpeedDamping.Text);
+                    speedRatio = Convert.ToInt32(txtSpeedRatio.Text);
+                    iniHelper.WriteValue("SpeedSet", "speedDamping", speedDamping.ToString());
+                    iniHelper.WriteValue("SpeedSet", "speedRatio", speedRatio.ToString());
+                }
+                catch
+                {
+                    string infotitle = "转速比例或阻尼输入有误，请重新输入";
+                    if (!GlobalClass.IsChinese)
+                    {
+                        infotitle = "Please input speed ratio and damping again.";
+                    }
+                    ToolFunction.ShowMessage(infotitle);
+                    bError = true;
+                }
+            }
             if (Proctrol.PortOpenFlg)
             {
                 if (!bError)
@@ -1141,7 +1162,7 @@ namespace METV5
                     {
                         if (Proctrol.EditionVnum == 2)
                         {
-                            Proctrol.SendCmd(Proctrol.CMD.SetSpeedCoefficient, speedDamping, speedRatio);
+                            Proctrol.SendCmd(CMD.SetSpeedCoefficient, speedDamping, speedRatio);
                             // There are 50 ms gaps between commands on the same port, so the
                             // device is not given them back to back. Keep the gaps when adding
                             // commands.
@@ -1151,18 +1172,18 @@ namespace METV5
                     // Engine benches (mode 3) receive only the blade count.
                     if (TestBench.Mode != 3)
                     {
-                        Proctrol.SendCmd(Proctrol.CMD.SetRefOffset, volOffset);
+                        Proctrol.SendCmd(CMD.SetRefOffset, volOffset);
                         Thread.Sleep(50);
-                        Proctrol.SendCmd(Proctrol.CMD.SetThrottleRange, pwmL, pwmH);
+                        Proctrol.SendCmd(CMD.SetThrottleRange, pwmL, pwmH);
                         Thread.Sleep(50);
-                        Proctrol.SendCmd(Proctrol.CMD.SetPolesNum, polesNum);
+                        Proctrol.SendCmd(CMD.SetPolesNum, polesNum);
                         Thread.Sleep(50);
-                        Proctrol.SendCmd(Proctrol.CMD.SetBlade, bladeNum);
+                        Proctrol.SendCmd(CMD.SetBlade, bladeNum);
                         Thread.Sleep(50);
                     }
                     else
                     {
-                        Proctrol.SendCmd(Proctrol.CMD.SetBlade, bladeNum);
+                        Proctrol.SendCmd(CMD.SetBlade, bladeNum);
                     }
 
                 }
@@ -1294,13 +1315,13 @@ namespace METV5
                 {
                     if (!bError)
                     {
-                        proctrol2.SendCmd(Proctrol.CMD.SetRefOffset, volOffset2);
+                        proctrol2.SendCmd(CMD.SetRefOffset, volOffset2);
                         Thread.Sleep(50);
-                        proctrol2.SendCmd(Proctrol.CMD.SetThrottleRange, pwmL2, pwmH2);
+                        proctrol2.SendCmd(CMD.SetThrottleRange, pwmL2, pwmH2);
                         Thread.Sleep(50);
-                        proctrol2.SendCmd(Proctrol.CMD.SetPolesNum, polesNum2);
+                        proctrol2.SendCmd(CMD.SetPolesNum, polesNum2);
                         Thread.Sleep(50);
-                        proctrol2.SendCmd(Proctrol.CMD.SetBlade, bladeNum2);
+                        proctrol2.SendCmd(CMD.SetBlade, bladeNum2);
                         Thread.Sleep(50);
                     }
                 }
@@ -1677,19 +1698,19 @@ namespace METV5
         #endregion
         private void button_GetParameter_Click(object sender, RoutedEventArgs e)
         {
-            this.Proctrol.SendCmd(Proctrol.CMD.GetPara);
+            this.Proctrol.SendCmd(CMD.GetPara);
             if (TestBench.Mode == 2)
             {
-                proctrol2.SendCmd(Proctrol.CMD.GetPara);
+                proctrol2.SendCmd(CMD.GetPara);
             }
         }
 
         private void button_DevReboot_Click(object sender, RoutedEventArgs e)
         {
-            this.Proctrol.SendCmd(Proctrol.CMD.DevRoboot);
+            this.Proctrol.SendCmd(CMD.DevRoboot);
             if (TestBench.Mode == 2)
             {
-                proctrol2.SendCmd(Proctrol.CMD.DevRoboot);
+                proctrol2.SendCmd(CMD.DevRoboot);
             }
 
         }
@@ -1878,9 +1899,9 @@ namespace METV5
                 if (!proctrol.ThrottleLock)
                 {
 
-                    proctrol.SendCmd(Proctrol.CMD.ThrottleLock);
+                    proctrol.SendCmd(CMD.ThrottleLock);
                     Thread.Sleep(10);
-                    proctrol.SendCmd(Proctrol.CMD.ThrottleLock);
+                    proctrol.SendCmd(CMD.ThrottleLock);
                 }
                 e.Handled = true;
             }

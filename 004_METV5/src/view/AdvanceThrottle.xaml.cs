@@ -92,6 +92,28 @@ namespace METV5.view
             }
         }
 
+        //面板标题
+        public string DisplayText
+        {
+            get { return group_Advance.Header as string; }
+            set { group_Advance.Header = value; }
+        }
+
+        /// <summary>
+        /// Hides the unlock and exit buttons (the D1 panel in two-device mode, where the D2 panel's
+        /// buttons act for both).
+        /// </summary>
+        public bool HidButton
+        {
+            get { return button_ThrottleLock.Visibility != Visibility.Visible; }
+            set
+            {
+                Visibility v = value ? Visibility.Collapsed : Visibility.Visible;
+                button_ThrottleLock.Visibility = v;
+                button_exit.Visibility = v;
+            }
+        }
+
         public bool ActionEnable
         {
             get { return actionEnable; }

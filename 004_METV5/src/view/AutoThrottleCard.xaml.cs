@@ -27,6 +27,7 @@ namespace METV5.view
 
         int index;
         int thPercent;
+        int thPercent2;
         int timeHold;
         string throSizeTitle;
 
@@ -45,6 +46,18 @@ namespace METV5.view
             labThroSizeTitle.Content = throSizeTitle;
         }
 
+        /// <summary>
+        /// mode is TestBench.Mode (-1 for the speed mode); with two devices (2) the card also
+        /// shows the D2 throttle box.
+        /// </summary>
+        public AutoThrottleCard(string throSizeTitle, int mode) : this(throSizeTitle)
+        {
+            if (mode == 2)
+            {
+                text_ThPercent2.Visibility = Visibility.Visible;
+            }
+        }
+
         public int Index
         {
             get { return index; }
@@ -61,6 +74,16 @@ namespace METV5.view
             { 
                 thPercent = value;
                 text_ThPercent.Text = value.ToString();
+            }
+        }
+        //D2油门百分比
+        public int ThPercent2
+        {
+            get { return thPercent2; }
+            set
+            {
+                thPercent2 = value;
+                text_ThPercent2.Text = value.ToString();
             }
         }
         public int TimeHold
@@ -144,6 +167,15 @@ namespace METV5.view
                         text_ThPercent.Text = (this.index * 10).ToString();
                     }
                 }
+                if (text_ThPercent2.Visibility == Visibility.Visible)
+                {
+                    thPercent2 = System.Convert.ToInt16(text_ThPercent2.Text);
+                    if (thPercent2 < 1 || thPercent2 > 100)
+                    {
+                        ToolFunction.ShowMessage("输入数值：    " + text_ThPercent2.Text + "   超出范围，请重新输入");
+                        text_ThPercent2.Text = (this.index * 10).ToString();
+                    }
+                }
             }
             catch
             {
@@ -173,6 +205,15 @@ namespace METV5.view
                 {
                     thPercent = System.Convert.ToInt16(textBox.Text);
                     if (thPercent < 1 || thPercent > 100)
+                    {
+                        ToolFunction.ShowMessage("输入数值：    " + textBox.Text + "   超出范围，请重新输入");
+                        textBox.Text = (this.index * 10).ToString();
+                    }
+                }
+                if (textBox.Name == "text_ThPercent2")
+                {
+                    thPercent2 = System.Convert.ToInt16(textBox.Text);
+                    if (thPercent2 < 1 || thPercent2 > 100)
                     {
                         ToolFunction.ShowMessage("输入数值：    " + textBox.Text + "   超出范围，请重新输入");
                         textBox.Text = (this.index * 10).ToString();

@@ -17,9 +17,9 @@ using System.Windows.Threading;
 using System.Windows.Interop;
 using System.Windows.Markup;
 using MILETEC.TOOL;
+using MILETEC.Model;
 using MahApps.Metro.Controls;
 using METV5.ChartView;
-using METV5.CSV;
 using METV5.Lang;
 using METV5.Tools;
 using Path = System.IO.Path;
@@ -410,7 +410,11 @@ namespace METV5.Home
             RunExeFile(@"update\LansaNo.exe", "-check");
             CheckAndShowUpdateInfo();
             PictureOfGif.Image = System.Drawing.Image.FromFile("Config/NewVersion.gif");
-            verLabel.Content = "Ver : V" + ProductVer.ReleaseVersion;
+            verLabel.Content = "Ver : V" + AppVersion.ReleaseVersion;
+            // 闪屏淡出后由 Splach_SplachProcessDoneEventHandler 显示主窗口（在 Window_Loaded 中隐藏）
+            Splach splach = new Splach();
+            splach.SplachProcessDoneEventHandler += Splach_SplachProcessDoneEventHandler;
+            splach.Show();
         }
 
         /// <summary>
@@ -561,10 +565,10 @@ namespace METV5.Home
         /// </summary>
         private void SendCMDThroUnLock()
         {
-            proctrol.SendCmd(Proctrol.CMD.ThrottleUnlock);
+            proctrol.SendCmd(CMD.ThrottleUnlock);
             if (TestBench.Mode == 2)
             {
-                testBench.proctrol2.SendCmd(Proctrol.CMD.ThrottleUnlock);
+                testBench.proctrol2.SendCmd(CMD.ThrottleUnlock);
             }
         }
         /// <summary>
@@ -572,16 +576,16 @@ namespace METV5.Home
         /// </summary>
         private void SendCMDThroLock()
         {
-            proctrol.SendCmd(Proctrol.CMD.ThrottleLock);
+            proctrol.SendCmd(CMD.ThrottleLock);
             if (TestBench.Mode == 2)
             {
-                testBench.proctrol2.SendCmd(Proctrol.CMD.ThrottleLock);
+                testBench.proctrol2.SendCmd(CMD.ThrottleLock);
             }
             Thread.Sleep(100);
-            proctrol.SendCmd(Proctrol.CMD.ThrottleLock);
+            proctrol.SendCmd(CMD.ThrottleLock);
             if (TestBench.Mode == 2)
             {
-                testBench.proctrol2.SendCmd(Proctrol.CMD.ThrottleLock);
+                testBench.proctrol2.SendCmd(CMD.ThrottleLock);
             }
 
         }
@@ -590,10 +594,10 @@ namespace METV5.Home
         /// </summary>
         private void SendCMDPara()
         {
-            proctrol.SendCmd(Proctrol.CMD.GetPara);
+            proctrol.SendCmd(CMD.GetPara);
             if (TestBench.Mode == 2)
             {
-                testBench.proctrol2.SendCmd(Proctrol.CMD.GetPara);
+                testBench.proctrol2.SendCmd(CMD.GetPara);
             }
         }
 
@@ -687,7 +691,7 @@ namespace METV5.Home
                     {
                         slider_Throttle.Value = setting.AutoThrottle.CurrentThrottle;
                         throSize2 = setting.AutoThrottle.CurrentThrottle2;
-                        slider_Speed.Value = setting.AutoThrottle.CurrentThrottle / 100 * maxSpeed;
+                        slider_Speed.Value = setting.AutoThrottle.CurrentThrottle / 100.0 * maxSpeed;
                     }
                     // Finishing the auto-test locks the throttle and stops recording. The
                     // completion flag is cleared so this branch runs once.
@@ -718,13 +722,13 @@ namespace METV5.Home
                             if (targetV == 0)
                             {
                                 int pwm = proctrol.parameterData.PwmL;
-                                proctrol.SendCmd(Proctrol.CMD.SetThrottle, 0, pwm);
+                                proctrol.SendCmd(CMD.SetThrottle, 0, pwm);
                                 string dbglog = "转速为零，下发油门控制：油门0，PWM值：" + pwm.ToString();
                                 log4.WriteLogInfo(dbglog);
                             }
                             else
                             {
-                                proctrol.SendCmd(Proctrol.CMD.SetSpeed, targetV);
+                                proctrol.SendCmd(CMD.SetSpeed, targetV);
                                 string dbglog = "下发转速控制，转速量：" + targetV.ToString() + "rps";
                                 log4.WriteLogInfo(dbglog);
                             }
@@ -858,10 +862,10 @@ namespace METV5.Home
                     }
                     if (IsChartExist("LightEleSpeed"))
                     {
-                        GetChart("LightEleSpeed").AddPoint(index1, proctrol.pDataOld.LightEleSpeed, 0);
+                        GetChart("LightEleSpeed").AddPoint(index1, proctrol.pDataOld.LightSpeedV, 0);
                         if (TestBench.Mode == 2)
                         {
-                            GetChart("LightEleSpeed").AddPoint(index1, testBench.proctrol2.pDataOld.LightEleSpeed, 1);
+                            GetChart("LightEleSpeed").AddPoint(index1, testBench.proctrol2.pDataOld.LightSpeedV, 1);
                         }
                     }
                     if (IsChartExist("AS"))
@@ -871,6 +875,18 @@ namespace METV5.Home
                         {
                             GetChart("AS").AddPoint(index1, testBench.proctrol2.pDataOld.AirSpeed, 1);
                         }
+                    }
+                    if (IsChartExist("sysRateDymanic"))
+                    {
+                        GetChart("sysRateDymanic").AddPoint(index1, proctrol.pDataOld.SysRate_Dymanic, 0);
+                    }
+                    if (IsChartExist("outPutF"))
+                    {
+                        GetChart("outPutF").AddPoint(index1, proctrol.pDataOld.PropellerPowerDymanic, 0);
+                    }
+                    if (IsChartExist("propellerEfficiency"))
+                    {
+                        GetChart("propellerEfficiency").AddPoint(index1, proctrol.pDataOld.PropellerRate_Dymanic, 0);
                     }
                     // Flow, oil and vibration are charted only for D1.
                     if (IsChartExist("Flow"))
@@ -1031,7 +1047,7 @@ namespace METV5.Home
                     if (proctrol.comPort.IsOpen)
                     {
                         label_AirSpeed.Content = proctrol.pDataOld.AirSpeed.ToString("f2");
-                        label_AllEfficiency.Content = proctrol.pDataOld.SysRateDymanic.ToString("f2");
+                        label_AllEfficiency.Content = proctrol.pDataOld.SysRate_Dymanic.ToString("f2");
                         label_Current.Content = proctrol.pDataOld.Current.ToString("f2");
                         label_MotoEfficiency.Content = proctrol.pDataOld.MotorRate.ToString("f1");
                         label_OutPutF.Content = proctrol.pDataOld.PropellerPowerDymanic.ToString("f2");
@@ -1039,7 +1055,7 @@ namespace METV5.Home
                         label_Power.Content = proctrol.pDataOld.SysPower.ToString();
                         label_PowerLossMaH.Content = proctrol.pDataOld.PowerLossMaH.ToString("f2");
                         label_PowerLossWH.Content = proctrol.pDataOld.PowerLossWH.ToString("f2");
-                        label_PropellerEfficiency.Content = proctrol.pDataOld.PropellerRateDymanic.ToString("f1");
+                        label_PropellerEfficiency.Content = proctrol.pDataOld.PropellerRate_Dymanic.ToString("f1");
                         label_PropellerFEffect.Content = proctrol.pDataOld.PropellerEffect.ToString("f1");
                         label_Pull.Content = proctrol.pDataOld.Pull.ToString();
                         /////////Pwm应由数据提供，而不是多算一下
@@ -1076,10 +1092,10 @@ namespace METV5.Home
 
                         label_Vol.Content = proctrol.pDataOld.Vol.ToString("f2");
                         label_AirPressure.Content = proctrol.pDataOld.AirPressure;
-                        label_EvnTemp.Content = proctrol.pDataOld.EnvironmentTemp.ToString();
+                        label_EvnTemp.Content = proctrol.pDataOld.AirTemp.ToString();
                         label_AirQuality.Content = proctrol.pDataOld.AirQulity.ToString();
-                        label_Humidity.Content = proctrol.pDataOld.Humidity.ToString();
-                        label_RpmPhotoelectricity.Content = proctrol.pDataOld.LightEleSpeed.ToString();
+                        label_Humidity.Content = proctrol.pDataOld.AirHumidity.ToString();
+                        label_RpmPhotoelectricity.Content = proctrol.pDataOld.LightSpeedV.ToString();
                         lab_thro.Content = proctrol.pDataOld.PwmOut.ToString();
 
                         label_AirPressure.Visibility = Visibility.Visible;
@@ -1130,7 +1146,7 @@ namespace METV5.Home
                         // was refused.
                         if (CommunicationStatus())
                         {
-                            switch (proctrol.pDataOld.StatuMessage)
+                            switch (proctrol.pDataOld.DeviceStatuMessage)
                             {
                                 case 3:
                                     {
@@ -1238,39 +1254,39 @@ namespace METV5.Home
                             }
                             // Sensor types outside this list leave the label unchanged.
                             // GetCurrentSensorType shows the raw number instead.
-                            switch ((Proctrol.CurrentSensorType)proctrol.parameterData.CurrentSensorType)
+                            switch ((CurrentSensorType)proctrol.parameterData.CurrentSensorType)
                             {
-                                case Proctrol.CurrentSensorType.Sensor100U:
+                                case CurrentSensorType.Sensor100U:
                                     {
                                         label_CurrentType.Content = "100";
                                         break;
                                     }
-                                case Proctrol.CurrentSensorType.Sensor150U:
+                                case CurrentSensorType.Sensor150U:
                                     {
                                         label_CurrentType.Content = "150";
                                         break;
                                     }
-                                case Proctrol.CurrentSensorType.Sensor200U:
+                                case CurrentSensorType.Sensor200U:
                                     {
                                         label_CurrentType.Content = "200";
                                         break;
                                     }
-                                case Proctrol.CurrentSensorType.Sensor300A:
+                                case CurrentSensorType.Sensor300A:
                                     {
                                         label_CurrentType.Content = "300";
                                         break;
                                     }
-                                case Proctrol.CurrentSensorType.Sensor400A:
+                                case CurrentSensorType.Sensor400A:
                                     {
                                         label_CurrentType.Content = "400";
                                         break;
                                     }
-                                case Proctrol.CurrentSensorType.Sensor500A:
+                                case CurrentSensorType.Sensor500A:
                                     {
                                         label_CurrentType.Content = "500";
                                         break;
                                     }
-                                case Proctrol.CurrentSensorType.Sensor50U:
+                                case CurrentSensorType.Sensor50U:
                                     {
                                         label_CurrentType.Content = "50";
                                         break;
@@ -1356,7 +1372,7 @@ namespace METV5.Home
                         label_Current1.Content = proctrol.pDataOld.Current.ToString("f2");
                         label_Temp1.Content = proctrol.pDataOld.Temp.ToString();
                         label_RSpeed1.Content = proctrol.pDataOld.RSpeed.ToString();
-                        label_RpmPhotoelectricity1.Content = proctrol.pDataOld.LightEleSpeed.ToString();
+                        label_RpmPhotoelectricity1.Content = proctrol.pDataOld.LightSpeedV.ToString();
 
                         label_Power1.Content = proctrol.pDataOld.SysPower.ToString();
                         label_OutPutPower1.Content = proctrol.pDataOld.MotorPower.ToString();
@@ -1369,14 +1385,14 @@ namespace METV5.Home
 
                         label_AirSpeed.Content = proctrol.pDataOld.AirSpeed.ToString("f2");
                         label_AirPressure.Content = proctrol.pDataOld.AirPressure;
-                        label_EvnTemp.Content = proctrol.pDataOld.EnvironmentTemp.ToString();
+                        label_EvnTemp.Content = proctrol.pDataOld.AirTemp.ToString();
                         label_AirQuality.Content = proctrol.pDataOld.AirQulity.ToString();
-                        label_Humidity.Content = proctrol.pDataOld.Humidity.ToString();
+                        label_Humidity.Content = proctrol.pDataOld.AirHumidity.ToString();
 
                         label_Time.Content = (proctrol.pDataOld.Time1 / 10).ToString();
                         if (CommunicationStatus())
                         {
-                            switch (proctrol.pDataOld.StatuMessage)
+                            switch (proctrol.pDataOld.DeviceStatuMessage)
                             {
                                 case 3:
                                     {
@@ -1545,7 +1561,7 @@ namespace METV5.Home
                             label_SysPowerEffect2.Content = "0";
                             label_PowerLossMaH2.Content = "0";
                             label_PowerLossWH2.Content = "0";
-                            testBench.proctrol2.pDataOld = new Proctrol.ProctrolData20();
+                            testBench.proctrol2.pDataOld = new ProctrolData20();
 
                         }
                         else
@@ -1564,7 +1580,7 @@ namespace METV5.Home
                             label_Current2.Content = testBench.proctrol2.pDataOld.Current.ToString("f2");
                             label_Temp2.Content = testBench.proctrol2.pDataOld.Temp.ToString();
                             label_RSpeed2.Content = testBench.proctrol2.pDataOld.RSpeed.ToString();
-                            label_RpmPhotoelectricity2.Content = testBench.proctrol2.pDataOld.LightEleSpeed.ToString();
+                            label_RpmPhotoelectricity2.Content = testBench.proctrol2.pDataOld.LightSpeedV.ToString();
 
                             label_Power2.Content = testBench.proctrol2.pDataOld.SysPower.ToString();
                             label_OutPutPower2.Content = testBench.proctrol2.pDataOld.MotorPower.ToString();
@@ -1631,39 +1647,39 @@ namespace METV5.Home
         private string GetCurrentSensorType(ushort typeID)
         {
             string currentSensorStr = "333";
-            switch ((Proctrol.CurrentSensorType)typeID)
+            switch ((CurrentSensorType)typeID)
             {
-                case Proctrol.CurrentSensorType.Sensor100U:
+                case CurrentSensorType.Sensor100U:
                     {
                         currentSensorStr = "100";
                         break;
                     }
-                case Proctrol.CurrentSensorType.Sensor150U:
+                case CurrentSensorType.Sensor150U:
                     {
                         currentSensorStr = "150";
                         break;
                     }
-                case Proctrol.CurrentSensorType.Sensor200U:
+                case CurrentSensorType.Sensor200U:
                     {
                         currentSensorStr = "200";
                         break;
                     }
-                case Proctrol.CurrentSensorType.Sensor300A:
+                case CurrentSensorType.Sensor300A:
                     {
                         currentSensorStr = "300";
                         break;
                     }
-                case Proctrol.CurrentSensorType.Sensor400A:
+                case CurrentSensorType.Sensor400A:
                     {
                         currentSensorStr = "400";
                         break;
                     }
-                case Proctrol.CurrentSensorType.Sensor500A:
+                case CurrentSensorType.Sensor500A:
                     {
                         currentSensorStr = "500";
                         break;
                     }
-                case Proctrol.CurrentSensorType.Sensor50U:
+                case CurrentSensorType.Sensor50U:
                     {
                         currentSensorStr = "50";
                         break;
@@ -2308,9 +2324,9 @@ namespace METV5.Home
                 if (TestBench.Mode == 2)
                 {
                     testBench.proctrol2.OpenPort(comport2);
-                    testBench.proctrol2.SendCmd(Proctrol.CMD.ThrottleLock);
+                    testBench.proctrol2.SendCmd(CMD.ThrottleLock);
                     Thread.Sleep(100);
-                    testBench.proctrol2.SendCmd(Proctrol.CMD.GetPara);
+                    testBench.proctrol2.SendCmd(CMD.GetPara);
                     comb_PortName2.IsEnabled = false;
                 }
                 else
@@ -3251,36 +3267,36 @@ namespace METV5.Home
 
         private void ClearElePowerLoss()
         {
-            proctrol.SendCmd(Proctrol.CMD.ClearPowerLoss);
+            proctrol.SendCmd(CMD.ClearPowerLoss);
             if (TestBench.Mode == 2)
             {
-                testBench.proctrol2.SendCmd(Proctrol.CMD.ClearPowerLoss);
+                testBench.proctrol2.SendCmd(CMD.ClearPowerLoss);
             }
         }
 
         private void ClearEleCurr()
         {
-            proctrol.SendCmd(Proctrol.CMD.ClearEleCurrent);
+            proctrol.SendCmd(CMD.ClearEleCurrent);
             if (TestBench.Mode == 2)
             {
-                testBench.proctrol2.SendCmd(Proctrol.CMD.ClearEleCurrent);
+                testBench.proctrol2.SendCmd(CMD.ClearEleCurrent);
             }
         }
 
         private void ClearAirSpeed()
         {
-            proctrol.SendCmd(Proctrol.CMD.ClearAirspeed);
+            proctrol.SendCmd(CMD.ClearAirspeed);
             if (TestBench.Mode == 2)
             {
-                testBench.proctrol2.SendCmd(Proctrol.CMD.ClearAirspeed);
+                testBench.proctrol2.SendCmd(CMD.ClearAirspeed);
             }
         }
         private void ClearPull()
         {
-            proctrol.SendCmd(Proctrol.CMD.ClearPull);
+            proctrol.SendCmd(CMD.ClearPull);
             if (TestBench.Mode == 2)
             {
-                testBench.proctrol2.SendCmd(Proctrol.CMD.ClearPull);
+                testBench.proctrol2.SendCmd(CMD.ClearPull);
             }
         }
 
@@ -3302,10 +3318,10 @@ namespace METV5.Home
                 if (TestBench.Mode == 2)
                 {
                     newValue = Convert.ToInt32((throSize2 * (testBench.proctrol2.parameterData.PwmH - testBench.proctrol2.parameterData.PwmL)) / 100 + testBench.proctrol2.parameterData.PwmL);
-                    testBench.proctrol2.SendCmd(Proctrol.CMD.SetThrottle, Convert.ToInt32(throSize2 * 100), newValue);
+                    testBench.proctrol2.SendCmd(CMD.SetThrottle, Convert.ToInt32(throSize2 * 100), newValue);
                 }
                 newValue = Convert.ToInt32((throSize * (proctrol.parameterData.PwmH - proctrol.parameterData.PwmL)) / 100 + proctrol.parameterData.PwmL);
-                proctrol.SendCmd(Proctrol.CMD.SetThrottle, Convert.ToInt32(throSize * 100), newValue);
+                proctrol.SendCmd(CMD.SetThrottle, Convert.ToInt32(throSize * 100), newValue);
             }
 
         }
@@ -3320,12 +3336,12 @@ namespace METV5.Home
                 if (proctrol.ThrottleLock)
                 {
                     SendCMDThroUnLock();
-                    log4.WriteLogInfo("油门解锁命令已下发，命令码：" + Proctrol.CMD.ThrottleUnlock.ToString());
+                    log4.WriteLogInfo("油门解锁命令已下发，命令码：" + CMD.ThrottleUnlock.ToString());
                 }
                 else
                 {
                     SendCMDThroLock();
-                    log4.WriteLogInfo("油门上锁命令已下发，命令码：" + Proctrol.CMD.ThrottleLock.ToString());
+                    log4.WriteLogInfo("油门上锁命令已下发，命令码：" + CMD.ThrottleLock.ToString());
                     slider_Throttle.Value = 0;
                     slider_Speed.Value = 0;
                 }
@@ -3616,7 +3632,7 @@ namespace METV5.Home
                 if (proctrol.ThrottleLock == false)
                 {
                     SendCMDThroLock();
-                    log4.WriteLogInfo("油门上锁命令已下发，命令码：" + Proctrol.CMD.ThrottleLock.ToString());
+                    log4.WriteLogInfo("油门上锁命令已下发，命令码：" + CMD.ThrottleLock.ToString());
                     slider_Throttle.Value = 0;
                     slider_Speed.Value = 0;
                     Thread.Sleep(10);
@@ -3664,6 +3680,7 @@ namespace METV5.Home
 
         private void Window_ContentRendered(object sender, EventArgs e)
         {
+            ShowAgreementFrm();
         }
         private void ShowAgreementFrm()
         {
@@ -3684,6 +3701,7 @@ namespace METV5.Home
 
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
+            this.Visibility = Visibility.Hidden;
             check_Vol.IsChecked = true;
             check_Pull.IsChecked = true;
             check_Torque.IsChecked = true;
