@@ -122,8 +122,8 @@ namespace XHUpdate
             foreach (string dir1 in files)
             {
                 DirectoryInfo dirInfo = new DirectoryInfo(dir1);
-                string dirName = dirInfo.Name.ToLower();
-                if ( dirName ==  "backup" || dirName ==  "download" || dirName == "update") continue;
+                string dirName = dirInfo.Name;
+                if ( dirName.ToLower() ==  "backup" || dirName.ToLower() ==  "download" || dirName.ToLower() == "update") continue;
 
                 if (!Directory.Exists(AsDestinationPath + dirName))
                 {

@@ -28,14 +28,14 @@ namespace XHUpdate
                 if (args.Equals("CHECK"))
                 {
                     //启动后台检测
-                    FrmMain main = new FrmMain(false, true, Args.ToString());
+                    FrmMain main = new FrmMain(false, true, Args[0]);
                     main.TryGetCenterURLAndVersion(false, true);
                 }
                 else if (args.Equals("UPGRADE"))
                 {
                     //升级
                     FrmMain main = new FrmMain(true, false, "");
-                    main.Show();
+                    Application.Run(main);
                 }
             }
         }   
