@@ -288,6 +288,8 @@ namespace METV5
             else
             {
                 current_Throttle = 0;
+                // Increase and Cycle drive one throttle; a negative D2 value makes D2 follow D1.
+                current_Throttle2 = -1;
                 // Linear and Cycle wait 3000 ms at throttle 0 before taking their first step.
                 this.dtrunEndTime = DateTime.Now.AddMilliseconds(3000);
             }

@@ -47,9 +47,9 @@ namespace METV5
         }
 
         /// <summary>
-        /// 新建记录文件并开始记录
+        /// 新建记录文件；save 为 true 时开始连续记录（点采新建文件时传入当前的记录状态）
         /// </summary>
-        public void ReSaveData()
+        public void ReSaveData(bool save = true)
         {
             if (Mode == 2)
             {
@@ -59,7 +59,7 @@ namespace METV5
             {
                 proctrol.Log.CreateFileDorlaVik(proctrol);
             }
-            saveFlag = true;
+            saveFlag = save;
         }
 
         public void EndSaveData()

@@ -3857,7 +3857,7 @@ namespace METV5.Home
             }
             else
             {
-                testBench.ReSaveData();
+                testBench.ReSaveData(DataSaveFlag);
             }
         }
 
