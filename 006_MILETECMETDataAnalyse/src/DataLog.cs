@@ -441,7 +441,7 @@ namespace MILETEC.MET.DataAnalyse
         public string GetNewfileName() {
             // Only the log subfolder of the user data directory is searched, and it must exist or
             // GetFiles throws.
-            string path = ToolFunction.GetUserDataDirectory() + @"\log";
+            string path = ToolFunction.GetLogDataFullPath();
           FileInfo fi = GetLatestFileTimeInfo(path  ,".csv");
             string FileName = "";
             // An empty string, not null, means no .csv file was found.

@@ -762,8 +762,8 @@ namespace MILETEC.MET.DataAnalyse
                     sheet1.Cells[row2, 12] = pdataListOut2[curLine].PropellerEffect2.ToString("f2");
                     sheet1.Cells[row2, 13] = pdataListOut2[curLine].SysPowerEffect2.ToString("f2");
 
-                    var rg2 = sheet1.Range[sheet1.Cells[row2, 1], sheet1.Cells[row2, 13]];
-                    rg2.Borders.LineStyle = Microsoft.Office.Interop.Excel.XlLineStyle.xlContinuous;
+                    var rg4 = sheet1.Range[sheet1.Cells[row2, 1], sheet1.Cells[row2, 13]];
+                    rg4.Borders.LineStyle = Microsoft.Office.Interop.Excel.XlLineStyle.xlContinuous;
                 }
 
 
@@ -1236,7 +1236,7 @@ namespace MILETEC.MET.DataAnalyse
         /// <param name="dgv"></param>
         private void InitGrid(DataGridView dgv)
         {
-            dgv.DataSource = "";
+            dgv.DataSource = null;
             dgv.Columns.Clear();
             dgv.AutoGenerateColumns = false;
             DataGridViewTextBoxColumn dataGridViewTextBoxColumn;
