@@ -439,8 +439,8 @@ namespace MILETEC.MET.DataAnalyse
         /// 返回名称（带路径）
         /// </summary>
         public string GetNewfileName() {
-            // Only the log subfolder of the user data directory is searched, and it must exist or
-            // GetFiles throws.
+            // Only the log subfolder of the user data directory is searched; a missing folder
+            // means no log was found.
             string path = ToolFunction.GetLogDataFullPath();
           FileInfo fi = GetLatestFileTimeInfo(path  ,".csv");
             string FileName = "";
@@ -455,7 +455,7 @@ namespace MILETEC.MET.DataAnalyse
         {
             List<FileInfo> list = new List<FileInfo>();
             DirectoryInfo directory = new DirectoryInfo(dir);
-            FileInfo[] files = directory.GetFiles();
+            FileInfo[] files = directory.Exists ? directory.GetFiles() : new FileInfo[0];
             foreach (FileInfo file in files){
                 // The extension is compared without regard to case, and ext must include the
                 // leading dot.

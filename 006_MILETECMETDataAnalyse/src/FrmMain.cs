@@ -143,7 +143,8 @@ namespace MILETEC.MET.DataAnalyse
             if (file != "")
             {
                 // RTItemInfo must already be filled by InitAllItem, because the log reader
-                // receives it.
+                // receives it. A rejected file is replaced by the log that is shown.
+                string shownFile = toolStripStatusLabel9.Text;
                 log.OpenLogFile(file, RTItemInfo);
                 if(log.FileContent!=null&& log.FileContent.Count>15)
                 {
@@ -159,14 +160,14 @@ namespace MILETEC.MET.DataAnalyse
 
                     // The first log line, with dashes and commas removed, becomes the chart title.
                     plot_MinuteAvg.Labels[0].Text = log.FileContent[0].Replace("-----------", "").Replace(",","");
+                    toolStripStatusLabel9.Text = file;
                 }
                 else
                 {
                     string strTemp = resManagerB.GetString("String1");
                     MessageBox.Show(strTemp);
+                    log.OpenLogFile(shownFile, RTItemInfo);
                 }
-              
-                toolStripStatusLabel9.Text = file;
             }
         }
 
@@ -336,10 +337,10 @@ namespace MILETEC.MET.DataAnalyse
                         CheckBox checkBox1 = new CheckBox() { Name = pcode + sortIndex.ToString(), Text = title, Tag = pcode, Height = 17 };
                         checkBox1.AutoSize = true;
                         // 根据配置文件是否选择
-                        checkBox1.Checked = chartItems.Contains(pcode);
-                        // Checked above is a substring match on the saved list, so a saved "Pull2"
-                        // also checks "Pull". The handler is attached after Checked is set, so
-                        // building the panel neither rewrites the INI nor redraws.
+                        checkBox1.Checked = chartItems.Split(',').Contains(pcode);
+                        // Checked above matches whole items of the saved list. The handler is
+                        // attached after Checked is set, so building the panel neither rewrites
+                        // the INI nor redraws.
                         checkBox1.CheckedChanged += CheckBox_CheckedChanged;
 
                         flowLayoutPanel1.Controls.Add(checkBox1);

@@ -8,6 +8,7 @@ using Iocomp.Classes;
 using Iocomp.Instrumentation.Plotting;
 using MILETEC.MET.DataAnalyse;
 using MILETEC.Model;
+using MILETEC.TOOL;
 using Xunit;
 using static MILETEC.Tests.DataAnalyse.AnalyseSite;
 
@@ -16,20 +17,44 @@ namespace MILETEC.Tests.DataAnalyse
     // One class, so the tests that share the log folder and DataAnalyse.ini run one at a time.
     public class DataAnalyseTests
     {
-        // Job 1: the start timer opens the newest log of the log folder.
+        // Job 1: the start timer opens the newest log of the log folder, and finds none where the folder is not made yet.
         [Fact]
         public void StartOpensNewestLog()
         {
             using (AnalyseSite site = new AnalyseSite())
             {
+                FrmMain Started()
+                {
+                    FrmMain started = site.Start(startTimer: true);
+                    for (int i = 0; i < 100 && Get<bool>(started, "loadFileFlag"); i++)
+                    {
+                        Application.DoEvents();
+                        System.Threading.Thread.Sleep(50);
+                    }
+                    return started;
+                }
+                string logDir = ToolFunction.GetLogDataFullPath();
+                string aside = logDir + "-" + Guid.NewGuid().ToString("N");
+                if (Directory.Exists(logDir))
+                {
+                    Directory.Move(logDir, aside);
+                }
+                try
+                {
+                    Assert.Equal("", Get<ToolStripStatusLabel>(Started(), "toolStripStatusLabel9").Text);
+                    Assert.Empty(site.Dialogs.Messages);
+                }
+                finally
+                {
+                    if (Directory.Exists(aside))
+                    {
+                        Directory.Move(aside, logDir);
+                    }
+                }
+
                 string file = site.WriteLog(Steps((0, 30), (50, 30)));
                 File.SetLastWriteTime(file, DateTime.Now.AddDays(1));
-                FrmMain frm = site.Start(startTimer: true);
-                for (int i = 0; i < 100 && Get<ToolStripStatusLabel>(frm, "toolStripStatusLabel9").Text != file; i++)
-                {
-                    Application.DoEvents();
-                    System.Threading.Thread.Sleep(50);
-                }
+                FrmMain frm = Started();
                 Assert.Equal(file, Get<ToolStripStatusLabel>(frm, "toolStripStatusLabel9").Text);
                 Assert.Equal(60, Table(frm).Count);
             }
@@ -55,7 +80,7 @@ namespace MILETEC.Tests.DataAnalyse
             }
         }
 
-        // Job 3: a checked curve is drawn, saved to the INI and checked again at the next start; at 10 the rest are disabled.
+        // Job 3: a checked curve is drawn, saved to the INI and checked again at the next start, no other with it; at 10 the rest are disabled.
         [Fact]
         public void CheckedCurvesAreSavedRestoredAndLimitedToTen()
         {
@@ -64,14 +89,15 @@ namespace MILETEC.Tests.DataAnalyse
                 string file = site.WriteLog(Steps((0, 30), (50, 30)));
                 FrmMain frm = site.Open(file);
                 Box(frm, "RSpeed").Checked = true;
-                Assert.Equal("Pull,RSpeed", site.Ini("chartItems"));
+                Box(frm, "SysPowerEffect").Checked = true;
+                Assert.Equal("Pull,RSpeed,SysPowerEffect", site.Ini("chartItems"));
                 Assert.Equal("换相转速", Get<Plot>(frm, "plot_MinuteAvg").Channels.Trace[1].TitleText);
 
                 FrmMain next = site.Open(file);
-                Assert.True(Box(next, "RSpeed").Checked);
-
                 List<CheckBox> boxes = Get<FlowLayoutPanel>(next, "flowLayoutPanel1").Controls.OfType<CheckBox>().ToList();
-                foreach (CheckBox box in boxes.Where(b => !b.Checked).Take(8))
+                Assert.Equal(new[] { "Pull", "RSpeed", "SysPowerEffect" }, boxes.Where(b => b.Checked).Select(b => (string)b.Tag));
+
+                foreach (CheckBox box in boxes.Where(b => !b.Checked).Take(7))
                 {
                     box.Checked = true;
                 }
@@ -132,7 +158,8 @@ namespace MILETEC.Tests.DataAnalyse
             }
         }
 
-        // Job 7: the report menu writes an .xlsx from the template, one row of averages per step under the titles in row 8.
+        // Job 7: the report menu writes an .xlsx from the template, one row of averages per step under the titles in row 8;
+        // a file rejected after the log leaves the report on the log that is shown.
         [Fact]
         public void StepReportWritesWorkbookFromTemplate()
         {
@@ -142,13 +169,20 @@ namespace MILETEC.Tests.DataAnalyse
                 Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
                 try
                 {
-                    FrmMain frm = site.Open(site.WriteLog(Steps((0, 5), (50, 6), (100, 5))));
+                    string file = site.WriteLog(Steps((0, 5), (50, 6), (100, 5)));
+                    FrmMain frm = site.Open(file);
+                    site.Dialogs.FileName = site.TempFile(".csv");
+                    File.WriteAllLines(site.Dialogs.FileName, new[] { "a", "b", "c" });
+                    Get<ToolStripMenuItem>(frm, "TSMenuIFile").PerformClick();
+                    Assert.Single(site.Dialogs.Messages);
+                    Assert.Equal(file, Get<ToolStripStatusLabel>(frm, "toolStripStatusLabel9").Text);
                     string report = site.TempFile(".xlsx");
                     site.Dialogs.FileName = report;
                     Get<ToolStripMenuItem>(frm, "TSMenu_ThrOut").PerformClick();
                     using (XLWorkbook book = new XLWorkbook(report))
                     {
                         IXLWorksheet sheet = book.Worksheet("Sheet1");
+                        Assert.Contains("无人机动力系统教育测试仪", sheet.Cell(1, 1).GetString());
                         Assert.Equal("油门(%)", sheet.Cell(8, 1).GetString());
                         Assert.Equal(new[] { "0", "50", "100" }, Enumerable.Range(9, 3).Select(r => sheet.Cell(r, 1).GetString()));
                         Assert.Equal("503.5", sheet.Cell(10, 6).GetString());
