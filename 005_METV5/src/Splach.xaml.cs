@@ -51,7 +51,8 @@ namespace METV5
             if (image.Opacity <= 0)
             {
                 // The window is closed before the event is raised, so handlers run after the
-                // splash is already gone.
+                // splash is already gone. The timer stops, so the event is raised once.
+                ((DispatcherTimer)sender).Stop();
                 this.Close();
                 //触发加载窗口事件
                 SplachProcessDoneEventArgs args = new SplachProcessDoneEventArgs(SplachProcessDone, this);

@@ -8,8 +8,13 @@
  *   校验和不对的帧整帧丢弃，从后面下一个 0xAA 0x55 重新找帧。
  *
  * 命令帧（上位机 → 设备）：码 = MILETEC.Model.CMD 的值，N = 参数个数 0~2：
- *   SetThrottle (油门% x100, PWM us)，SetThrottleRange (PwmL, PwmH)，SetSpeed (目标转速)，
- *   SetSpeedCoefficient (阻尼, 比例)，SetRefOffset / SetPolesNum / SetBlade (一个值)，其余命令无参数。
+ *   SetThrottle (油门% x100, PWM us)，SetThrottleRange (PwmL, PwmH，写参数帧 [4] [5])，SetSpeed (目标转速)，
+ *   SetSpeedCoefficient (阻尼, 比例，写参数帧 [11] [12])。
+ *   带一个值、写参数帧一个字段的命令（原值）：SetSoftVerson [0]，SetHardVersion [1]，SetID [2]，
+ *   SetPolesNum [6]，SetBlade [7]，SetRefOffset [8]，SetCurrentType [10]，SetPullPara [14]，
+ *   SetTorquePara [15]，SetArm [16]，SetZeroOffset [17]，SetRef [18]。
+ *   IgonreError 带一个值（非 0 忽略错误，采样 [2] 报 0；0 恢复报错），参数帧中无对应字段。
+ *   其余命令无参数。
  *   例：SetThrottle 50%、1500us = AA 55 10 02 88 13 00 00 DC 05 00 00 8E
  *
  * 应答帧（设备 → 上位机），码 = 帧类型：
@@ -23,6 +28,8 @@
  *     [23] AirTemp ℃（环境温度）  [24] AirHumidity %  [25] AirPressure kPa  [26] AirQulity
  *     [27] Flow ml/min       [28] OilUsed L       [29] MaxVibrate mm/s
  *   状态码：0 采集中，1 油门已解锁，2 参数已更新，3 已收到命令，4 油门已锁，5 参数设置失败，6 命令执行失败
+ *   状态码 1~6 在事件（解锁、锁定、参数更新、收到或拒绝命令）之后的 5 帧采样（约 0.5s）里重复，
+ *   长于界面读最新采样的 300ms 间隔，然后回到 0；油门一直锁着时不再重复 4。
  *   2 参数（回复 GetPara，设置参数后也发一帧），N = 19，原值：
  *     [0] SoftVerson  [1] HardWareVerson  [2] ProductID  [3] DynamicTest  [4] PwmL  [5] PwmH
  *     [6] PolesNum  [7] BladeNum  [8] VolOffset (mV)  [9] PullSensorType  [10] CurrentSensorType

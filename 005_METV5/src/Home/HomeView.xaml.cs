@@ -652,6 +652,8 @@ namespace METV5.Home
         private void Splach_SplachProcessDoneEventHandler(object sender, RoutedEventArgs e)
         {
             this.Visibility = Visibility.Visible;
+            // 主窗口可见后再弹出协议，ShowDialog 才会禁用主窗口
+            ShowAgreementFrm();
         }
 
         /// <summary>
@@ -3680,7 +3682,6 @@ namespace METV5.Home
 
         private void Window_ContentRendered(object sender, EventArgs e)
         {
-            ShowAgreementFrm();
         }
         private void ShowAgreementFrm()
         {
