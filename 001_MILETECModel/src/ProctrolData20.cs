@@ -438,16 +438,14 @@ namespace MILETEC.Model
                     }
                     try
                     {
-                        // Slot 25 is read back as plain ticks added to DateTime.MinValue, not with
-                        // DateTime.FromBinary. The Kind bits that ToBinary put in are therefore
-                        // read as ticks too.
+                        // Slot 25 holds ToBinary's value, so DateTime.FromBinary reads back the
+                        // ticks and the Kind together.
                         long l = (long)doubleArry[25];
                         DateTime d = new DateTime();
                         long l2 = d.ToBinary();
-                        // If the value is out of range for a TimeSpan or a DateTime, the exception
-                        // is swallowed and AVGTime keeps its earlier value.
-                        TimeSpan t = new TimeSpan(l);
-                        this.AVGTime = d.Add(t);
+                        // If the value is out of range for a DateTime, the exception is swallowed
+                        // and AVGTime keeps its earlier value.
+                        this.AVGTime = DateTime.FromBinary(l);
                     }
                     catch (Exception)
                     { }
