@@ -374,27 +374,31 @@ namespace MILETEC.TOOL
 
             FileStream fs = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
             BinaryReader br = new BinaryReader(fs, Encoding.Default);
-               
-            // The whole file is read into memory.
-            int.TryParse(fs.Length.ToString(), out int tmpInt);
-            byte[] byteText = br.ReadBytes(tmpInt);
+            try
+            {
+                // The whole file is read into memory.
+                int.TryParse(fs.Length.ToString(), out int tmpInt);
+                byte[] byteText = br.ReadBytes(tmpInt);
 
-            if (IsUTF8Bytes(byteText) || (byteText[0] == 0xEF && byteText[1] == 0xBB && byteText[2] == 0xBF))
-            {
-                encoding = Encoding.UTF8;
+                if (IsUTF8Bytes(byteText) || (byteText[0] == 0xEF && byteText[1] == 0xBB && byteText[2] == 0xBF))
+                {
+                    encoding = Encoding.UTF8;
+                }
+                else if (byteText[0] == 0xFE && byteText[1] == 0xFF && byteText[2] == 0x00)
+                {
+                    encoding = Encoding.BigEndianUnicode;
+                }
+                else if (byteText[0] == 0xFF && byteText[1] == 0xFE)
+                {
+                    encoding = Encoding.Unicode;
+                }
             }
-            else if (byteText[0] == 0xFE && byteText[1] == 0xFF && byteText[2] == 0x00)
+            finally
             {
-                encoding = Encoding.BigEndianUnicode;
+                br.Close();
+                fs.Close();
+                fs.Dispose();
             }
-            else if (byteText[0] == 0xFF && byteText[1] == 0xFE && byteText[2] == 0x41)
-            {
-                encoding = Encoding.Unicode;
-            }
-
-            br.Close();
-            fs.Close();
-            fs.Dispose();
 
             return encoding;
         }

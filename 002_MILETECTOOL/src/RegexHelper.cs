@@ -51,7 +51,7 @@ namespace MILETEC.TOOL
             {
                 string mixedVal = ConvertHelper.ByteToString(ParserHelper.ParseMixToByte(match.Groups["item"].Value));
 
-                pattern += mixedVal;
+                pattern += Regex.Escape(mixedVal);
                 if (itemIndex < mc.Count)
                 {
                     // Inner groups are lazy so each one stops at the next separator. The first and

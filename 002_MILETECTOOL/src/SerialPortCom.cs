@@ -117,7 +117,8 @@ namespace MILETEC.TOOL
                 if (_port != null && _port.IsOpen && _port.BytesToRead > 0)
                 {
                     byte[] response = new byte[_port.BytesToRead];
-                    _port.Read(response, 0, response.Length);
+                    // Read may return fewer bytes than were counted, so the array keeps only those.
+                    Array.Resize(ref response, _port.Read(response, 0, response.Length));
 
                     return response;
                 }

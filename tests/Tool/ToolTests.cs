@@ -23,6 +23,7 @@ namespace MILETEC.Tests.Tool
         {
             string pattern = RegexHelper.GetPattern("$:$$;$");
             Assert.Equal(new[] { "V", "12.5", "A" }, RegexHelper.GetGroupValue("V:12.5;A", pattern));
+            Assert.Equal(new[] { "1", "2.5" }, RegexHelper.GetGroupValue("1|2.5", RegexHelper.GetPattern("$|$")));
             Assert.Equal("", RegexHelper.GetPattern("no separators"));
             Assert.Empty(RegexHelper.GetGroupValue("abc", "x(?<item0>.*)"));
         }
@@ -88,6 +89,7 @@ namespace MILETEC.Tests.Tool
         [InlineData(new byte[] { 0xEF, 0xBB, 0xBF, 0x41 }, "utf-8")]
         [InlineData(new byte[] { 0xFE, 0xFF, 0x00, 0x41 }, "utf-16BE")]
         [InlineData(new byte[] { 0xFF, 0xFE, 0x41, 0x00 }, "utf-16")]
+        [InlineData(new byte[] { 0xFF, 0xFE, 0x31, 0x00 }, "utf-16")]
         [InlineData(new byte[] { 0xB2, 0xE2, 0xCA, 0xD4 }, null)]
         public void GetTypePicksEncodingFromBytes(byte[] bytes, string expected)
         {
