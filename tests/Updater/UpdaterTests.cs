@@ -82,6 +82,27 @@ namespace MILETEC.Tests.Updater
             }
         }
 
+        // A self-check error met before any window exists (the updater's zip is missing) is shown, not a crash.
+        [Fact]
+        public void BackgroundCheckShowsSelfCheckError()
+        {
+            using (UpdaterSite site = new UpdaterSite(xhuCentreVersion: "1.0.1"))
+            {
+                File.Delete(Path.Combine(site.Centre, "AutoUpdate", "XHUpdate.zip"));
+                var p = site.Run("-check");
+                try
+                {
+                    Assert.True(site.WaitLog("下载更新程序发生错误"));
+                    // the message box holds the process open
+                    Assert.False(p.WaitForExit(3000));
+                }
+                finally
+                {
+                    if (!p.HasExited) p.Kill();
+                }
+            }
+        }
+
         // Job 5: LansaNo.exe -upgrade keeps its window open and checks.
         [Fact]
         public void UpgradeArgumentOpensWindow()

@@ -405,7 +405,12 @@ namespace XHUpdate
             Tools.log(AsText);
             if (AblError)
             {
-                this.Invoke(new dlgMessageBoxShow(MessageBoxShow), new object[] { AsText });
+                // Before the window handle exists (the hidden self-check runs in the constructor)
+                // Invoke would throw, so the message is shown directly.
+                if (this.InvokeRequired)
+                    this.Invoke(new dlgMessageBoxShow(MessageBoxShow), new object[] { AsText });
+                else
+                    MessageBoxShow(AsText);
             }
         }
 
@@ -603,7 +608,9 @@ namespace XHUpdate
                 {
                     CheckUpdate();
                 }
-                catch {
+                catch (Exception ex)
+                {
+                    ShowWaiting("检查更新发生错误，详细信息：" + ex.Message, true, true);
                 }
             }
 
@@ -704,7 +711,7 @@ namespace XHUpdate
 
             try
             {
-                if (localVersion.Length >= 3 && centerArr.Length >= 3)
+                if (localArr.Length >= 3 && centerArr.Length >= 3)
                 {
                     if (Convert.ToDecimal(centerArr[0]) > Convert.ToDecimal(localArr[0]))
                     {
