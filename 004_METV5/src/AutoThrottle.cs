@@ -262,6 +262,8 @@ namespace METV5
                 // 之前启动增加延时
                 dtrunEndTime = System.DateTime.Now.AddMilliseconds(3000);
             }
+            // A run still going is stopped first, so only one timer drives the throttle.
+            taskTimer.Stop();
             taskTimer = new DispatcherTimer();
             taskTimer.Interval = new TimeSpan(10 * 1000); //10毫秒
             taskTimer.Tick += TaskTimer_Tick;

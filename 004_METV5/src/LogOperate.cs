@@ -125,8 +125,7 @@ namespace METV5
         /// <param name="path"></param>
         public void CreateAutoTestTempFile(string path)
         {
-            // Any error is swallowed, so the caller gets no sign that the template was not
-            // written.
+            // An error is shown, so the user knows the template was not written.
             try
             {
                 if (ToolFunction.CheckFile(path))
@@ -146,8 +145,9 @@ namespace METV5
                 sw.WriteLine(line);
                 sw.Close();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                ToolFunction.ShowMessage(ex.Message);
             }
         }
         /// <summary>
@@ -190,29 +190,35 @@ namespace METV5
 
             FileStream fs = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
             BinaryReader r = new BinaryReader(fs, System.Text.Encoding.Default);
-            int i;
-            int.TryParse(fs.Length.ToString(), out i);
-            // Reads the whole file; a file shorter than 3 bytes makes the index checks below
-            // throw.
-            byte[] ss = r.ReadBytes(i);
+            try
+            {
+                int i;
+                int.TryParse(fs.Length.ToString(), out i);
+                // Reads the whole file; a file shorter than 3 bytes makes the index checks below
+                // throw.
+                byte[] ss = r.ReadBytes(i);
 
-            // IsUTF8Bytes comes first, so pure ASCII also reports as UTF-8; it throws when the
-            // file ends in the middle of a multi-byte sequence.
-            if (IsUTF8Bytes(ss) || (ss[0] == 0xEF && ss[1] == 0xBB && ss[2] == 0xBF))
-            {
-                reVal = Encoding.UTF8;
+                // IsUTF8Bytes comes first, so pure ASCII also reports as UTF-8; it throws when the
+                // file ends in the middle of a multi-byte sequence.
+                if (IsUTF8Bytes(ss) || (ss[0] == 0xEF && ss[1] == 0xBB && ss[2] == 0xBF))
+                {
+                    reVal = Encoding.UTF8;
+                }
+                else if (ss[0] == 0xFE && ss[1] == 0xFF && ss[2] == 0x00)
+                {
+                    reVal = Encoding.BigEndianUnicode;
+                }
+                else if (ss[0] == 0xFF && ss[1] == 0xFE)
+                {
+                    reVal = Encoding.Unicode;
+                }
             }
-            else if (ss[0] == 0xFE && ss[1] == 0xFF && ss[2] == 0x00)
+            finally
             {
-                reVal = Encoding.BigEndianUnicode;
+                r.Close();
+                fs.Close();
+                fs.Dispose();
             }
-            else if (ss[0] == 0xFF && ss[1] == 0xFE && ss[2] == 0x41)
-            {
-                reVal = Encoding.Unicode;
-            }
-            r.Close();
-            fs.Close();
-            fs.Dispose();
             return reVal;
         }
         private bool IsUTF8Bytes(byte[] data)

@@ -171,6 +171,7 @@ namespace METV5
                 text_PowerLmit.Text = setting.PowerLimit;
                 text_RpmLmit.Text = setting.RpmLimitH;
                 text_RpmLmitL.Text = setting.RpmLimitL;
+                text_PowerLossLmit.Text = setting.PowerLossLimit;
                 int sysLangindex = iniHelper.ReadValue("System", "sysLangIndex", 0);
                 cbb_sysLang.SelectedIndex = sysLangindex;
                 // Maximum speed falls back to 10000, speed damping to 20 and speed ratio to 4 when
@@ -182,7 +183,7 @@ namespace METV5
                 string speeRatio = iniHelper.ReadValue("SpeedSet", "speedRatio", "4");
                 txtSpeedDamping.Text = speeDamping;
                 txtSpeedRatio.Text = speeRatio;
-                ChangeTheme(comb_sysColor.Text, "Steel");
+                ChangeTheme(comb_sysColor.Text, "BaseLight");
 
             }
             catch

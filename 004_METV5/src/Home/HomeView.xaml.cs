@@ -1596,8 +1596,8 @@ namespace METV5.Home
 
         /// <summary>
         /// Mirrors the device lock state reported through status codes into the UI. Locking resets
-        /// both sliders to 0, stops data saving and allows settings changes. Unlocking does the
-        /// reverse and blocks port and zeroing actions.
+        /// the throttle and speed sliders to 0, stops data saving and allows settings changes.
+        /// Unlocking does the reverse and blocks port and zeroing actions.
         /// </summary>
         public bool ThroLocked_Monitor
         {
@@ -1613,6 +1613,7 @@ namespace METV5.Home
                     this.button_ThrottleLockUnlock.Content = METV5.Lang.StringResource.btn_ThroUnlock;
                     this.button_ThrottleLockUnlock.IsEnabled = true;
                     this.slider_Throttle.Value = 0;
+                    this.slider_Speed.Value = 0;
                     this.slider_Throttle.IsEnabled = false;
                     this.throSliderPanel.IsEnabled = false;
                     this.speedGrid.IsEnabled = false;
@@ -1768,7 +1769,14 @@ namespace METV5.Home
                 if (dlg.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                 {
                     string fName = dlg.FileName;
-                    System.IO.File.Copy(proctrol.Log.FilePath, fName, true);
+                    try
+                    {
+                        System.IO.File.Copy(proctrol.Log.FilePath, fName, true);
+                    }
+                    catch (Exception ex)
+                    {
+                        ToolFunction.ShowMessage(ex.Message);
+                    }
                 }
             }
             else

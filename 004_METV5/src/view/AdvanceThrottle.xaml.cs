@@ -305,6 +305,8 @@ namespace METV5.view
             }
             tempinEdit += tempinStep;
             number_PwmChange.Value = tempinEdit;
+            // Cleared here too, for a value that did not change and so raised no ValueChanged.
+            numberClick = false;
         }
 
         private void btnPWM_Down_Click(object sender, RoutedEventArgs e)
@@ -323,6 +325,7 @@ namespace METV5.view
             }
             tempinEdit -= tempinStep;
             number_PwmChange.Value = tempinEdit;
+            numberClick = false;
         }
     
     }

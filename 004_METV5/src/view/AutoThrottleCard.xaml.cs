@@ -43,7 +43,7 @@ namespace METV5.view
         public AutoThrottleCard(string throSizeTitle)
         {
             InitializeComponent();
-            labThroSizeTitle.Content = throSizeTitle;
+            ThroSizeTitle = throSizeTitle;
         }
 
         /// <summary>
@@ -143,44 +143,47 @@ namespace METV5.view
         }
 
         /// <summary>
-        /// Hold time must be 1..2000; otherwise its box is reset to 200. Percent must be 1..100;
-        /// otherwise its box is reset to index*10, so card 3 gets "30". Empty text or a value
-        /// beyond Int16 throws. Any such failure, in either box, shows a notice and resets the
-        /// percent box to 10.
+        /// Hold time must be 1..2000; otherwise it is reset to 200. Percent must be 1..100;
+        /// otherwise it is reset to index*10, so card 3 gets 30. Empty text or a value beyond
+        /// Int16 throws. Such a failure shows a notice naming the box that failed and resets that
+        /// box to 10.
         /// </summary>
         public void ApplyValue()
         {
+            TextBox textBox = text_TimeHole;
             try
             {
                 timeHold = System.Convert.ToInt16(text_TimeHole.Text);
                 if (timeHold < 1 || timeHold > 2000)
                 {
                     ToolFunction.ShowMessage("输入数值：   " + text_TimeHole.Text + "   超出范围，请重新输入");
-                    text_TimeHole.Text = "200";
+                    TimeHold = 200;
                 }
                 if (text_ThPercent.Name=="text_ThPercent")
                 {
+                    textBox = text_ThPercent;
                     thPercent = System.Convert.ToInt16(text_ThPercent.Text);
                     if (thPercent < 1 || thPercent > 100)
                     {
                         ToolFunction.ShowMessage("输入数值：    " + text_ThPercent.Text + "   超出范围，请重新输入");
-                        text_ThPercent.Text = (this.index * 10).ToString();
+                        ThPercent = this.index * 10;
                     }
                 }
                 if (text_ThPercent2.Visibility == Visibility.Visible)
                 {
+                    textBox = text_ThPercent2;
                     thPercent2 = System.Convert.ToInt16(text_ThPercent2.Text);
                     if (thPercent2 < 1 || thPercent2 > 100)
                     {
                         ToolFunction.ShowMessage("输入数值：    " + text_ThPercent2.Text + "   超出范围，请重新输入");
-                        text_ThPercent2.Text = (this.index * 10).ToString();
+                        ThPercent2 = this.index * 10;
                     }
                 }
             }
             catch
             {
-                ToolFunction.ShowMessage("输入数值：" + text_ThPercent.Text + "不能识别为数字，请重新输入");
-                text_ThPercent.Text = "10";
+                ToolFunction.ShowMessage("输入数值：" + textBox.Text + "不能识别为数字，请重新输入");
+                textBox.Text = "10";
             }
         }
 
@@ -198,7 +201,7 @@ namespace METV5.view
                     if (timeHold < 1 || timeHold > 2000)
                     {
                         ToolFunction.ShowMessage("输入数值：   " + textBox.Text + "   超出范围，请重新输入");
-                        textBox.Text = "200";
+                        TimeHold = 200;
                     }
                 }
                 if (textBox.Name == "text_ThPercent")
@@ -207,7 +210,7 @@ namespace METV5.view
                     if (thPercent < 1 || thPercent > 100)
                     {
                         ToolFunction.ShowMessage("输入数值：    " + textBox.Text + "   超出范围，请重新输入");
-                        textBox.Text = (this.index * 10).ToString();
+                        ThPercent = this.index * 10;
                     }
                 }
                 if (textBox.Name == "text_ThPercent2")
@@ -216,7 +219,7 @@ namespace METV5.view
                     if (thPercent2 < 1 || thPercent2 > 100)
                     {
                         ToolFunction.ShowMessage("输入数值：    " + textBox.Text + "   超出范围，请重新输入");
-                        textBox.Text = (this.index * 10).ToString();
+                        ThPercent2 = this.index * 10;
                     }
                 }
             }
