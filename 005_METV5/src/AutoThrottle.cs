@@ -293,8 +293,9 @@ namespace METV5
                 // Linear and Cycle wait 3000 ms at throttle 0 before taking their first step.
                 this.dtrunEndTime = DateTime.Now.AddMilliseconds(3000);
             }
-            // A new timer is created on every start. AutoThrottleEnd stops only the timer held in
-            // taskTimer at that moment.
+            // A new timer is created on every start, after the one of a run still going is
+            // stopped, so AutoThrottleEnd always stops the only timer that ticks.
+            taskTimer.Stop();
             taskTimer = new DispatcherTimer();
             taskTimer.Interval = new System.TimeSpan(10000);
             taskTimer.Tick += new EventHandler(TaskTimer_Tick);

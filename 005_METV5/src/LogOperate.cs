@@ -475,8 +475,8 @@ namespace METV5
 		}
 
 		/// <summary>
-		/// This writes the user-editable throttle-sequence template. Any exception is ignored, so a
-		/// failed write leaves no file or a partial one.
+		/// This writes the user-editable throttle-sequence template. A failed write is shown to the
+		/// user and leaves no file or a partial one.
 		/// </summary>
 		public void CreateAutoTestTempFile(string path, int benchMode)
 		{
@@ -517,8 +517,9 @@ namespace METV5
 
 				sw.Close();
 			}
-			catch (Exception)
+			catch (Exception ex)
 			{
+				ToolFunction.ShowMessage(ex.Message);
 			}
 		}
 
@@ -573,31 +574,37 @@ namespace METV5
 			// FileShare.ReadWrite lets this open a log that another writer still holds open.
 			FileStream fs = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
 			BinaryReader reader = new BinaryReader(fs, System.Text.Encoding.Default);
-			int i;
-			// If the length does not fit in an int, TryParse leaves i at 0, no bytes are read, and
-			// the empty array is reported as UTF-8.
-			int.TryParse(fs.Length.ToString(), out i);
-			byte[] ss = reader.ReadBytes(i);
-			
-			// IsUTF8Bytes runs first, so pure ASCII and any BOM-less valid UTF-8 come back as
-			// UTF8. An empty file also returns true here, so the short-circuit means ss[0] is
-			// never read for it. A non-empty file under three bytes that fails the check indexes
-			// past the end and throws, and OpenLogFile catches that.
-			if (IsUTF8Bytes(ss) || (ss[0] == 0xEF && ss[1] == 0xBB && ss[2] == 0xBF))
+			try
 			{
-				r = Encoding.UTF8;
+				int i;
+				// If the length does not fit in an int, TryParse leaves i at 0, no bytes are read, and
+				// the empty array is reported as UTF-8.
+				int.TryParse(fs.Length.ToString(), out i);
+				byte[] ss = reader.ReadBytes(i);
+
+				// IsUTF8Bytes runs first, so pure ASCII and any BOM-less valid UTF-8 come back as
+				// UTF8. An empty file also returns true here, so the short-circuit means ss[0] is
+				// never read for it. A non-empty file under three bytes that fails the check indexes
+				// past the end and throws, and OpenLogFile catches that.
+				if (IsUTF8Bytes(ss) || (ss[0] == 0xEF && ss[1] == 0xBB && ss[2] == 0xBF))
+				{
+					r = Encoding.UTF8;
+				}
+				else if (ss[0] == 0xFE && ss[1] == 0xFF && ss[2] == 0x00)
+				{
+					r = Encoding.BigEndianUnicode;
+				}
+				else if (ss[0] == 0xFF && ss[1] == 0xFE)
+				{
+					r = Encoding.Unicode;
+				}
 			}
-			else if (ss[0] == 0xFE && ss[1] == 0xFF && ss[2] == 0x00)
+			finally
 			{
-				r = Encoding.BigEndianUnicode;
+				reader.Close();
+				fs.Close();
+				fs.Dispose();
 			}
-			else if (ss[0] == 0xFF && ss[1] == 0xFE && ss[2] == 0x41)
-			{
-				r = Encoding.Unicode;
-			}
-			reader.Close();
-			fs.Close();
-			fs.Dispose();
 			return r;
 		}
 
@@ -821,8 +828,13 @@ namespace METV5
 			}
 			else
 			{
-				// When there is no second motor, these 16 commas leave the motor-2 fields empty.
-				content += ",,,,,,,,,,,,,,,,";
+				// When there is no second motor, the motor-2 fields stay empty: 15, or 16 with the
+				// photoelectric speed column.
+				content += ",,,,,,,,,,,,,,,";
+				if (this.photoElectricityEnable)
+				{
+					content += ",";
+				}
 			}
 
 			/*8路赋值 环境温度*/

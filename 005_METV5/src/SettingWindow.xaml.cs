@@ -370,7 +370,7 @@ namespace METV5
                 txtSpeedRatio.Text = speedRatio;
 
                 //初始化第一页颜色配制
-                ChangeTheme(comb_sysColor.Text, "Steel");
+                ChangeTheme(comb_sysColor.Text, "BaseLight");
             }
             catch
             {

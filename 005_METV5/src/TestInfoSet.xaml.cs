@@ -24,9 +24,11 @@ namespace METV5
 
         private void btn_saveTestInfo_Click(object sender, RoutedEventArgs e)
         {
-            // The result of the save is ignored, so the window closes even if writing fails.
-            SaveTestInfo();
-            this.Close();
+            // The window stays open when writing fails, so the test info can be saved again.
+            if (SaveTestInfo())
+            {
+                this.Close();
+            }
         }
 
         /// <summary>
@@ -80,6 +82,7 @@ namespace METV5
             catch (Exception e)
             {
                 String errorMessage = e.Message;
+                ToolFunction.ShowMessage(errorMessage);
             }
             return flag;
 

@@ -164,6 +164,10 @@ namespace MILETEC.Tests.Device
                 Assert.Contains(",10.00,1100,11.10,", lines[lines.Length - 1]);
                 Assert.Contains(",20.00,1200,22.20,", lines[lines.Length - 1]);
                 Assert.Equal(14, lines.Length);
+                // with no second-device sample the D2 fields are left empty, one per D2 column
+                bench.proctrol.Log.WriteLogNew(bench.proctrol.pDataOld, null);
+                lines = File.ReadAllLines(path);
+                Assert.Equal(lines[12].Split(',').Length, lines[14].Split(',').Length);
             }
             finally
             {

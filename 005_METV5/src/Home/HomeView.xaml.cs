@@ -228,7 +228,8 @@ namespace METV5.Home
         private bool showTestInfo = false;
         /// <summary>
         /// Mirrors the lock state the device reports and switches the whole control panel to match.
-        /// Locking also zeroes the throttle slider and stops recording through DataSaveFlag.
+        /// Locking also zeroes the throttle and speed sliders and stops recording through
+        /// DataSaveFlag.
         /// </summary>
         public bool ThroLocked_Monitor
         {
@@ -241,6 +242,7 @@ namespace METV5.Home
                     button_ThrottleLockUnlock.Content = StringResource.btn_ThroUnlock;
                     button_ThrottleLockUnlock.IsEnabled = true;
                     slider_Throttle.Value = 0;
+                    slider_Speed.Value = 0;
                     slider_Throttle.IsEnabled = false;
                     throSliderPanel.IsEnabled = false;
                     // While locked, parameter editing in settings is allowed; while unlocked, it
@@ -2433,7 +2435,8 @@ namespace METV5.Home
                 comb_PortName.Text = comport1;
                 comb_PortName2.ItemsSource = serPorts;
                 comb_PortName2.Text = comport2;
-                if (TestBench.Mode == 1 || TestBench.Mode == 3)
+                // A bench already connected keeps its port; a new port is opened only when none is.
+                if ((TestBench.Mode == 1 || TestBench.Mode == 3) && !comConnected)
                 {
                     OpenPort(comport1);
                 }
@@ -3415,7 +3418,14 @@ namespace METV5.Home
                 if (SFD.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                 {
                     string savapath = SFD.FileName;
-                    File.Copy(proctrol.Log.FilePath, savapath, true);
+                    try
+                    {
+                        File.Copy(proctrol.Log.FilePath, savapath, true);
+                    }
+                    catch (Exception ex)
+                    {
+                        ToolFunction.ShowMessage(ex.Message);
+                    }
                 }
             }
             else
