@@ -14,7 +14,7 @@ namespace MILETEC.MET.DataAnalyse
     {
         private LogHelper log = new LogHelper();
         private int timeHours = 1;
-        private bool isAddHour = true;
+        private bool isAddHour = false;
         public string FileUrl { get; set; } = "";
         /// <summary>
         /// 文件的所有记录
@@ -78,10 +78,10 @@ namespace MILETEC.MET.DataAnalyse
                                         // row.
                                         isAddHour = true;
                                     }
-                                    // This state lives on the instance and is never reset here, so
-                                    // rows must be read in file order, and reading a second file
-                                    // goes on from the first file's hour count. Example: "59:59.9"
-                                    // then "0:00.1" moves timeHours from 1 to 2.
+                                    // This state lives on the instance and OpenLogFile resets it, so
+                                    // rows must be read in file order and each file starts in hour
+                                    // 1. Example: "59:59.9" then "0:00.1" moves timeHours from 1
+                                    // to 2.
                                     if (isAddHour && hour == 0)
                                     {
                                         isAddHour = false;
@@ -111,13 +111,11 @@ namespace MILETEC.MET.DataAnalyse
                                     pd.Vol = Convert.ToDouble(stringArr[DicTitleIndex[ConstValues.volSeriesName]]);
                                 }else
                                 {
-                                     // This overwrites the shared static title name. From now on
-                                     // every other reader, InitItemDict, GetV and the "D2 "
-                                     // lookups use "Vol - V" for the whole process.
-                                     ConstValues.volSeriesName = "Vol - V";
-                                    if (DicTitleIndex.ContainsKey(ConstValues.volSeriesName))
+                                     // A log may title voltage "Vol - V" instead; the shared title
+                                     // name stays as it is for the next file.
+                                    if (DicTitleIndex.ContainsKey("Vol - V"))
                                     {
-                                        pd.Vol = Convert.ToDouble(stringArr[DicTitleIndex[ConstValues.volSeriesName]]);
+                                        pd.Vol = Convert.ToDouble(stringArr[DicTitleIndex["Vol - V"]]);
                                     }
                                 }
                                 pd.Current = Convert.ToDouble(stringArr[DicTitleIndex[ConstValues.currentSeriesName]]);
@@ -480,9 +478,10 @@ namespace MILETEC.MET.DataAnalyse
                 // or the system ANSI code page.
                 Encoding FileEncoding = GetType(flieName);
                 StreamReader sr = new StreamReader(flieName, FileEncoding);
-                // Old content is cleared only after the reader has opened, so a file that fails to
-                // open leaves the previous lines in place.
+                // A file that fails to open or read leaves no lines (see the catch below).
                 FileContent.Clear();
+                timeHours = 1;
+                isAddHour = false;
                 string line;
                 while ((line = sr.ReadLine()) != null)
                 {
@@ -496,10 +495,11 @@ namespace MILETEC.MET.DataAnalyse
             }
             catch (Exception ex)
             {
+                FileContent.Clear();
             }
 
-            // On failure the error is swallowed and the caller gets whatever FileContent holds,
-            // possibly a partly loaded file.
+            // On failure the caller gets no lines, so a missing, locked or unreadable file is
+            // rejected rather than taken for the log loaded before it.
             return FileContent;
         }
         public Encoding GetType(string fileName)
@@ -511,28 +511,34 @@ namespace MILETEC.MET.DataAnalyse
             // FileShare.ReadWrite lets the log be opened while another writer still has it open.
             FileStream fs = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
             BinaryReader r = new BinaryReader(fs, System.Text.Encoding.Default);
-            int i;
-            // The whole file is read into memory to check it. A length above int.MaxValue fails
-            // TryParse and leaves i at 0, so no bytes are read.
-            int.TryParse(fs.Length.ToString(), out i);
-            byte[] ss = r.ReadBytes(i);
-            // The UTF-8 scan runs before the BOM checks, so a valid UTF-8 file wins even without a
-            // BOM. An empty or very short file makes ss[0] to ss[2] throw IndexOutOfRange.
-            if (IsUTF8Bytes(ss) || (ss[0] == 0xEF && ss[1] == 0xBB && ss[2] == 0xBF))
+            try
             {
-                reVal = Encoding.UTF8;
+                int i;
+                // The whole file is read into memory to check it. A length above int.MaxValue fails
+                // TryParse and leaves i at 0, so no bytes are read.
+                int.TryParse(fs.Length.ToString(), out i);
+                byte[] ss = r.ReadBytes(i);
+                // The UTF-8 scan runs before the BOM checks, so a valid UTF-8 file wins even without a
+                // BOM. An empty or very short file makes ss[0] to ss[2] throw IndexOutOfRange.
+                if (IsUTF8Bytes(ss) || (ss[0] == 0xEF && ss[1] == 0xBB && ss[2] == 0xBF))
+                {
+                    reVal = Encoding.UTF8;
+                }
+                else if (ss[0] == 0xFE && ss[1] == 0xFF && ss[2] == 0x00)
+                {
+                    reVal = Encoding.BigEndianUnicode;
+                }
+                else if (ss[0] == 0xFF && ss[1] == 0xFE)
+                {
+                    reVal = Encoding.Unicode;
+                }
             }
-            else if (ss[0] == 0xFE && ss[1] == 0xFF && ss[2] == 0x00)
+            finally
             {
-                reVal = Encoding.BigEndianUnicode;
+                r.Close();
+                fs.Close();
+                fs.Dispose();
             }
-            else if (ss[0] == 0xFF && ss[1] == 0xFE && ss[2] == 0x41)
-            {
-                reVal = Encoding.Unicode;
-            }
-            r.Close();
-            fs.Close();
-            fs.Dispose();
             return reVal;
         }
         /// <summary>
@@ -758,6 +764,7 @@ namespace MILETEC.MET.DataAnalyse
         /// </summary>
         public void CreateFile(string path, double airTemp, double airHum, double airPress, double airQulity)
         {
+            StreamWriter sw = null;
             try
             {
                 // FilePath is set before the write so later WriteStr calls append to this file
@@ -769,7 +776,7 @@ namespace MILETEC.MET.DataAnalyse
                 }
                 // The file is always new: an existing file is deleted first, so append mode only
                 // affects the empty file.
-                StreamWriter sw = new StreamWriter(path, true, Encoding.UTF8);
+                sw = new StreamWriter(path, true, Encoding.UTF8);
 
                 //填充Log文件说明部分
                 string[,] arratLog = new string[12, 7];
@@ -807,7 +814,7 @@ namespace MILETEC.MET.DataAnalyse
                 //填充数据部分
                 string line = "序号";
                 // The title row takes titleArr from the last ReadLogTitle call, so a log must be
-                // opened first or this throws and is swallowed. Column 0 is replaced by "序号", and
+                // opened first or this throws and the error is shown. Column 0 is replaced by "序号", and
                 // the four ambient columns are left out because they are now in the header.
                 for (int i = 0; i < titleArr.Length; i++)
                 {
@@ -820,11 +827,15 @@ namespace MILETEC.MET.DataAnalyse
                     line += "," + titleArr[i];
                 }
                 sw.WriteLine(line);
-                sw.Close();
 
             }
             catch (Exception ex)
             {
+                ToolFunction.ShowMessage(ex.Message);
+            }
+            finally
+            {
+                sw?.Close();
             }
         }
         /// <summary>

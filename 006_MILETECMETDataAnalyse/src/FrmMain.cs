@@ -1357,6 +1357,7 @@ namespace MILETEC.MET.DataAnalyse
                     plotLine.Channels.Trace[i].Click += new MouseEventHandler(FrmMonDataQuery_Click);
                     plotLine.Channels.Trace[i].MouseMove += ChartShowInfo;
                     plotLine.Channels.Trace[i].DataPointClick += ChartShowInfo2;
+                    plotLine.Click -= plotClick;
                     plotLine.Click += plotClick;
                     // The range is seeded from the first row, not from 0, so a curve that is
                     // entirely negative or entirely above zero gets its true range.
@@ -1445,7 +1446,6 @@ namespace MILETEC.MET.DataAnalyse
                         plotYAxis.GridLines.Visible = false;
                     }
 
-                    plotYAxis.Visible = true;
                     plotLine.YAxes.Add(plotYAxis);
 
                     // Reset before the next item, which re-seeds them from its first row.
@@ -1739,6 +1739,10 @@ namespace MILETEC.MET.DataAnalyse
                     // 当前记录的最大时间大于源数据中的时间后不做任何操作
                     if (time1 <= Convert.ToInt32(datlist[i].Time1))
                     {
+                        // After a gap in the data the window starts at the row where it resumes,
+                        // so no window is empty.
+                        if (datlist[i].Time1 >= time1 + timeSpan * 10)
+                            time1 = datlist[i].Time1;
                         // Window width is timeSpan * 10 Time1 units, used both as the row limit
                         // and the time limit. Example: timeSpan 0.5 gives a width of 5, so at most
                         // rows i..i+4 whose Time1 is below time1 + 5.
@@ -1780,8 +1784,8 @@ namespace MILETEC.MET.DataAnalyse
                         pdata.GetValueFromArry(subSum);
 
                         datlist1.Add(pdata);
-                        // The next window starts exactly one width later, wherever the data
-                        // resumes. Convert.ToUInt32 rounds the width to a whole number, so 2.5
+                        // The next window starts one width later, or where the data resumes after
+                        // a gap. Convert.ToUInt32 rounds the width to a whole number, so 2.5
                         // becomes 2, while the window test above still uses 2.5.
                         time1 += Convert.ToUInt32(timeSpan * 10);
                         datlistAverage.Clear();
@@ -1811,6 +1815,8 @@ namespace MILETEC.MET.DataAnalyse
                     // 当前记录的最大时间大于源数据中的时间后不做任何操作
                     if (time1 <= Convert.ToInt32(datlist[i].Time1))
                     {
+                        if (datlist[i].Time1 >= time1 + timeSpan * 10)
+                            time1 = datlist[i].Time1;
                         for (int j = i; j < i + timeSpan * 10; j++)
                         {
                             if (j < datlist.Count)
@@ -1856,6 +1862,8 @@ namespace MILETEC.MET.DataAnalyse
                     // 当前记录的最大时间大于源数据中的时间后不做任何操作
                     if (time1 <= Convert.ToInt32(datlist[i].Time1))
                     {
+                        if (datlist[i].Time1 >= time1 + timeSpan * 10)
+                            time1 = datlist[i].Time1;
                         for (int j = i; j < i + timeSpan * 10; j++)
                         {
                             if (j < datlist.Count)
@@ -1976,7 +1984,7 @@ namespace MILETEC.MET.DataAnalyse
             pdataListV2.Clear();
             pdataListV3.Clear();
             // Target rotation speeds from the INI, default 1000, 2000 and 3000. A value that fails
-            // to parse stops the loop, leaving it and later targets at 0.
+            // to parse is shown and the analysis stops.
             string speedStr = iniConfig.ReadValue("system","speedVStr", "1000,2000,3000");
 
             string[] arrays = speedStr.Split(',');
@@ -1989,7 +1997,11 @@ namespace MILETEC.MET.DataAnalyse
                     speedV[i] = Convert.ToDouble(arrays[i]);
                 }
             }
-            catch { }
+            catch (Exception ex)
+            {
+                MessageBox.Show(speedStr + "：" + ex.Message);
+                return;
+            }
 
             double[] fanweiArray = new double[4];
             // Bounds for Pull, Torque and Current. They start at 0..9999 and carry over to the

@@ -80,6 +80,45 @@ namespace MILETEC.Tests.DataAnalyse
             }
         }
 
+        // A log that titles voltage "Vol - V" is read, and so is the standard title in the next log.
+        [Fact]
+        public void VoltageReadUnderEitherTitleInTurn()
+        {
+            using (AnalyseSite site = new AnalyseSite())
+            {
+                string standard = site.WriteLog(Steps((50, 30)));
+                string other = site.WriteLog(Steps((50, 30)));
+                string[] lines = File.ReadAllLines(other);
+                lines[12] = lines[12].Replace(ConstValues.volSeriesName, "Vol - V");
+                File.WriteAllLines(other, lines);
+                Assert.Equal(12, Table(site.Open(other))[0].Vol);
+                Assert.Equal(12, Table(site.Open(standard))[0].Vol);
+            }
+        }
+
+        // Times saved without the hour ("mm:ss.f") count hours from 1 in each file, one more at each wrap of the minutes.
+        [Fact]
+        public void ShortTimesCountHoursFromOneInEachFile()
+        {
+            using (AnalyseSite site = new AnalyseSite())
+            {
+                string file = site.WriteLog(Steps((50, 30)));
+                List<string> lines = File.ReadAllLines(file).ToList();
+                for (int i = 0; i < 30; i++)
+                {
+                    string[] cells = lines[13 + i].Split(',');
+                    cells[1] = (i / 10 == 1 ? "59" : "00") + ":0" + (i % 10) + ".0";
+                    lines[13 + i] = string.Join(",", cells);
+                }
+                File.WriteAllLines(file, lines);
+                FrmMain frm = site.Open(file);
+                Assert.Equal(new[] { 1, 1, 2 }, new[] { 0, 10, 20 }.Select(i => Table(frm)[i].AVGTime.Hour));
+                site.Dialogs.FileName = file;
+                Get<ToolStripMenuItem>(frm, "TSMenuIFile").PerformClick();
+                Assert.Equal(1, Table(frm)[0].AVGTime.Hour);
+            }
+        }
+
         // Job 3: a checked curve is drawn, saved to the INI and checked again at the next start, no other with it; at 10 the rest are disabled.
         [Fact]
         public void CheckedCurvesAreSavedRestoredAndLimitedToTen()
@@ -122,7 +161,8 @@ namespace MILETEC.Tests.DataAnalyse
             }
         }
 
-        // Job 5: a 1 s period (10 samples) gives one row per period: the average, maximum or minimum of its pulls 500..509.
+        // Job 5: a 1 s period (10 samples) gives one row per period: the average, maximum or minimum of its pulls 500..509;
+        // after a gap in the samples the next period starts where they resume.
         [Theory]
         [InlineData(0, 504.5)]
         [InlineData(1, 509)]
@@ -131,7 +171,14 @@ namespace MILETEC.Tests.DataAnalyse
         {
             using (AnalyseSite site = new AnalyseSite())
             {
-                FrmMain frm = site.Open(site.WriteLog(Steps((50, 10), (50, 10), (50, 10))));
+                string file = site.WriteLog(Steps((50, 10), (50, 10), (50, 10)));
+                List<string> lines = File.ReadAllLines(file).ToList();
+                for (int i = 33; i < 43; i++)
+                {
+                    lines[i] = (i + 83) + lines[i].Substring(lines[i].IndexOf(','));
+                }
+                File.WriteAllLines(file, lines);
+                FrmMain frm = site.Open(file);
                 Get<ComboBox>(frm, "comb_cycle").SelectedItem = "1";
                 Get<ComboBox>(frm, "comb_Fliter").SelectedIndex = filter;
                 Get<Button>(frm, "btn_Apply").PerformClick();
@@ -175,6 +222,12 @@ namespace MILETEC.Tests.DataAnalyse
                     File.WriteAllLines(site.Dialogs.FileName, new[] { "a", "b", "c" });
                     Get<ToolStripMenuItem>(frm, "TSMenuIFile").PerformClick();
                     Assert.Single(site.Dialogs.Messages);
+                    Assert.Equal(file, Get<ToolStripStatusLabel>(frm, "toolStripStatusLabel9").Text);
+                    // so is a log cut off inside a character, which cannot be read
+                    site.Dialogs.FileName = site.TempFile(".csv");
+                    File.WriteAllBytes(site.Dialogs.FileName, File.ReadAllBytes(file).Concat(new byte[] { 0xE6 }).ToArray());
+                    Get<ToolStripMenuItem>(frm, "TSMenuIFile").PerformClick();
+                    Assert.Equal(2, site.Dialogs.Messages.Count);
                     Assert.Equal(file, Get<ToolStripStatusLabel>(frm, "toolStripStatusLabel9").Text);
                     string report = site.TempFile(".xlsx");
                     site.Dialogs.FileName = report;
