@@ -638,8 +638,8 @@ namespace MILETEC.MET.DataAnalyse
         /// </summary>
         public bool ReadLogTitle(Dictionary<string, RTData> RTItemInfo)
         {
-            // ItemStr is rebuilt first because its keys come from ConstValues names, which ReadLog
-            // may change at run time.
+            // ItemStr is rebuilt first because its keys come from ConstValues names, which the
+            // language setting may change.
             InitItemDict();
             bool FileIsValid = true;
             DicTitleIndex.Clear();//文件更改后，要重新读取
@@ -878,8 +878,9 @@ namespace MILETEC.MET.DataAnalyse
             string iin = "";
             // Decimal places vary per column, such as f0 for pull and speed and f3 for torque. The
             // four ambient branches are never reached from WriteLog because it skips those titles.
-            // No "D2 " or engine titles are handled here.
-            if (titleName == ConstValues.volSeriesName)
+            // No "D2 " or engine titles are handled here. Voltage may be titled "Vol - V" too, as in
+            // ReadLog.
+            if (titleName == ConstValues.volSeriesName || titleName == "Vol - V")
                 iin = pdata.Vol.ToString("f2");
             else if (titleName == ConstValues.currentSeriesName)
                 iin = pdata.Current.ToString("f2");

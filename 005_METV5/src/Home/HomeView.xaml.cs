@@ -2435,8 +2435,9 @@ namespace METV5.Home
                 comb_PortName.Text = comport1;
                 comb_PortName2.ItemsSource = serPorts;
                 comb_PortName2.Text = comport2;
-                // A bench already connected keeps its port; a new port is opened only when none is.
-                if ((TestBench.Mode == 1 || TestBench.Mode == 3) && !comConnected)
+                // A bench that is connected and answering keeps its port; a new port is opened
+                // only when none is, or when the bench has stopped answering (unplugged).
+                if ((TestBench.Mode == 1 || TestBench.Mode == 3) && !(comConnected && connectFlg))
                 {
                     OpenPort(comport1);
                 }
