@@ -441,8 +441,6 @@ namespace MILETEC.Model
                         // Slot 25 holds ToBinary's value, so DateTime.FromBinary reads back the
                         // ticks and the Kind together.
                         long l = (long)doubleArry[25];
-                        DateTime d = new DateTime();
-                        long l2 = d.ToBinary();
                         // If the value is out of range for a DateTime, the exception is swallowed
                         // and AVGTime keeps its earlier value.
                         this.AVGTime = DateTime.FromBinary(l);
