@@ -2,6 +2,7 @@ namespace MILETEC.Model
 {
     /// <summary>
     /// These numbers are command codes sent to the device; existing values must keep their numbers.
+    /// The numbers run from 1 to 28 with no gaps, and 0 is not a command.
     /// </summary>
     public enum CMD : int
     {
@@ -17,9 +18,6 @@ namespace MILETEC.Model
         /// 锁定油门
         /// </summary>
         ThrottleLock = 6,
-        /// <summary>
-        /// The numbers run from 1 to 28 with no gaps, and 0 is not a command.
-        /// </summary>
         DevRoboot = 7,
         SetThrottleRange =8,
         /// <summary>
@@ -57,6 +55,7 @@ namespace MILETEC.Model
         SetPullType = 17,
 
         //硬件级别设置命令
+        // Codes 18 to 25 are hardware-level settings, as opposed to the operating commands below 18.
         /// <summary>
         /// 硬件软件版本
         /// </summary>
@@ -69,10 +68,6 @@ namespace MILETEC.Model
         /// 动态测试
         /// </summary>
         SetArm = 20,
-        /// <summary>
-        /// Codes 18 to 25 are hardware-level settings, as opposed to the operating commands below
-        /// 18.
-        /// </summary>
         SetHardVersion = 21,
         /// <summary>
         /// 传感器零点余量

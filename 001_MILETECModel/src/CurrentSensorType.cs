@@ -2,13 +2,11 @@ namespace MILETEC.Model
 {
     /// <summary>
     /// 电流传感器类型
+    /// The numbers are the device codes sent with SetCurrentType and stored in
+    /// ParameterData.CurrentSensorType. They are not in order of range: 200U is 3, after 50U.
     /// </summary>
     public enum CurrentSensorType:int
     {
-        /// <summary>
-        /// The numbers are the device codes sent with SetCurrentType and stored in
-        /// ParameterData.CurrentSensorType. They are not in order of range: 200U is 3, after 50U.
-        /// </summary>
         Sensor150U = 0,//电流计型号150U
         Sensor100U = 1,//电流计型号100U
         Sensor50U = 2,//电流计型号50U

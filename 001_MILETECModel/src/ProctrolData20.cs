@@ -379,7 +379,7 @@ namespace MILETEC.Model
             /// <param name="doubleArry"></param>
             public void GetValueFromArry(double[] doubleArry)
             {
-                // Arrays of 25 or fewer entries change nothing, so every field keeps its earlier
+                // Arrays of 24 or fewer entries change nothing, so every field keeps its earlier
                 // value.
                 if (doubleArry.Length > 24)//如果值不对，默认为0值
                 {
@@ -412,7 +412,7 @@ namespace MILETEC.Model
                     this.AirQulity = Math.Round(doubleArry[23], 2);
                     this.LightSpeedV = Math.Round(doubleArry[24], 0);
 
-                    // Arrays of 25 to 43 entries fill channel one only, and the channel-two fields
+                    // Arrays of 25 to 42 entries fill channel one only, and the channel-two fields
                     // keep their earlier values.
                     if (doubleArry.Length > 42)
                     {
@@ -439,11 +439,9 @@ namespace MILETEC.Model
                     try
                     {
                         // Slot 25 holds ToBinary's value, so DateTime.FromBinary reads back the
-                        // ticks and the Kind together.
-                        long l = (long)doubleArry[25];
-                        // If the value is out of range for a DateTime, the exception is swallowed
-                        // and AVGTime keeps its earlier value.
-                        this.AVGTime = DateTime.FromBinary(l);
+                        // ticks and the Kind together. If the value is out of range for a
+                        // DateTime, the exception is swallowed and AVGTime keeps its earlier value.
+                        this.AVGTime = DateTime.FromBinary((long)doubleArry[25]);
                     }
                     catch (Exception)
                     { }
