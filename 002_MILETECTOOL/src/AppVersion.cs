@@ -34,9 +34,8 @@ namespace MILETEC.TOOL
 
                
                 }
-                catch(Exception ex)
+                catch(Exception)
                 {
-                    string err = ex.Message;
                 }
 
                 return csVersion;

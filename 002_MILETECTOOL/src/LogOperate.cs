@@ -362,7 +362,7 @@ namespace MILETEC.TOOL
        public  Encoding GetType(string fileName)  
        {           
             //UTF-8 BOM 文件开头有 0xEF 0xBB 0xBF  
-            byte[] ByteUTF7= new byte[] { 0xEF, 0xBB,0xBF };  
+            byte[] ByteUTF8= new byte[] { 0xEF, 0xBB,0xBF };  
 												 
             //FE FF 表示该文本文件采用big endian 的Unicode 存储  
             byte[] ByteBEUnicode = new byte[] { 0xFE, 0xFF, 0x00 };  
@@ -377,8 +377,8 @@ namespace MILETEC.TOOL
             try
             {
                 // The whole file is read into memory.
-                int.TryParse(fs.Length.ToString(), out int tmpInt);
-                byte[] byteText = br.ReadBytes(tmpInt);
+                int.TryParse(fs.Length.ToString(), out int length);
+                byte[] byteText = br.ReadBytes(length);
 
                 if (IsUTF8Bytes(byteText) || (byteText[0] == 0xEF && byteText[1] == 0xBB && byteText[2] == 0xBF))
                 {
@@ -413,7 +413,7 @@ namespace MILETEC.TOOL
 			byte curByte;//当前分析的字节.  
 			for (int i = 0; i < data.Length; i++)
 			{
-				curByte = (byte)data[i];
+				curByte = data[i];
 				if (charByteCounter == 1)
 				{
 					if (curByte >= 0x80)
@@ -478,7 +478,7 @@ namespace MILETEC.TOOL
             }
             catch (Exception  ex)
             {
-                ToolFunction.ShowMessage(ex.Message.ToString());
+                ToolFunction.ShowMessage(ex.Message);
 
                 return list;
             }

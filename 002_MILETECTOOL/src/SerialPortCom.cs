@@ -15,11 +15,10 @@ namespace MILETEC.TOOL
 
         private int OpenPortErrCount = 0;
         private DateTime dtOpenPortErrTime = DateTime.Now.AddMinutes(-1);
-       DateTime dtnow=DateTime.Now;
 
         public SerialPortCom(SingleArgs para)
         {
-            SerialPort tmpPort = new SerialPort()
+            _port = new SerialPort()
             {
                 PortName = para.PortName,
                 BaudRate = para.BaudRate,
@@ -30,8 +29,6 @@ namespace MILETEC.TOOL
                 RtsEnable = true,
                 DtrEnable = true,
             };
-            
-            _port = tmpPort;
 
         }
 
@@ -65,7 +62,6 @@ namespace MILETEC.TOOL
                     OpenPortErrCount = 0;
                 }
 
-                dtnow = DateTime.Now;
                 // The error time starts a minute in the past, so the very first failure is always
                 // rethrown.
                 if ((DateTime.Now - dtOpenPortErrTime).TotalSeconds > 30)

@@ -136,14 +136,14 @@ namespace MILETEC.TOOL
 
             //文件名检查
             String nameNoType = types + datatime;
-            int flag = 0;
+            int suffix = 0;
             String fileName = nameNoType;
             // Adds "-1", "-2" and so on until a free name is found, for example
             // Serial24-05-01-10-30-1.csv when the plain name exists.
             while (File.Exists(LogDataFullPath + Path.DirectorySeparatorChar + fileName + ".csv"))
             {
-                flag++;
-                fileName = nameNoType + "-" + flag;
+                suffix++;
+                fileName = nameNoType + "-" + suffix;
             }
 
             // Only the name is reserved here, and the file itself is not created, so two calls
@@ -156,9 +156,6 @@ namespace MILETEC.TOOL
         /// <returns>文件夹路径</returns>
         public static string GetLogDataFullPath()
         {
-            //测试时间+测试图像
-            string datatime = DateTime.Now.ToString("yy-MM-dd-HH-mm");
-
             //文件夹
             string LogDataFullPath = GetUserDataDirectory() + Path.DirectorySeparatorChar + "Log";
 
