@@ -396,20 +396,20 @@ namespace MILETEC.MET.DataAnalyse
                                 // Engine values need the "DT" title and more than 30 fields. Every
                                 // other engine title listed here must then be present, or the row
                                 // returns null.
-                                if (DicTitleIndex.ContainsKey("DT") && stringArr.Count > 30)
+                                if (DicTitleIndex.ContainsKey(ConstValues.HF_DT) && stringArr.Count > 30)
                                 {
 
-                                    pd.hfAimSpeed = Convert.ToDouble(stringArr[DicTitleIndex["期望转速"]]);
-                                    pd.hfAirPress = Convert.ToDouble(stringArr[DicTitleIndex["大气压"]]);
-                                    pd.hfDT = Convert.ToDouble(stringArr[DicTitleIndex["DT"]]);
-                                    pd.hfMK = Convert.ToDouble(stringArr[DicTitleIndex["MK"]]);
-                                    pd.hfPWM = Convert.ToDouble(stringArr[DicTitleIndex["PWM"]]);
-                                    pd.hfRPM = Convert.ToDouble(stringArr[DicTitleIndex["发动机转速"]]);
-                                    pd.hfStatus = Convert.ToDouble(stringArr[DicTitleIndex["状态码"]]);
-                                    pd.hfTEMPairIN = Convert.ToDouble(stringArr[DicTitleIndex["进气温度"]]);
-                                    pd.hfTEMPmotor = Convert.ToDouble(stringArr[DicTitleIndex["缸体温度"]]);
-                                    pd.hfThrottleV = Convert.ToDouble(stringArr[DicTitleIndex["节气门开度"]]);
-                                    pd.hfVOL = Convert.ToDouble(stringArr[DicTitleIndex["电池电压"]]);
+                                    pd.hfAimSpeed = Convert.ToDouble(stringArr[DicTitleIndex[ConstValues.HFaimSpeed]]);
+                                    pd.hfAirPress = Convert.ToDouble(stringArr[DicTitleIndex[ConstValues.HFairPressure]]);
+                                    pd.hfDT = Convert.ToDouble(stringArr[DicTitleIndex[ConstValues.HF_DT]]);
+                                    pd.hfMK = Convert.ToDouble(stringArr[DicTitleIndex[ConstValues.HF_MK]]);
+                                    pd.hfPWM = Convert.ToDouble(stringArr[DicTitleIndex[ConstValues.HF_PWM]]);
+                                    pd.hfRPM = Convert.ToDouble(stringArr[DicTitleIndex[ConstValues.HFspeed]]);
+                                    pd.hfStatus = Convert.ToDouble(stringArr[DicTitleIndex[ConstValues.HFstatus]]);
+                                    pd.hfTEMPairIN = Convert.ToDouble(stringArr[DicTitleIndex[ConstValues.HFAirTemp_in]]);
+                                    pd.hfTEMPmotor = Convert.ToDouble(stringArr[DicTitleIndex[ConstValues.HFblockTemp]]);
+                                    pd.hfThrottleV = Convert.ToDouble(stringArr[DicTitleIndex[ConstValues.HFThrottle]]);
+                                    pd.hfVOL = Convert.ToDouble(stringArr[DicTitleIndex[ConstValues.HFbatVol]]);
                                 }
 
                                 #endregion
@@ -746,17 +746,17 @@ namespace MILETEC.MET.DataAnalyse
             ItemStr.Add("D2 "+ConstValues.powerLossWHSeriesName, "PowerLossWH2");
             ItemStr.Add("D2 "+ConstValues.powerSeriesName, "SysPower2");
             ItemStr.Add("D2 "+ConstValues.rpmPhotoelectricityName, "LightSpeedV2");
-            ItemStr.Add("节气门开度", "hfThrottleV");
-            ItemStr.Add("发动机转速", "hfRPM");
-            ItemStr.Add("缸体温度", "hfTEMPmotor");
-            ItemStr.Add("进气温度", "hfTEMPairIN");
-            ItemStr.Add("DT", "hfDT");
-            ItemStr.Add("MK", "hfMK");
-            ItemStr.Add("电池电压", "hfVOL");
-            ItemStr.Add("PWM", "hfPWM");
-            ItemStr.Add("期望转速", "hfAimSpeed");
-            ItemStr.Add("大气压", "hfAirPress");
-            ItemStr.Add("状态码", "hfStatus");
+            ItemStr.Add(ConstValues.HFThrottle, "hfThrottleV");
+            ItemStr.Add(ConstValues.HFspeed, "hfRPM");
+            ItemStr.Add(ConstValues.HFblockTemp, "hfTEMPmotor");
+            ItemStr.Add(ConstValues.HFAirTemp_in, "hfTEMPairIN");
+            ItemStr.Add(ConstValues.HF_DT, "hfDT");
+            ItemStr.Add(ConstValues.HF_MK, "hfMK");
+            ItemStr.Add(ConstValues.HFbatVol, "hfVOL");
+            ItemStr.Add(ConstValues.HF_PWM, "hfPWM");
+            ItemStr.Add(ConstValues.HFaimSpeed, "hfAimSpeed");
+            ItemStr.Add(ConstValues.HFairPressure, "hfAirPress");
+            ItemStr.Add(ConstValues.HFstatus, "hfStatus");
 
         }
         /// <summary>
