@@ -33,16 +33,15 @@ namespace MILETEC.MET.DataAnalyse
             // Each call reads one raw line from FileContent; i must be within range or the indexer
             // throws before any try block is entered. Header lines sit at indices 0 to 11 and the
             // title row at 12, so data rows start at index 13.
-            string sg = FileContent[i];
-            if (sg == null || sg == "")
+            string line = FileContent[i];
+            if (line == null || line == "")
                 return null;
             else
             {
                 // Fields are split on plain commas with no quoting, so a value that itself holds a
                 // comma shifts every later column.
-                string[] ArrayA = sg.Split(',');
                 ProctrolData20 pd = new ProctrolData20();
-                List<string> stringArr = ArrayA.ToList();
+                List<string> stringArr = line.Split(',').ToList();
                 if (stringArr.Count > 0)
                 {
                     try
@@ -92,8 +91,7 @@ namespace MILETEC.MET.DataAnalyse
                                     // timeHours reaches 24, which sends the row to the outer
                                     // catch.
                                     var str = timeHours.ToString().PadLeft(2, '0') + ":" + stringArr[1];
-                                    DateTime dt = DateTime.ParseExact(str, "HH:mm:ss.f", System.Globalization.CultureInfo.CurrentCulture);
-                                    pd.AVGTime = dt;//时间
+                                    pd.AVGTime = DateTime.ParseExact(str, "HH:mm:ss.f", System.Globalization.CultureInfo.CurrentCulture);//时间
                                 }
                                 else
                                 {
@@ -786,9 +784,9 @@ namespace MILETEC.MET.DataAnalyse
                 for (int i = 0; i < FileContent.Count && i < 12; i++)
                 {
                     string[] arrStr = FileContent[i].Split(',');
-                    int lengi = 0;
-                    while (lengi < arrStr.Length && lengi < 7) {
-                        arratLog[i, lengi] = arrStr[lengi];lengi++;
+                    int col = 0;
+                    while (col < arrStr.Length && col < 7) {
+                        arratLog[i, col] = arrStr[col];col++;
                     }
                 }
                 // Ambient values go into columns 4 and 5 of lines 6 to 9 and overwrite whatever
@@ -863,8 +861,7 @@ namespace MILETEC.MET.DataAnalyse
                         continue;
                     // A title GetV does not know writes an empty field, so the column count still
                     // matches the title row.
-                    string ii = GetV(pdata, titleArr[i]);
-                    linestr += "," + ii;
+                    linestr += "," + GetV(pdata, titleArr[i]);
                 }
                 catch
                 {
@@ -875,61 +872,61 @@ namespace MILETEC.MET.DataAnalyse
         }
         private string GetV(ProctrolData20 pdata, string titleName)
         {
-            string iin = "";
+            string value = "";
             // Decimal places vary per column, such as f0 for pull and speed and f3 for torque. The
             // four ambient branches are never reached from WriteLog because it skips those titles.
             // No "D2 " or engine titles are handled here. Voltage may be titled "Vol - V" too, as in
             // ReadLog.
             if (titleName == ConstValues.volSeriesName || titleName == "Vol - V")
-                iin = pdata.Vol.ToString("f2");
+                value = pdata.Vol.ToString("f2");
             else if (titleName == ConstValues.currentSeriesName)
-                iin = pdata.Current.ToString("f2");
+                value = pdata.Current.ToString("f2");
             else if (titleName == ConstValues.pullSeriesName)
-                iin = pdata.Pull.ToString("f0");
+                value = pdata.Pull.ToString("f0");
             else if (titleName == ConstValues.torqueName)
-                iin = pdata.Torque.ToString("f3");
+                value = pdata.Torque.ToString("f3");
             else if (titleName == ConstValues.rSpeedSeriesName)
-                iin = pdata.RSpeed.ToString("f0");
+                value = pdata.RSpeed.ToString("f0");
             else if (titleName == ConstValues.pwmOutSeriesName)
-                iin = pdata.PwmOut.ToString("f1");
+                value = pdata.PwmOut.ToString("f1");
             else if (titleName == ConstValues.pwmOutCountSeriesName)
-                iin = pdata.OutPwmV.ToString("f0");
+                value = pdata.OutPwmV.ToString("f0");
             else if (titleName == ConstValues.airSpeedSeriesName)
-                iin = pdata.AirSpeed.ToString("f2");
+                value = pdata.AirSpeed.ToString("f2");
             else if (titleName == ConstValues.tempSeriesName)
-                iin = pdata.Temp.ToString("f1");
+                value = pdata.Temp.ToString("f1");
             else if (titleName == ConstValues.motoEfficiencySeriesName)
-                iin = pdata.MotorRate.ToString("f1");
+                value = pdata.MotorRate.ToString("f1");
             else if (titleName == ConstValues.propellerFEffectSeriesName)
-                iin = pdata.PropellerEffect.ToString("f2");
+                value = pdata.PropellerEffect.ToString("f2");
             else if (titleName == ConstValues.outPutPowerSeriesName)
-                iin = pdata.MotorPower.ToString("f2");
+                value = pdata.MotorPower.ToString("f2");
             else if (titleName == ConstValues.sysPowerEffectSeriesName)
-                iin = pdata.SysPowerEffect.ToString("f2");
+                value = pdata.SysPowerEffect.ToString("f2");
             else if (titleName == ConstValues.allEfficiencySeriesName)
-                iin = pdata.SysRate_Dymanic.ToString("f1");
+                value = pdata.SysRate_Dymanic.ToString("f1");
             else if (titleName == ConstValues.outPutFSeriesName)
-                iin = pdata.PropellerPowerDymanic.ToString("f2");
+                value = pdata.PropellerPowerDymanic.ToString("f2");
             else if (titleName == ConstValues.propellerEfficiencySeriesName)
-                iin = pdata.PropellerRate_Dymanic.ToString("f2");
+                value = pdata.PropellerRate_Dymanic.ToString("f2");
             else if (titleName == ConstValues.powerLossMaHSeriesName)
-                iin = pdata.PowerLossMaH.ToString("f2");
+                value = pdata.PowerLossMaH.ToString("f2");
             else if (titleName == ConstValues.powerLossWHSeriesName)
-                iin = pdata.PowerLossWH.ToString("f2");
+                value = pdata.PowerLossWH.ToString("f2");
             else if (titleName == ConstValues.powerSeriesName)
-                iin = pdata.SysPower.ToString("f2");
+                value = pdata.SysPower.ToString("f2");
             else if (titleName == ConstValues.environmentTempName)
-                iin = pdata.AirTemp.ToString("f2");
+                value = pdata.AirTemp.ToString("f2");
             else if (titleName == ConstValues.airPressureName)
-                iin = pdata.AirPressure.ToString("f2");
+                value = pdata.AirPressure.ToString("f2");
             else if (titleName == ConstValues.humidityName)
-                iin = pdata.AirHumidity.ToString("f2");
+                value = pdata.AirHumidity.ToString("f2");
             else if (titleName == ConstValues.qualityName)
-                iin = pdata.AirQulity.ToString("f2");
+                value = pdata.AirQulity.ToString("f2");
             else if (titleName == ConstValues.rpmPhotoelectricityName)
-                iin = pdata.LightSpeedV.ToString("f2");
+                value = pdata.LightSpeedV.ToString("f2");
 
-            return iin;
+            return value;
 
         }
         /// <summary>
