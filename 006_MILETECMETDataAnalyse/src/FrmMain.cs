@@ -195,19 +195,19 @@ namespace MILETEC.MET.DataAnalyse
             string itemInfosAll = resManagerB.GetString("itemInfo");
             try
             {
-                string[] array = itemInfosAll.Split(',');
-                foreach (string s in array)
+                string[] items = itemInfosAll.Split(',');
+                foreach (string s in items)
                 {
-                    string[] array2 = s.Split('^');
+                    string[] parts = s.Split('^');
                     RTData rtdata = new RTData();
-                    rtdata.PCode = array2[0];
+                    rtdata.PCode = parts[0];
                     // 顺便初始化绘图根据语言初始化其更个名字
-                    rtdata.Title = array2[1];
+                    rtdata.Title = parts[1];
                     try
                     {
-                        if (array2.Length > 2)
+                        if (parts.Length > 2)
                         {
-                            byte[] crl = strToToHexByte(array2[2]);
+                            byte[] crl = strToToHexByte(parts[2]);
                             // A color is applied only when at least three bytes parse. BindChart
                             // uses it only when it is not Color.Empty.
                             if (crl.Length > 2)
@@ -248,19 +248,19 @@ namespace MILETEC.MET.DataAnalyse
         {
 
             string str = "hfThrottleV^节气门开度,hfRPM^发动机转速,hfTEMPmotor^缸体温度,hfTEMPairIN^进气温度,hfDT^DT,hfMK^MK,hfVOL^电池电压,hfAirPress^大气压,hfAimSpeed^期望转速,hfPWM^PWM,hfStatus^状态码";
-            string[] array = str.Split(',');
-            foreach (string s in array)
+            string[] items = str.Split(',');
+            foreach (string s in items)
             {
-                string[] array2 = s.Split('^');
+                string[] parts = s.Split('^');
                 RTData rtdata = new RTData();
-                rtdata.PCode = array2[0];
+                rtdata.PCode = parts[0];
                 // 顺便初始化绘图根据语言初始化其更个名字
-                rtdata.Title = array2[1];
+                rtdata.Title = parts[1];
                 try
                 {
-                    if (array2.Length > 2)
+                    if (parts.Length > 2)
                     {
-                        byte[] crl = strToToHexByte(array2[2]);
+                        byte[] crl = strToToHexByte(parts[2]);
                         if (crl.Length > 2)
                         {
                             rtdata.Color = Color.FromArgb(crl[0], crl[1], crl[2]);
@@ -279,19 +279,19 @@ namespace MILETEC.MET.DataAnalyse
         private void InitDev2Items()
         {
             string str = "PwmOut2^D2油门^c1c1c1,Vol2^D2电压^e0400a,Current2^D2电流^fc0007,Pull2^D2拉力^ffe382,Torque2^D2扭矩^88cdee,RSpeed2^D2换相转速^477f3a,LightSpeedV2^D2光电转速^296e19,Temp2^D2红外温度^506381,SysPower2^D2总电功率^f1b9a8,MotorPower2^D2轴功率^ed830a,MotorRate2^D2电机效率^7893be,PropellerEffect2^D2桨力效^418cf0,SysPowerEffect2^D2系统力效^fcb441,PowerLossMaH2^D2耗电量(mAh)^fcb647,PowerLossWH2^D2耗电量(Wh)^e0400a,AirSpeed2^D2空速^ff6347";
-            string[] array = str.Split(',');
-            foreach (string s in array)
+            string[] items = str.Split(',');
+            foreach (string s in items)
             {
-                string[] array2 = s.Split('^');
+                string[] parts = s.Split('^');
                 RTData rtdata = new RTData();
-                rtdata.PCode = array2[0];
+                rtdata.PCode = parts[0];
                 // 顺便初始化绘图根据语言初始化其更个名字
-                rtdata.Title = array2[1];
+                rtdata.Title = parts[1];
                 try
                 {
-                    if (array2.Length > 2)
+                    if (parts.Length > 2)
                     {
-                        byte[] crl = strToToHexByte(array2[2]);
+                        byte[] crl = strToToHexByte(parts[2]);
                         if (crl.Length > 2)
                         {
                             rtdata.Color = Color.FromArgb(crl[0], crl[1], crl[2]);
@@ -319,9 +319,9 @@ namespace MILETEC.MET.DataAnalyse
             allItemStr= iniConfig.ReadValue("system", "allItemInfo", allItemStr);
             try
             {
-                string[] array = allItemStr.Split(',');
+                string[] items = allItemStr.Split(',');
                 int sortIndex = 0;
-                foreach (string str in array)
+                foreach (string str in items)
                 {
                     // 参数值的值
                     string title = str.Split('^')[1].Split('-')[0].Trim();
@@ -334,16 +334,16 @@ namespace MILETEC.MET.DataAnalyse
 
                         // sortIndex also counts skipped codes, so a checkbox name keeps its code's
                         // position in allItemStr.
-                        CheckBox checkBox1 = new CheckBox() { Name = pcode + sortIndex.ToString(), Text = title, Tag = pcode, Height = 17 };
-                        checkBox1.AutoSize = true;
+                        CheckBox checkBox = new CheckBox() { Name = pcode + sortIndex.ToString(), Text = title, Tag = pcode, Height = 17 };
+                        checkBox.AutoSize = true;
                         // 根据配置文件是否选择
-                        checkBox1.Checked = chartItems.Split(',').Contains(pcode);
+                        checkBox.Checked = chartItems.Split(',').Contains(pcode);
                         // Checked above matches whole items of the saved list. The handler is
                         // attached after Checked is set, so building the panel neither rewrites
                         // the INI nor redraws.
-                        checkBox1.CheckedChanged += CheckBox_CheckedChanged;
+                        checkBox.CheckedChanged += CheckBox_CheckedChanged;
 
-                        flowLayoutPanel1.Controls.Add(checkBox1);
+                        flowLayoutPanel1.Controls.Add(checkBox);
                     }
                     sortIndex++;
                 }
@@ -1243,8 +1243,7 @@ namespace MILETEC.MET.DataAnalyse
             DataGridViewTextBoxColumn dataGridViewTextBoxColumn;
 
             // Every non-empty entry must contain '^'. The code becomes the bound property name.
-            string allItemStr = this.allItemStr;
-            string[] array = allItemStr.Split(',');
+            string[] items = this.allItemStr.Split(',');
 
             dataGridViewTextBoxColumn = new DataGridViewTextBoxColumn();
             dataGridViewTextBoxColumn.HeaderText = "时间";
@@ -1255,13 +1254,13 @@ namespace MILETEC.MET.DataAnalyse
             dataGridViewTextBoxColumn.DefaultCellStyle.Format = "HH:mm:ss.fff";
             dgv.Columns.Add(dataGridViewTextBoxColumn);
             dgv.ColumnHeadersHeight = 50;
-            foreach (string s in array)
+            foreach (string s in items)
             {
                 if (s != "")
                 {
-                    string[] array2 = s.Split('^');
-                    string dataName = array2[0];
-                    string dataTitle = array2[1];
+                    string[] parts = s.Split('^');
+                    string dataName = parts[0];
+                    string dataTitle = parts[1];
 
                     dataGridViewTextBoxColumn = new DataGridViewTextBoxColumn();
                     dataGridViewTextBoxColumn.Name = dataName;
