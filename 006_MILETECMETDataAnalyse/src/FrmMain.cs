@@ -164,8 +164,7 @@ namespace MILETEC.MET.DataAnalyse
                 }
                 else
                 {
-                    string strTemp = resManagerB.GetString("String1");
-                    MessageBox.Show(strTemp);
+                    MessageBox.Show(resManagerB.GetString("String1"));
                     log.OpenLogFile(shownFile, RTItemInfo);
                 }
             }
@@ -809,14 +808,12 @@ namespace MILETEC.MET.DataAnalyse
 
             if (pdataList.Count < 1)
             {
-                string msg1 = resManagerB.GetString("String2");
-                MessageBox.Show(msg1);
+                MessageBox.Show(resManagerB.GetString("String2"));
                 return null;
             }
             if (pdataList.Count < numOfValid)
             {
-                string msg2 = resManagerB.GetString("String3");
-                MessageBox.Show(msg2);
+                MessageBox.Show(resManagerB.GetString("String3"));
                 return null;
             }
 
@@ -836,8 +833,7 @@ namespace MILETEC.MET.DataAnalyse
             {
                 if (pdataList[i].PwmOut2 == lastPwmOut)
                 {
-                    double[] array = pdataList[i].ToDoubleArry();
-                    forAverage2.Add(array);
+                    forAverage2.Add(pdataList[i].ToDoubleArry());
                 }
                 else
                 {
@@ -911,8 +907,7 @@ namespace MILETEC.MET.DataAnalyse
                         }
                     }
 
-                    double[] array2 = pdataList[i].ToDoubleArry();
-                    forAverage2.Add(array2);
+                    forAverage2.Add(pdataList[i].ToDoubleArry());
 
                     lastPwmOut = pdataList[i].PwmOut2;
                 }
@@ -1014,16 +1009,14 @@ namespace MILETEC.MET.DataAnalyse
 
             if (pdataList.Count < 1)
             {
-                string msg1 = resManagerB.GetString("String2");
-                MessageBox.Show(msg1);
+                MessageBox.Show(resManagerB.GetString("String2"));
                 return null;
             }
             // Returns null, which callers treat as nothing to show or export. A list with enough
             // rows can still give an empty result when every segment is too short.
             if (pdataList.Count < numOfValid)
             {
-                string msg2 = resManagerB.GetString("String3");
-                MessageBox.Show(msg2);
+                MessageBox.Show(resManagerB.GetString("String3"));
                 return null;
             }
 
@@ -1044,8 +1037,7 @@ namespace MILETEC.MET.DataAnalyse
                 // Exact equality, so any change in PwmOut, however small, starts a new segment.
                 if (pdataList[i].PwmOut == lastPwmOut)
                 {
-                    double[] array = pdataList[i].ToDoubleArry();
-                    forAverage2.Add(array);
+                    forAverage2.Add(pdataList[i].ToDoubleArry());
                 }
                 else
                 {
@@ -1132,8 +1124,7 @@ namespace MILETEC.MET.DataAnalyse
                     }
 
                     // The row that ended the previous run becomes the first row of the new run.
-                    double[] array2 = pdataList[i].ToDoubleArry();
-                    forAverage2.Add(array2);
+                    forAverage2.Add(pdataList[i].ToDoubleArry());
 
                     lastPwmOut = pdataList[i].PwmOut;
                 }
@@ -1529,9 +1520,8 @@ namespace MILETEC.MET.DataAnalyse
             // leave the label hidden.
             if (e.Index != -1)
             {
-                double dsd = channelTrace.GetY(e.Index);
+                this.dvChanel = channelTrace.GetY(e.Index);
                 this.chanelTitle = channelTrace.TitleText;
-                this.dvChanel = dsd;
             }
             else
             {
@@ -1588,8 +1578,7 @@ namespace MILETEC.MET.DataAnalyse
             }
             catch (Exception ex)
             {
-                string str = resManagerB.GetString("String6");
-                MessageBox.Show(str + "：" + ex.ToString());
+                MessageBox.Show(resManagerB.GetString("String6") + "：" + ex.ToString());
             }
         }
 
@@ -1751,8 +1740,7 @@ namespace MILETEC.MET.DataAnalyse
                             {
                                 if (datlist[j].Time1 < (time1 + timeSpan * 10))
                                 {
-                                    double[] doubles = datlist[j].ToDoubleArry();
-                                    datlistAverage.Add(doubles);
+                                    datlistAverage.Add(datlist[j].ToDoubleArry());
                                 }
                             }
 
@@ -1822,8 +1810,7 @@ namespace MILETEC.MET.DataAnalyse
                             {
                                 if (datlist[j].Time1 < (time1 + timeSpan * 10))
                                 {
-                                    double[] doubles = datlist[j].ToDoubleArry();
-                                    datlistAverage.Add(doubles);
+                                    datlistAverage.Add(datlist[j].ToDoubleArry());
                                 }
                             }
 
@@ -1869,8 +1856,7 @@ namespace MILETEC.MET.DataAnalyse
                             {
                                 if (datlist[j].Time1 < (time1 + timeSpan * 10))
                                 {
-                                    double[] doubles = datlist[j].ToDoubleArry();
-                                    datlistAverage.Add(doubles);
+                                    datlistAverage.Add(datlist[j].ToDoubleArry());
                                 }
                             }
 
@@ -1922,8 +1908,7 @@ namespace MILETEC.MET.DataAnalyse
         {
             // Matched on the displayed Chinese text. Any other text, such as a translated item,
             // leaves fliterType at its previous value.
-            string filetr = comb_Fliter.Text;
-            switch (filetr)
+            switch (comb_Fliter.Text)
             {
                 case  "均值":
                     fliterType = FliterType.Everage;
@@ -2047,8 +2032,7 @@ namespace MILETEC.MET.DataAnalyse
                     }
                 }
 
-                ProctrolData20 pAvgData = GetData20AVG(pdata2);
-                pdataListV3.Add(pAvgData);
+                pdataListV3.Add(GetData20AVG(pdata2));
             }
 
 
@@ -2078,8 +2062,7 @@ namespace MILETEC.MET.DataAnalyse
             List<double[]> datlistAverage = new List<double[]>();
             for (int j = 0; j < datlist.Count; j++)
             {
-                double[] doubles = datlist[j].ToDoubleArry();
-                datlistAverage.Add(doubles);
+                datlistAverage.Add(datlist[j].ToDoubleArry());
             }
 
             int subIndex = 0;
