@@ -723,17 +723,17 @@ namespace MILETEC.MET.DataAnalyse
                     int row2 = (sortindex1 + count1 + 3);
                     if (curLine == 0)
                     {
-                        int hourRow = row2 - 1;
-                        int sentRow = 8;
+                        int titleRow = row2 - 1;
+                        int templateTitleRow = 8;
                         for (int i = 1; i < 14; i++)
                         {
                             // Copies the template's row-8 column titles into the device-two title
                             // row.
-                            sheet1.Cells[hourRow, i] = sheet1.Cells[sentRow, i];
-                            sheet1.Cells[hourRow, i].Borders.LineStyle = Microsoft.Office.Interop.Excel.XlLineStyle.xlContinuous;
-                            sheet1.Cells[hourRow, i].WrapText = true;
+                            sheet1.Cells[titleRow, i] = sheet1.Cells[templateTitleRow, i];
+                            sheet1.Cells[titleRow, i].Borders.LineStyle = Microsoft.Office.Interop.Excel.XlLineStyle.xlContinuous;
+                            sheet1.Cells[titleRow, i].WrapText = true;
                         }
-                        var rg3 = sheet1.Range[sheet1.Cells[hourRow, 1], sheet1.Cells[hourRow, 13]];
+                        var rg3 = sheet1.Range[sheet1.Cells[titleRow, 1], sheet1.Cells[titleRow, 13]];
                         rg3.RowHeight = 40;
                         rg3.HorizontalAlignment = Microsoft.Office.Interop.Excel.XlHAlign.xlHAlignCenter;
 
@@ -1344,7 +1344,7 @@ namespace MILETEC.MET.DataAnalyse
 
                     // Trace[i] is the channel just added, because Channels was cleared at the
                     // start.
-                    plotLine.Channels.Trace[i].Click += new MouseEventHandler(FrmMonDataQuery_Click);
+                    plotLine.Channels.Trace[i].Click += new MouseEventHandler(Trace_Click);
                     plotLine.Channels.Trace[i].MouseMove += ChartShowInfo;
                     plotLine.Channels.Trace[i].DataPointClick += ChartShowInfo2;
                     plotLine.Click -= plotClick;
@@ -1371,7 +1371,7 @@ namespace MILETEC.MET.DataAnalyse
                         }
                     }
                     // Range of this curve, e.g. 500..8500 gives 8000.
-                    double speed1 = maxValue - minValue;
+                    double range = maxValue - minValue;
 
                     if (item == "MotorRate")
                     {
@@ -1385,7 +1385,7 @@ namespace MILETEC.MET.DataAnalyse
                         // 8000 * 1.1 + 0 = 8800.
                         if (speedSpan < 1)
                         {
-                            speedSpan = speed1 * 1.1 + minValue;
+                            speedSpan = range * 1.1 + minValue;
                         }
                         else
                         {
@@ -1415,7 +1415,7 @@ namespace MILETEC.MET.DataAnalyse
                         // gives 600, and the other power curve reuses it.
                         if (powerSpan < 1)
                         {
-                            powerSpan = speed1 * 2;
+                            powerSpan = range * 2;
                         }
                         else
                         {
@@ -1429,7 +1429,7 @@ namespace MILETEC.MET.DataAnalyse
                         plotYAxis.Min = 0;
                         // Axis starts at 0 and spans range * 1.1 + min. Example: min 5, max 20
                         // gives 15 * 1.1 + 5 = 21.5.
-                        plotYAxis.Span = speed1 * 1.1 + minValue;
+                        plotYAxis.Span = range * 1.1 + minValue;
                     }
                     if (i >= 0)
                     {
@@ -1516,7 +1516,7 @@ namespace MILETEC.MET.DataAnalyse
         {
             PlotChannelTrace channelTrace = (PlotChannelTrace)sender;
 
-            // Index -1 means no data point was hit. The -999 then tells FrmMonDataQuery_Click to
+            // Index -1 means no data point was hit. The -999 then tells Trace_Click to
             // leave the label hidden.
             if (e.Index != -1)
             {
@@ -1535,7 +1535,7 @@ namespace MILETEC.MET.DataAnalyse
             label3.Visible = false;
         }
 
-        private void FrmMonDataQuery_Click(object sender, MouseEventArgs e)
+        private void Trace_Click(object sender, MouseEventArgs e)
         {
 
             if (dvChanel != -999)
@@ -1749,7 +1749,7 @@ namespace MILETEC.MET.DataAnalyse
                         // Per-field sums over the window, divided by the row count below. Slots
                         // past the row length stay 0.
                         double[] subSum = new double[100];
-                        int sum1 = 0;
+                        int rowCount = 0;
                         int dataLength = 23;
                         foreach (double[] newData in datlistAverage)
                         {
@@ -1760,12 +1760,12 @@ namespace MILETEC.MET.DataAnalyse
                                 subIndex++;
 
                             }
-                            sum1++;
+                            rowCount++;
                             dataLength = newData.Length;
                         }
                         for (int j = 0; j < dataLength; j++)
                         {
-                            subSum[j] = subSum[j] / sum1;
+                            subSum[j] = subSum[j] / rowCount;
                         }
                         ProctrolData20 pdata = new ProctrolData20();
                         pdata.GetValueFromArry(subSum);
@@ -2067,7 +2067,7 @@ namespace MILETEC.MET.DataAnalyse
 
             int subIndex = 0;
             double[] subSum = new double[100];
-            int sum1 = 0;
+            int rowCount = 0;
             int dataLength = 23;
             foreach (double[] newData in datlistAverage)
             {
@@ -2078,12 +2078,12 @@ namespace MILETEC.MET.DataAnalyse
                     subIndex++;
 
                 }
-                sum1++;
+                rowCount++;
                 dataLength = newData.Length;
             }
             for (int j = 0; j < dataLength; j++)
             {
-                subSum[j] = subSum[j] / sum1;
+                subSum[j] = subSum[j] / rowCount;
             }
             ProctrolData20 pdata = new ProctrolData20();
             pdata.GetValueFromArry(subSum);
@@ -2104,9 +2104,9 @@ namespace MILETEC.MET.DataAnalyse
                 int countNum = pdataList.Count;
                 ProctrolData20 beginTempData = new ProctrolData20();
                 // 根据推力排序
-                Reverser<ProctrolData20> fileds = new Reverser<ProctrolData20>(beginTempData.GetType(), sortFieldName, ReverserInfo.Direction.ASC);
+                Reverser<ProctrolData20> comparer = new Reverser<ProctrolData20>(beginTempData.GetType(), sortFieldName, ReverserInfo.Direction.ASC);
                 // Sorts the caller's list in place.
-                pdataList.Sort(fileds);
+                pdataList.Sort(comparer);
 
                 if(sortFieldName == "Torque")
                 {
