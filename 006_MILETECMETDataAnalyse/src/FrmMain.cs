@@ -615,17 +615,17 @@ namespace MILETEC.MET.DataAnalyse
         private void WriteFile( string filePath,List<ProctrolData20> pdataListOut, List<ProctrolData20> pdataListOut2)
         {
             // Starts a separate Excel instance, so Excel must be installed.
-            Microsoft.Office.Interop.Excel.Application ap1 = new Microsoft.Office.Interop.Excel.Application();
+            Microsoft.Office.Interop.Excel.Application excelApp = new Microsoft.Office.Interop.Excel.Application();
 
             // The shipped template is copied to the user data folder only when no copy exists
             // there. A template edited in that folder is then used for all later reports.
-            string path1 = Directory.GetCurrentDirectory() + "/Config/log1Template.xl";
+            string templatePath = Directory.GetCurrentDirectory() + "/Config/log1Template.xl";
             string userPath = ToolFunction.GetUserDataDirectory() + "/Template.xl";
             if (!ToolFunction.CheckFile(userPath))
             {
-                File.Copy(path1, userPath);
+                File.Copy(templatePath, userPath);
             }
-            Microsoft.Office.Interop.Excel.Workbook workBook1 = ap1.Workbooks.Open(userPath, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
+            Microsoft.Office.Interop.Excel.Workbook workBook1 = excelApp.Workbooks.Open(userPath, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
             Microsoft.Office.Interop.Excel.Worksheet sheet1 = (Excel.Worksheet)workBook1.Sheets["Sheet1"];
 
             // The first 12 log lines, up to 7 comma-separated fields each, hold the header values.
@@ -785,8 +785,8 @@ namespace MILETEC.MET.DataAnalyse
 
             // Quit ends the Excel instance started at the top. SaveAs has already written the
             // report to filePath, and Close(false) left the template copy unchanged.
-            ap1.Quit();
-            ap1 = null;
+            excelApp.Quit();
+            excelApp = null;
         }
 
 
@@ -817,7 +817,7 @@ namespace MILETEC.MET.DataAnalyse
                 return null;
             }
 
-            string far1 = "";
+            string droppedPwm = "";
             string fstr = "油门量对应有效数据： \n";
             // 0 油门量下的值
             lastPwmOut = pdataList[0].PwmOut2;
@@ -899,11 +899,11 @@ namespace MILETEC.MET.DataAnalyse
                         validatNum = 0;
                         if (lastPwmOut == 0)
                         {
-                            far1 = lastPwmOut.ToString();
+                            droppedPwm = lastPwmOut.ToString();
                         }
                         else
                         {
-                            far1 += "," + lastPwmOut.ToString();
+                            droppedPwm += "," + lastPwmOut.ToString();
                         }
                     }
 
@@ -981,11 +981,11 @@ namespace MILETEC.MET.DataAnalyse
                 validatNum = 0;
                 if (lastPwmOut == 0)
                 {
-                    far1 = lastPwmOut.ToString();
+                    droppedPwm = lastPwmOut.ToString();
                 }
                 else
                 {
-                    far1 += "," + lastPwmOut.ToString();
+                    droppedPwm += "," + lastPwmOut.ToString();
                 }
             }
             return pdataListOut;
@@ -1020,7 +1020,7 @@ namespace MILETEC.MET.DataAnalyse
                 return null;
             }
 
-            string far1 = "";
+            string droppedPwm = "";
             string fstr = "油门量对应有效数据： \n";
             // 0 油门量下的值
             lastPwmOut = pdataList[0].PwmOut;
@@ -1111,15 +1111,15 @@ namespace MILETEC.MET.DataAnalyse
                     {
                         forAverage2.Clear();
                         validatNum = 0;
-                        // far1 lists the throttle values whose segment was too short. A skipped 0
+                        // droppedPwm lists the throttle values whose segment was too short. A skipped 0
                         // restarts the list, so it reads "0" rather than starting with a comma.
                         if (lastPwmOut == 0)
                         {
-                            far1 = lastPwmOut.ToString();
+                            droppedPwm = lastPwmOut.ToString();
                         }
                         else
                         {
-                            far1 += "," + lastPwmOut.ToString();
+                            droppedPwm += "," + lastPwmOut.ToString();
                         }
                     }
 
@@ -1203,21 +1203,21 @@ namespace MILETEC.MET.DataAnalyse
                 validatNum = 0;
                 if (lastPwmOut == 0)
                 {
-                    far1 = lastPwmOut.ToString();
+                    droppedPwm = lastPwmOut.ToString();
                 }
                 else
                 {
-                    far1 += "," + lastPwmOut.ToString();
+                    droppedPwm += "," + lastPwmOut.ToString();
                 }
             }
             // Shown only when at least one segment was dropped. fstr lists the row count of every
             // segment in the form "50% ：42".
-            if (far1 != "")
+            if (droppedPwm != "")
             {
                 string msg4 = resManagerB.GetString("String4");
                 string msg5 = resManagerB.GetString("String5");
 
-                MessageBox.Show(msg4 + "：" + far1.ToString() + msg5 + "：" + fstr);
+                MessageBox.Show(msg4 + "：" + droppedPwm + msg5 + "：" + fstr);
             }
             return pdataListOut;
         }
@@ -1284,13 +1284,13 @@ namespace MILETEC.MET.DataAnalyse
             try
             {
                 string[] fileds = null;
-                string ssss = "";
+                string itemStr = "";
 
                 if (chartItem != "")
                 {
-                    ssss = chartItem;
+                    itemStr = chartItem;
                 }
-                fileds = ssss.Split(',');
+                fileds = itemStr.Split(',');
                 // 添加Y轴
                 for (int i = 0; i < fileds.Length; i++)
                 {
@@ -1471,13 +1471,12 @@ namespace MILETEC.MET.DataAnalyse
                 // gives 10 / 1440 ≈ 0.00694. A single distinct time gives 0, which would collapse
                 // the axis, so it becomes one day.
                 TimeSpan ts1 = Convert.ToDateTime(etime) - Convert.ToDateTime(stime);
-                double oo = 0;
-                oo = ts1.TotalDays;
-                if (oo == 0)
+                double spanDays = ts1.TotalDays;
+                if (spanDays == 0)
                 {
-                    oo = 1;
+                    spanDays = 1;
                 }
-                ((PlotAxis)plotLine.XAxes[0]).Span = oo;
+                ((PlotAxis)plotLine.XAxes[0]).Span = spanDays;
             }
             catch (Exception ex)
             {
@@ -1971,14 +1970,14 @@ namespace MILETEC.MET.DataAnalyse
             // to parse is shown and the analysis stops.
             string speedStr = iniConfig.ReadValue("system","speedVStr", "1000,2000,3000");
 
-            string[] arrays = speedStr.Split(',');
-            double[] speedV = new double[arrays.Length];
+            string[] speedTexts = speedStr.Split(',');
+            double[] speedV = new double[speedTexts.Length];
 
             try
             {
-                for(int i = 0; i < arrays.Length; i++)
+                for(int i = 0; i < speedTexts.Length; i++)
                 {
-                    speedV[i] = Convert.ToDouble(arrays[i]);
+                    speedV[i] = Convert.ToDouble(speedTexts[i]);
                 }
             }
             catch (Exception ex)
