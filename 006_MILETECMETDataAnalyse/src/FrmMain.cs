@@ -79,11 +79,11 @@ namespace MILETEC.MET.DataAnalyse
         private double dvChanel = -999;
         private string chanelTitle = "";
 
-        // 鼠标左键按下、抬起
-        private const int MOUSEEVENTF_LEFTDOWN = 0x0002;
         /// <summary>
         /// Flags for mouse_event, used to synthesize a click on hover.
         /// </summary>
+        // 鼠标左键按下、抬起
+        private const int MOUSEEVENTF_LEFTDOWN = 0x0002;
         private const int MOUSEEVENTF_LEFTUP = 0x0004;
 
         /// <summary>
