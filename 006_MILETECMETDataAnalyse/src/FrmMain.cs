@@ -102,8 +102,8 @@ namespace MILETEC.MET.DataAnalyse
         /// <summary>
         /// Rows kept and averages produced by the advanced analysis, written by WriteLogFile.
         /// </summary>
-        List<ProctrolData20> pdataListV2 = new List<ProctrolData20>();
-        List<ProctrolData20> pdataListV3 = new List<ProctrolData20>();
+        List<ProctrolData20> pdataListKept = new List<ProctrolData20>();
+        List<ProctrolData20> pdataListAvg = new List<ProctrolData20>();
         public FrmMain()
         {
             InitializeComponent();
@@ -1964,8 +1964,8 @@ namespace MILETEC.MET.DataAnalyse
         private void 高级分析ToolStripMenuItem_Click(object sender, EventArgs e)
         {
             int count1 = pdataList.Count;
-            pdataListV2.Clear();
-            pdataListV3.Clear();
+            pdataListKept.Clear();
+            pdataListAvg.Clear();
             // Target rotation speeds from the INI, default 1000, 2000 and 3000. A value that fails
             // to parse is shown and the analysis stops.
             string speedStr = iniConfig.ReadValue("system","speedVStr", "1000,2000,3000");
@@ -2024,14 +2024,14 @@ namespace MILETEC.MET.DataAnalyse
                         && pData.Current >= fanweiArray[2] && pData.Current <= fanweiArray2[2]
                         )
                     {
-                        // pdataListV2 collects kept rows for every target; pdata2 holds this
-                        // target's rows, averaged into one row of pdataListV3.
-                        pdataListV2.Add(pData);
+                        // pdataListKept collects kept rows for every target; pdata2 holds this
+                        // target's rows, averaged into one row of pdataListAvg.
+                        pdataListKept.Add(pData);
                         pdata2.Add(pData);
                     }
                 }
 
-                pdataListV3.Add(GetData20AVG(pdata2));
+                pdataListAvg.Add(GetData20AVG(pdata2));
             }
 
 
@@ -2052,7 +2052,7 @@ namespace MILETEC.MET.DataAnalyse
             airTemp /= count1;
             airPressure /= count1;
             airQulity /= count1;
-            WriteLogFile(pdataListV2, pdataListV3);
+            WriteLogFile(pdataListKept, pdataListAvg);
         }
 
         private ProctrolData20 GetData20AVG(List<ProctrolData20> datlist)
