@@ -206,9 +206,9 @@ namespace METV5.view
                     // Inverse of the slider mapping. For example, 1500 with 1100..1900 gives
                     // (1500-1100)/800 = 0.5, so the slider is set to 50. The ?? 0 covers the null
                     // that the nullable arithmetic can produce.
-                    double temp = (number_PwmChange.Value - number_PwmChange.Minimum) / (number_PwmChange.Maximum - number_PwmChange.Minimum) ?? 0;
-                    if (temp >= 0 && temp <= 1)
-                        this.slider_Throttle2.Value = temp * 100;
+                    double fraction = (number_PwmChange.Value - number_PwmChange.Minimum) / (number_PwmChange.Maximum - number_PwmChange.Minimum) ?? 0;
+                    if (fraction >= 0 && fraction <= 1)
+                        this.slider_Throttle2.Value = fraction * 100;
                 }
                 numberClick = false;
             }
@@ -262,9 +262,9 @@ namespace METV5.view
             {
                 if (number_PwmChange.Value != null && number_PwmChange.Value >= pwmL && number_PwmChange.Value <= pwmH)
                 {
-                    double temp = (number_PwmChange.Value - number_PwmChange.Minimum) / (number_PwmChange.Maximum - number_PwmChange.Minimum) ?? 0;
-                    if (temp >= 0 && temp <= 1)
-                        this.slider_Throttle2.Value = temp * 100;
+                    double fraction = (number_PwmChange.Value - number_PwmChange.Minimum) / (number_PwmChange.Maximum - number_PwmChange.Minimum) ?? 0;
+                    if (fraction >= 0 && fraction <= 1)
+                        this.slider_Throttle2.Value = fraction * 100;
                 }
                 else
                 {
