@@ -114,8 +114,8 @@ namespace METV5
         private DateTime dtrunEndTime = System.DateTime.Now;
         public AutoThrottle()
         {
-            // TimeSpan ticks are 100 ns, so 10 * 1000 ticks is a 10 ms tick interval.
-            taskTimer.Interval = new TimeSpan(10 * 1000); //10毫秒
+            // TimeSpan ticks are 100 ns, so 10 * 1000 ticks is a 1 ms tick interval.
+            taskTimer.Interval = new TimeSpan(10 * 1000); //1毫秒
             taskTimer.Tick += TaskTimer_Tick;
         }
 
@@ -127,7 +127,7 @@ namespace METV5
                 switch (Mode)
                 {
                     case AutoThWorkMode.Increase:
-                        // Steps happen only when the hold deadline has passed, so the 10 ms tick
+                        // Steps happen only when the hold deadline has passed, so the 1 ms tick
                         // just polls; autoThHoldTime is added as plain milliseconds here, e.g. 10
                         // gives a step about every 10 to 20 ms.
                         if (System.DateTime.Now > dtrunEndTime) //当前时间已经大于预期时间
@@ -265,7 +265,7 @@ namespace METV5
             // A run still going is stopped first, so only one timer drives the throttle.
             taskTimer.Stop();
             taskTimer = new DispatcherTimer();
-            taskTimer.Interval = new TimeSpan(10 * 1000); //10毫秒
+            taskTimer.Interval = new TimeSpan(10 * 1000); //1毫秒
             taskTimer.Tick += TaskTimer_Tick;
             taskTimer.Start();
         }
