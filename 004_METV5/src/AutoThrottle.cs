@@ -231,7 +231,7 @@ namespace METV5
                 foreach (var item in CardList)
                 {
                     if (item.Index == index)
-                        return item.TimeHold; ;
+                        return item.TimeHold;
                 }
             }
             return 0;
@@ -244,7 +244,6 @@ namespace METV5
             enabled = true;
             process_Completed = false;
             cyclehalf = true;
-            autoThHoldTime = autoThHoldTime;
             if (mode == AutoThWorkMode.Costum)
             {
                 this.currentCard = 1;
@@ -252,9 +251,7 @@ namespace METV5
                 // time.
                 current_Throttle = this.GetCardThPercent(1);
                 int time = this.GetCardHoldTime(1);
-                DateTime t = DateTime.Now;
                 dtrunEndTime = System.DateTime.Now.AddMilliseconds(time * 100);
-                t = t.AddMilliseconds(0);
             }
             else
             {
