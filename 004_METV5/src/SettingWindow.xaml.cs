@@ -133,8 +133,7 @@ namespace METV5
                 label_LogDir.Content = ToolFunction.GetLogDataAndNameFullPath();
             }
             //主题初始化
-            var t = ThemeManager.Accents;
-            foreach (var item in t)
+            foreach (var item in ThemeManager.Accents)
             {
                 ComboBoxItem cbb = new ComboBoxItem();
                 cbb.Content = item.Name;
@@ -1295,7 +1294,7 @@ namespace METV5
         /// </summary>
         private void ChangeTheme(string accentName, string themeName) //needed for color changes
         {
-            Accent accent = System.Linq.Enumerable.First(ThemeManager.Accents, (x) => x.Name == accentName);
+            Accent accent = ThemeManager.Accents.First(x => x.Name == accentName);
             AppTheme theme = ThemeManager.GetAppTheme(themeName);
             ThemeManager.ChangeAppStyle(System.Windows.Application.Current, accent, theme);
         }
@@ -1306,9 +1305,9 @@ namespace METV5
             // after the colon.
             string str = comb_sysColor.SelectedValue.ToString();
             string[] item = str.Split(':');
-            string cc = item[1].Trim();
-            ChangeTheme(cc, "BaseLight");
-            setting.SysColorName = cc;
+            string colorName = item[1].Trim();
+            ChangeTheme(colorName, "BaseLight");
+            setting.SysColorName = colorName;
             setting.Save();
         }
 
