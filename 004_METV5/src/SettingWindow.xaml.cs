@@ -160,8 +160,7 @@ namespace METV5
             {
                 comb_sysColor.Text = setting.SysColorName;
                 label_LogDir.Content = setting.LogDir;
-                string WM = setting.WorningMode;
-                comb_WorningMode.SelectedIndex = Convert.ToInt32(WM);
+                comb_WorningMode.SelectedIndex = Convert.ToInt32(setting.WorningMode);
                 check_WorningEnable.IsChecked = Convert.ToBoolean(setting.WorningEnable);
                 text_VolLmit.Text = setting.VolLimit;
                 text_CurrentLmit.Text = setting.CurrentLimit;
@@ -741,8 +740,7 @@ namespace METV5
         {
             try
             {
-                double? value = text_ThIncrease.Value;
-                double th = (double)value;
+                double th = (double)text_ThIncrease.Value;
                 autoThrottle.AutoThIncrease = (int)th;
             }
             catch
@@ -1380,7 +1378,7 @@ namespace METV5
                 motoTempLmit = Convert.ToInt32(text_motoTempLmit.Text);
                 pullLmit = Convert.ToInt32(text_PullLmit.Text);
                 powerLmit = Convert.ToInt32(text_PowerLmit.Text);
-                rpmLmitH = Convert.ToInt32(text_RpmLmit.Text); ;
+                rpmLmitH = Convert.ToInt32(text_RpmLmit.Text);
                 powerLossLmit = Convert.ToInt32(text_PowerLossLmit.Text);
                 rpmLmitL = Convert.ToInt32(text_RpmLmitL.Text);
                 setting.VolLimit = text_VolLmit.Text;
@@ -1414,8 +1412,7 @@ namespace METV5
         /// </summary>
         private void ckbSpeedMode_Checked(object sender, RoutedEventArgs e)
         {
-            bool th = (bool)(ckbSpeedMode.IsChecked);
-            if (th)
+            if ((bool)ckbSpeedMode.IsChecked)
             {
                 labThroSizeTitle.Content = "转速增量（%）：";
                 RefreshGridOnlyTitle("转速（%）：");
@@ -1506,8 +1503,7 @@ namespace METV5
         /// </summary>
         private void MetroWindow_PreviewKeyDown(object sender, KeyEventArgs e)
         {
-            Key sender1 = e.Key;
-            if (sender1 == Key.Space)
+            if (e.Key == Key.Space)
             {
                 if (!proctrol.ThrottleLock)
                 { 
