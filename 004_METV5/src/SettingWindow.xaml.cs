@@ -1240,7 +1240,7 @@ namespace METV5
 
         private void button_EnterDevelope_Click(object sender, RoutedEventArgs e)
         {
-            // rootModel also grants access. It is false in the shown code.
+            // rootModel also grants access, but nothing sets it true.
             if (text_Password.Password == "<DEV_PASSWORD>" || rootModel)
             {
                 DevelopmentMode = true;
