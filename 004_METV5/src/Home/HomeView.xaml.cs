@@ -326,7 +326,7 @@ namespace METV5.Home
                     {
                         // While an auto test runs, it takes over both sliders each tick. Hand
                         // moves of the slider are overwritten here.
-                        this.slider_Throttle.Value = (double)setting.AutoThrottle.CurrentThrottle;
+                        this.slider_Throttle.Value = setting.AutoThrottle.CurrentThrottle;
                         // CurrentThrottle is treated as a percent of maxSpeed. If CurrentThrottle
                         // is an integer type, the division by 100 truncates: 50/100 gives 0.
                         slider_Speed.Value = setting.AutoThrottle.CurrentThrottle / 100 * maxSpeed;
@@ -581,7 +581,7 @@ namespace METV5.Home
                     this.label_PropellerEfficiency.Content = this.proctrol.pDataOld.PropellerRateDymanic.ToString("f1");
                     this.label_PropellerFEffect.Content = this.proctrol.pDataOld.PropellerEffect.ToString("f1");
                     this.label_Pull.Content = this.proctrol.pDataOld.Pull.ToString();
-                    double pwmIn = (double)this.proctrol.pDataOld.PwmIn;
+                    double pwmIn = this.proctrol.pDataOld.PwmIn;
                     // While locked, the slider follows the PWM input reported by the device.
                     // Negative readings show as 0.
                     if (this.proctrol.ThrottleLock == true)
@@ -882,7 +882,6 @@ namespace METV5.Home
         /// </summary>
         private void AddChart(string name, string xtitle, string ytitle, string chartTitle)
         {
-            string serisName = ytitle;
             METV5.ChartView.RTChart chart = new METV5.ChartView.RTChart();
             chart.Name = name;
             this.stackPanel_Chart.Children.Add(chart);
@@ -891,7 +890,7 @@ namespace METV5.Home
             chart.Margin = new Thickness(3, 1, 3, 1);
             chart.Title = chartTitle;
 
-            chart.AddSerise(serisName);
+            chart.AddSerise(ytitle);
 
         }
 
@@ -1348,8 +1347,7 @@ namespace METV5.Home
                 }
                 else
                 {
-                    string st = METV5.Lang.StringResource.infoThrNolock;
-                    METV5.ToolFunction.ShowMessage(st);
+                    METV5.ToolFunction.ShowMessage(METV5.Lang.StringResource.infoThrNolock);
                 }
             }
         }
