@@ -1474,74 +1474,74 @@ namespace METV5.Home
                             switch (WorningIndex)
                             {
                                 case 1:
-                                    string str1 = "电压超限保护！当前电压：";
-                                    string str2 = "保护电压：";
+                                    string volOverrunText = "电压超限保护！当前电压：";
+                                    string volLimitText = "保护电压：";
                                     if (!GlobalClass.IsChinese)
                                     {
-                                        str1 = "Voltage overrun protection! Current voltage:";
-                                        str2 = "Protection voltage:";
+                                        volOverrunText = "Voltage overrun protection! Current voltage:";
+                                        volLimitText = "Protection voltage:";
                                     }
-                                    text =str1  + proctrol.pDataOld.Vol.ToString("f2") + "V ;"+ str2 + setting.VolLmit.ToString() + "V";
+                                    text =volOverrunText  + proctrol.pDataOld.Vol.ToString("f2") + "V ;"+ volLimitText + setting.VolLmit.ToString() + "V";
                                     break;
                                 case 2:
-                                    string str3 = "电流超限保护！当前电流：";
-                                    string str4 = "保护电流：";
+                                    string currentOverrunText = "电流超限保护！当前电流：";
+                                    string currentLimitText = "保护电流：";
                                     if (!GlobalClass.IsChinese)
                                     {
-                                        str3 = "Current overrun protection! Current current:";
-                                        str4 = "Protection current:";
+                                        currentOverrunText = "Current overrun protection! Current current:";
+                                        currentLimitText = "Protection current:";
                                     }
-                                    text =str3 + proctrol.pDataOld.Current.ToString("f2") + "A ;" + str4 + setting.CurrentLmit.ToString() + "A";
+                                    text =currentOverrunText + proctrol.pDataOld.Current.ToString("f2") + "A ;" + currentLimitText + setting.CurrentLmit.ToString() + "A";
                                     break;
                                 case 3:
-                                    string str5 = "温度超限保护！当前温度：";
-                                    string str6 = "保护温度：";
+                                    string tempOverrunText = "温度超限保护！当前温度：";
+                                    string tempLimitText = "保护温度：";
                                     if (!GlobalClass.IsChinese)
                                     {
-                                        str5 = "Temperature overrun protection! Current temperature:";
-                                        str6 = "Protection ";
+                                        tempOverrunText = "Temperature overrun protection! Current temperature:";
+                                        tempLimitText = "Protection ";
                                     }
-                                    text =  str5 + proctrol.pDataOld.Temp.ToString("f2") + "℃  ;" + str6 + setting.MotoTempLmit.ToString() + "℃";
+                                    text =  tempOverrunText + proctrol.pDataOld.Temp.ToString("f2") + "℃  ;" + tempLimitText + setting.MotoTempLmit.ToString() + "℃";
                                     break;
                                 case 4:
-                                    string str7 = "拉力超限保护！当前拉力：";
-                                    string str8 = "保护拉力：";
+                                    string pullOverrunText = "拉力超限保护！当前拉力：";
+                                    string pullLimitText = "保护拉力：";
                                     if (!GlobalClass.IsChinese)
                                     {
-                                        str7 = "Thrust overrun protection! Current thrust:";
-                                        str8 = "Protection thrust:";
+                                        pullOverrunText = "Thrust overrun protection! Current thrust:";
+                                        pullLimitText = "Protection thrust:";
                                     }
-                                    text =str7 + proctrol.pDataOld.Pull.ToString() + "g ;" + str8 + setting.PullLmit.ToString() + "g";
+                                    text =pullOverrunText + proctrol.pDataOld.Pull.ToString() + "g ;" + pullLimitText + setting.PullLmit.ToString() + "g";
                                     break;
                                 case 5:
-                                    string str9 = "功率超限保护！当前功率：";
-                                    string str10 = "保护功率：";
+                                    string powerOverrunText = "功率超限保护！当前功率：";
+                                    string powerLimitText = "保护功率：";
                                     if (!GlobalClass.IsChinese)
                                     {
-                                        str9 = "Power overrun protection! Current power:";
-                                        str10 = "Protection power:";
+                                        powerOverrunText = "Power overrun protection! Current power:";
+                                        powerLimitText = "Protection power:";
                                     }
-                                    text = str9 + proctrol.pDataOld.SysPower.ToString() + "W;" + str10 + setting.PowerLmit.ToString() + "W";
+                                    text = powerOverrunText + proctrol.pDataOld.SysPower.ToString() + "W;" + powerLimitText + setting.PowerLmit.ToString() + "W";
                                     break;
                                 case 6:
-                                    string str11 = "转速超限保护！当前转速：";
-                                    string str12 = "保护转速：";
+                                    string rpmOverrunText = "转速超限保护！当前转速：";
+                                    string rpmLimitText = "保护转速：";
                                     if (!GlobalClass.IsChinese)
                                     {
-                                        str11 = "RPM overrun protection! Current RPM:";
-                                        str12 = "Protection RPM:";
+                                        rpmOverrunText = "RPM overrun protection! Current RPM:";
+                                        rpmLimitText = "Protection RPM:";
                                     }
-                                    text = str11 + proctrol.pDataOld.RSpeed.ToString() + "RPM; " + str12 + setting.RpmLmitH.ToString() + "RPM";
+                                    text = rpmOverrunText + proctrol.pDataOld.RSpeed.ToString() + "RPM; " + rpmLimitText + setting.RpmLmitH.ToString() + "RPM";
                                     break;
                                 case 7:
-                                    string str13 = "耗电量超限保护！当前耗电量：";
-                                    string str14 = "耗电量保护：";
+                                    string powerLossOverrunText = "耗电量超限保护！当前耗电量：";
+                                    string powerLossLimitText = "耗电量保护：";
                                     if (!GlobalClass.IsChinese)
                                     {
-                                        str13 = "Power consumption overrun protection! Current power consumption:";
-                                        str14 = "Protection power consumption:";
+                                        powerLossOverrunText = "Power consumption overrun protection! Current power consumption:";
+                                        powerLossLimitText = "Protection power consumption:";
                                     }
-                                    text = str13 + proctrol.pDataOld.PowerLossMaH.ToString() + "maH; " + str14 + setting.PowerLossLmit.ToString() + "maH";
+                                    text = powerLossOverrunText + proctrol.pDataOld.PowerLossMaH.ToString() + "maH; " + powerLossLimitText + setting.PowerLossLmit.ToString() + "maH";
                                     break;
                             }
                             worningFlg = false;
