@@ -45,7 +45,6 @@ namespace METV5
                 // sw is closed again at the end of the header; the data lines are later appended
                 // by WriteStr, each call opening the file anew.
                 sw = new StreamWriter(FilePath, true, Encoding.UTF8);
-                string tmpLine = "";//需要记录的设备参数
                 string[] strTmpLine = {
                     "-----------MILETEC-30KGF无人机动力系统测试台-----------",
                     "设备ID：," + pro.parameterData.ProductID + ",软件版本：," + pro.parameterData.SoftVerson + ",固件版本：," + pro.parameterData.HardWareVerson,
@@ -172,7 +171,7 @@ namespace METV5
             catch (Exception err)
             {
                 string strErr = Lang.StringResource.infoOpenfileErr;
-                ToolFunction.ShowMessage(strErr + ":" + err.Message.ToString());
+                ToolFunction.ShowMessage(strErr + ":" + err.Message);
             }
             return fileData;
         }
