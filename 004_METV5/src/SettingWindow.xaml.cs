@@ -87,8 +87,8 @@ namespace METV5
                 {
                     if (item is AutoThrottleCard)
                     {
-                        AutoThrottleCard temp = (AutoThrottleCard)item;
-                        temp.IsEnabled = value;
+                        AutoThrottleCard card = (AutoThrottleCard)item;
+                        card.IsEnabled = value;
                     }
                 }
             }
@@ -326,8 +326,8 @@ namespace METV5
                     if (rows > lost)
                     {
                         item.SetValue(Grid.RowProperty, rows - 1);
-                        AutoThrottleCard temp = (AutoThrottleCard)item;
-                        temp.Index = rows;
+                        AutoThrottleCard card = (AutoThrottleCard)item;
+                        card.Index = rows;
                     }
 
                     if (rows != lost)
@@ -356,8 +356,8 @@ namespace METV5
             {
                 if (item is AutoThrottleCard)
                 {
-                    AutoThrottleCard temp = (AutoThrottleCard)(item);
-                    temp.ThroSizeTitle = title;
+                    AutoThrottleCard card = (AutoThrottleCard)(item);
+                    card.ThroSizeTitle = title;
                 }
 
 
@@ -515,8 +515,7 @@ namespace METV5
                 }
                 for (int i = 0; i < cardStr.Length; i++)
                 {
-                    string temp = cardStr[i];
-                    string[] record = temp.Split(',');
+                    string[] record = cardStr[i].Split(',');
                     // Each record needs two integer fields. A shorter or non-numeric record
                     // throws.
                     int thr = Convert.ToInt32(record[0]);
@@ -668,13 +667,13 @@ namespace METV5
                 {
                     String testRecordFileName = dialog.FileName;
                     LogOperate LO = new LogOperate();
-                    List<string> temp = LO.OpenLogFile(testRecordFileName);
-                    if (temp != null && temp.Count > 3)
+                    List<string> lines = LO.OpenLogFile(testRecordFileName);
+                    if (lines != null && lines.Count > 3)
                     {
                         // The first three lines are treated as header, so a 10-line file yields 7
                         // data rows. The count here is one higher, which leaves room for the add
                         // button row.
-                        int cardCount = temp.Count - 2;
+                        int cardCount = lines.Count - 2;
                         List<UIElement> elementList = new List<UIElement>();
                         foreach (UIElement item in grid_ThrottleCard.Children)
                         {
@@ -705,9 +704,9 @@ namespace METV5
                         // Row placement restarts at row 0, since AddAutoCard places each card at
                         // the button's row.
                         button_AddThCard.SetValue(Grid.RowProperty, 0);
-                        for (int i = 3; i < temp.Count; i++)
+                        for (int i = 3; i < lines.Count; i++)
                         {
-                            string[] record = temp[i].Split(',');
+                            string[] record = lines[i].Split(',');
                             // Lines with fewer than two fields are skipped. The file's hold value
                             // is multiplied by 10, so 20 in the CSV becomes a card hold of 200.
                             if (record.Length > 1)
