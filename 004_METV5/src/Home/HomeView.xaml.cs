@@ -1300,18 +1300,18 @@ namespace METV5.Home
                         string tmode = setting.AutoThrottle.Mode.ToString();
                         // The hold time is kept in milliseconds and shown in seconds. For example,
                         // 2500 becomes "2.5s".
-                        string info2 = (setting.AutoThrottle.AutoThHoldTime / 1000.0).ToString() + "s";
-                        string info1 = (setting.AutoThrottle.AutoThIncrease).ToString()+"%";
+                        string holdTimeStr = (setting.AutoThrottle.AutoThHoldTime / 1000.0).ToString() + "s";
+                        string increaseStr = (setting.AutoThrottle.AutoThIncrease).ToString()+"%";
                         // The switch compares Mode.ToString() against member names, including the
                         // spelling "Costum". Renaming an enum member would fall to the default
                         // text.
                         switch (tmode)
                         {
                             case "Increase":
-                                mode = "增长测试（" + info1 + "，" + info2 + "）";
+                                mode = "增长测试（" + increaseStr + "，" + holdTimeStr + "）";
                                 break;
                             case "Cycle":
-                                mode = "单循环测试（" + info1 + "，" + info2 + "）";
+                                mode = "单循环测试（" + increaseStr + "，" + holdTimeStr + "）";
                                 break;
                             case "Costum":
                                 mode = "自定义测试";
