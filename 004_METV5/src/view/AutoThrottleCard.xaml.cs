@@ -52,7 +52,7 @@ namespace METV5.view
         /// </summary>
         public AutoThrottleCard(string throSizeTitle, int mode) : this(throSizeTitle)
         {
-            if (mode == 2)
+            if (mode == (int)Const.DeviceMode.FourSyncDoubleMachine)
             {
                 text_ThPercent2.Visibility = Visibility.Visible;
             }
