@@ -273,9 +273,9 @@ namespace METV5
             if (rows > 4)
             {
                 this.grid_ThrottleCard.Height = (rows + 2) * 42;
-                RowDefinition dd = new RowDefinition();
-                dd.Height = new GridLength();
-                grid_ThrottleCard.RowDefinitions.Add(dd);
+                RowDefinition row = new RowDefinition();
+                row.Height = new GridLength();
+                grid_ThrottleCard.RowDefinitions.Add(row);
             }
             button_AddThCard.SetValue(Grid.RowProperty, rows + 1);
             AutoThrottleCard card = null;
