@@ -164,7 +164,7 @@ namespace METV5
                         currentCard++;
                         // TimeHold counts in 100 ms units, so a TimeHold of 5 holds for 500 ms. A
                         // missing index gives 0, and the sequence moves on at the next tick.
-                        dtrunEndTime = DateTime.Now.AddMilliseconds((((this.GetCardHoldTime(currentCard)))) * 100);
+                        dtrunEndTime = DateTime.Now.AddMilliseconds(this.GetCardHoldTime(currentCard) * 100);
                         current_Throttle = this.GetCardThPercent(currentCard);
                         current_Throttle2 = this.GetCardThPercent2(currentCard);
                     }
@@ -281,16 +281,14 @@ namespace METV5
                 current_Throttle2 = this.GetCardThPercent2(1);
                 int holdtime = this.GetCardHoldTime(1);
 
-                var dtr = DateTime.Now;
-                dtrunEndTime = DateTime.Now.AddMilliseconds((holdtime) * 100);
-                dtr = dtr.AddMilliseconds(0);
+                dtrunEndTime = DateTime.Now.AddMilliseconds(holdtime * 100);
             }
             else
             {
                 current_Throttle = 0;
                 // Increase and Cycle drive one throttle; a negative D2 value makes D2 follow D1.
                 current_Throttle2 = -1;
-                // Linear and Cycle wait 3000 ms at throttle 0 before taking their first step.
+                // Increase and Cycle wait 3000 ms at throttle 0 before taking their first step.
                 this.dtrunEndTime = DateTime.Now.AddMilliseconds(3000);
             }
             // A new timer is created on every start, after the one of a run still going is
