@@ -379,14 +379,14 @@ namespace METV5
             // reached keep their earlier pending value, which is zero on the first load.
             try
             {
-                volLmitNew = (float)Convert.ToSingle(text_VolLmit.Text);
-                currentLmitNew = (int)Convert.ToInt32(text_CurrentLmit.Text);
-                motoTempLmitNew = (int)Convert.ToInt32(text_motoTempLmit.Text);
-                pullLmitNew = (int)Convert.ToInt32(text_PullLmit.Text);
-                powerLmitNew = (int)Convert.ToInt32(text_PowerLmit.Text);
-                rpmLmitHNew = (int)Convert.ToInt32(text_RpmLmit.Text);
-                powerLossLmitNew = (int)Convert.ToInt32(text_PowerLossLmit.Text);
-                rpmLmitLNew = (int)Convert.ToInt32(text_RpmLmitL.Text);
+                volLmitNew = Convert.ToSingle(text_VolLmit.Text);
+                currentLmitNew = Convert.ToInt32(text_CurrentLmit.Text);
+                motoTempLmitNew = Convert.ToInt32(text_motoTempLmit.Text);
+                pullLmitNew = Convert.ToInt32(text_PullLmit.Text);
+                powerLmitNew = Convert.ToInt32(text_PowerLmit.Text);
+                rpmLmitHNew = Convert.ToInt32(text_RpmLmit.Text);
+                powerLossLmitNew = Convert.ToInt32(text_PowerLossLmit.Text);
+                rpmLmitLNew = Convert.ToInt32(text_RpmLmitL.Text);
 
             }
             catch
@@ -1753,14 +1753,14 @@ namespace METV5
             // warning is shown and nothing changes.
             if (proctrol.ThrottleLock)
             {
-                volLmit = (float)Convert.ToSingle(text_VolLmit.Text);
-                currentLmit = (int)Convert.ToInt32(text_CurrentLmit.Text);
-                motoTempLmit = (int)Convert.ToInt32(text_motoTempLmit.Text);
-                pullLmit = (int)Convert.ToInt32(text_PullLmit.Text);
-                powerLmit = (int)Convert.ToInt32(text_PowerLmit.Text);
-                rpmLmitH = (int)Convert.ToInt32(text_RpmLmit.Text);
-                powerLossLmit = (int)Convert.ToInt32(text_PowerLossLmit.Text);
-                rpmLmitL = (int)Convert.ToInt32(text_RpmLmitL.Text);
+                volLmit = Convert.ToSingle(text_VolLmit.Text);
+                currentLmit = Convert.ToInt32(text_CurrentLmit.Text);
+                motoTempLmit = Convert.ToInt32(text_motoTempLmit.Text);
+                pullLmit = Convert.ToInt32(text_PullLmit.Text);
+                powerLmit = Convert.ToInt32(text_PowerLmit.Text);
+                rpmLmitH = Convert.ToInt32(text_RpmLmit.Text);
+                powerLossLmit = Convert.ToInt32(text_PowerLossLmit.Text);
+                rpmLmitL = Convert.ToInt32(text_RpmLmitL.Text);
 
                 setting.VolLimit = text_VolLmit.Text;
                 setting.CurrentLimit = text_CurrentLmit.Text;
