@@ -471,15 +471,13 @@ namespace METV5
             button_AddThCard.SetValue(Grid.RowProperty, rowSize + 1);
 
             AutoThrottleCard card = null;
-            bool bct = ckbSpeedMode.IsChecked.Value;
-            if (bct)
+            if (ckbSpeedMode.IsChecked.Value)
             {
                 card = new AutoThrottleCard("转速(%)：", -1);
             }
             else
             {
-                string zyjt2 = StringResource.Throttle2;
-                card = new AutoThrottleCard(zyjt2, TestBench.Mode);
+                card = new AutoThrottleCard(StringResource.Throttle2, TestBench.Mode);
 
             }
             card.Index = rowSize + 1; //下标从1开始取值，但rowSize从0开始取值，需要加1
@@ -628,15 +626,13 @@ namespace METV5
             button_AddThCard.SetValue(Grid.RowProperty, rowSize + 1);
 
             AutoThrottleCard card = null;
-            bool bct = ckbSpeedMode.IsChecked.Value;
-            if (bct)
+            if (ckbSpeedMode.IsChecked.Value)
             {
                 card = new AutoThrottleCard("转速(%)：", -1);
             }
             else
             {
-                string zyjt2 = StringResource.Throttle2;
-                card = new AutoThrottleCard(zyjt2, TestBench.Mode);
+                card = new AutoThrottleCard(StringResource.Throttle2, TestBench.Mode);
 
             }
             card.Index = rowSize + 1; //下标从1开始取值，但rowSize从0开始取值，需要加1
@@ -1791,8 +1787,7 @@ namespace METV5
 
         private void ckbSpeedMode_Checked(object sender, RoutedEventArgs e)
         {
-            bool bct = (bool)ckbSpeedMode.IsChecked;
-            if (bct)
+            if ((bool)ckbSpeedMode.IsChecked)
             {
                 labThroSizeTitle.Content = "转速增量（%）：";
                 RefreshGridOnlyTitle("转速（%）：");
