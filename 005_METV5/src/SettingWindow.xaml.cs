@@ -355,8 +355,8 @@ namespace METV5
 
 
 
-                int power = iniHelper.ReadValue("System", "sysLangIndex", 0);
-                cbb_sysLang.SelectedIndex = power;
+                int langIndex = iniHelper.ReadValue("System", "sysLangIndex", 0);
+                cbb_sysLang.SelectedIndex = langIndex;
 
                 int maxSpeed = 10000;
                 maxSpeed = iniHelper.ReadValue("SpeedSet", "maxSpeed", maxSpeed);
@@ -820,17 +820,17 @@ namespace METV5
 
         private void btn_TempLoad_Click(object sender, RoutedEventArgs e)
         {
-            System.Windows.Forms.SaveFileDialog laf = new System.Windows.Forms.SaveFileDialog();
-            laf.InitialDirectory = ToolFunction.GetAutoTestSetDirectory();
-            laf.Filter = "自动测试宏定义模板文件(*csv)|*.csv";
-            laf.FilterIndex = 2;
-            laf.DefaultExt = ".csv";
-            laf.DereferenceLinks = false;
-            laf.Title = "下载自动测试宏定义模板";
-            laf.RestoreDirectory = true;
-            if (laf.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+            System.Windows.Forms.SaveFileDialog saveDialog = new System.Windows.Forms.SaveFileDialog();
+            saveDialog.InitialDirectory = ToolFunction.GetAutoTestSetDirectory();
+            saveDialog.Filter = "自动测试宏定义模板文件(*csv)|*.csv";
+            saveDialog.FilterIndex = 2;
+            saveDialog.DefaultExt = ".csv";
+            saveDialog.DereferenceLinks = false;
+            saveDialog.Title = "下载自动测试宏定义模板";
+            saveDialog.RestoreDirectory = true;
+            if (saveDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
-                string fileName = laf.FileName;
+                string fileName = saveDialog.FileName;
                 LogOperate op = new LogOperate();
                 op.CreateAutoTestTempFile(fileName, TestBench.Mode);
             }
@@ -965,11 +965,11 @@ namespace METV5
         {
             try
             {
-                double thPercent = (double)text_ThHold.Value;
+                double holdTime = (double)text_ThHold.Value;
                 // The spinner shows seconds and AutoThHoldTime takes milliseconds. For example,
                 // 2.5 s becomes 2500.
-                thPercent = thPercent * 1000;
-                autoThrottle.AutoThHoldTime = Convert.ToInt32(thPercent);
+                holdTime = holdTime * 1000;
+                autoThrottle.AutoThHoldTime = Convert.ToInt32(holdTime);
             }
             catch
             {
@@ -1647,8 +1647,8 @@ namespace METV5
             iniHelper.WriteValue("System", "testbenchmodel", indexm.ToString());
 
 
-            string vall = cbb_testBenchModel.Text;
-            iniHelper.WriteValue("System", "testbenchmodelValue", vall);
+            string modelName = cbb_testBenchModel.Text;
+            iniHelper.WriteValue("System", "testbenchmodelValue", modelName);
 
             ToolFunction.ShowMessage(StringResource.LanChangeInfo);
             Application.Current.Shutdown();
@@ -1662,17 +1662,17 @@ namespace METV5
         private void Restart()
         {
             Thread tr = new Thread(run);
-            object obj = Process.GetCurrentProcess().MainModule.FileName;
+            object exePath = Process.GetCurrentProcess().MainModule.FileName;
             Thread.Sleep(2000);
-            tr.Start(obj);
+            tr.Start(exePath);
         }
         /// <summary>
         /// This starts a new process from the executable path given by Restart.
         /// </summary>
-        private void run(object obj)
+        private void run(object exePath)
         {
             System.Diagnostics.Process p = new System.Diagnostics.Process();
-            p.StartInfo.FileName = obj.ToString();
+            p.StartInfo.FileName = exePath.ToString();
             p.Start();
         }
         private void comb_WorningMode_SelectionChanged(object sender, SelectionChangedEventArgs e)
