@@ -667,18 +667,18 @@ namespace METV5
 		/// <param name="pdata2"></param>
 		public void WriteLogNew(ProctrolData20 pdata, ProctrolData20 pdata2)
 		{
-			int nTemp1;
+			int pwmCode;
 			// This maps the throttle percentage onto the PWML..PWMH range. With PWML 1000 and PWMH
 			// 2000, 50 % gives 1500. The ushort cast truncates, while the single-motor overload
 			// rounds with Convert.ToInt32, so the two overloads can differ by one.
-			nTemp1 = (ushort)(pdata.PwmOut / 100.0 * (Proctrol.PWMH - Proctrol.PWML) + Proctrol.PWML);
+			pwmCode = (ushort)(pdata.PwmOut / 100.0 * (Proctrol.PWMH - Proctrol.PWML) + Proctrol.PWML);
 
-			int nTemp2 = 0;
+			int pwmCode2 = 0;
 			string motor2Temp = "";
 			if (pdata2 != null)
 			{
 				// Motor 2 is scaled with its own PWML2/PWMH2 limits, not motor 1's.
-				nTemp2 = (ushort)(pdata2.PwmOut / 100.0 * (Proctrol.PWMH2 - Proctrol.PWML2) + Proctrol.PWML2);
+				pwmCode2 = (ushort)(pdata2.PwmOut / 100.0 * (Proctrol.PWMH2 - Proctrol.PWML2) + Proctrol.PWML2);
 				// Only this exact value is written as "-"; every other temperature is written with
 				// two decimals.
 				if (pdata2.Temp == -273.1)
@@ -724,7 +724,7 @@ namespace METV5
 			content += "," + pdata.PwmOut.ToString("f2");
 
 			//内部PWM编码
-			content += "," + nTemp1.ToString();
+			content += "," + pwmCode.ToString();
 
 			//电压V
 			content += "," + pdata.Vol.ToString("f2");
@@ -780,7 +780,7 @@ namespace METV5
 				content += "," + pdata2.PwmOut.ToString("f2");
 
 				//内部PWM编码
-				content += "," + nTemp2.ToString();
+				content += "," + pwmCode2.ToString();
 
 				//电压V
 				content += "," + pdata2.Vol.ToString("f2");
@@ -874,10 +874,10 @@ namespace METV5
 		}
 		public void WriteLogNew(ProctrolData20 pdata)
 		{
-			int nTemp1;
+			int pwmCode;
 			// Convert.ToInt32 rounds to nearest, with ties to even. For example, 1500.5 becomes
 			// 1500.
-			nTemp1 = Convert.ToInt32(pdata.PwmOut / 100.0 * (Proctrol.PWMH - Proctrol.PWML) + Proctrol.PWML);
+			pwmCode = Convert.ToInt32(pdata.PwmOut / 100.0 * (Proctrol.PWMH - Proctrol.PWML) + Proctrol.PWML);
 
 			string Temp1 = "";
 			string envTemp = "";
@@ -911,7 +911,7 @@ namespace METV5
 			content += "," + pdata.PwmOut.ToString("f2");
 
 			//内部PWM编码
-			content += "," + nTemp1.ToString();
+			content += "," + pwmCode.ToString();
 
 			/*8路赋值 空速*/
 			//空速m/s
@@ -1020,13 +1020,13 @@ namespace METV5
 		/// 写记录文件
 		/// </summary>
 		/// <param name="pdata"></param>
-		/// <param name="pdata2"></param>
-		public void WriteLogGARRORA(ProctrolData20 pdata, ECUData pdata2)
+		/// <param name="ecuData"></param>
+		public void WriteLogGARRORA(ProctrolData20 pdata, ECUData ecuData)
 		{
-			int nTemp1;
+			int pwmCode;
 			// Rows from this method go to files made by CreateFileDorlaVik. That header has the
 			// single-motor columns followed by the eleven engine columns.
-			nTemp1 = Convert.ToInt32(pdata.PwmOut / 100.0 * (Proctrol.PWMH - Proctrol.PWML) + Proctrol.PWML);
+			pwmCode = Convert.ToInt32(pdata.PwmOut / 100.0 * (Proctrol.PWMH - Proctrol.PWML) + Proctrol.PWML);
 
 			string Temp1 = "";
 			string envTemp = "";
@@ -1058,7 +1058,7 @@ namespace METV5
 			content += "," + pdata.PwmOut.ToString("f2");
 
 			//内部PWM编码
-			content += "," + nTemp1.ToString();
+			content += "," + pwmCode.ToString();
 
 			/*8路赋值 空速*/
 			//空速m/s
@@ -1159,17 +1159,17 @@ namespace METV5
 
 			// These eleven engine fields must keep the order of the column names appended at the
 			// end of CreateFileDorlaVik.
-			content += "," + pdata2.RPM.ToString("f2");
-			content += "," + pdata2.ThrottleV.ToString("f2");
-			content += "," + pdata2.TEMP_motor.ToString("f2");
-			content += "," + pdata2.TEMP_airIN.ToString("f2");
-			content += "," + pdata2.DT.ToString("f2");
-			content += "," + pdata2.MK.ToString("f2");
-			content += "," + pdata2.Vol.ToString("f2");
-			content += "," + pdata2.Air_Press.ToString("f2");
-			content += "," + pdata2.AimSpeed.ToString("f2");
-			content += "," + pdata2.PWM.ToString("f2");
-			content += "," + pdata2.Status.ToString("f0");
+			content += "," + ecuData.RPM.ToString("f2");
+			content += "," + ecuData.ThrottleV.ToString("f2");
+			content += "," + ecuData.TEMP_motor.ToString("f2");
+			content += "," + ecuData.TEMP_airIN.ToString("f2");
+			content += "," + ecuData.DT.ToString("f2");
+			content += "," + ecuData.MK.ToString("f2");
+			content += "," + ecuData.Vol.ToString("f2");
+			content += "," + ecuData.Air_Press.ToString("f2");
+			content += "," + ecuData.AimSpeed.ToString("f2");
+			content += "," + ecuData.PWM.ToString("f2");
+			content += "," + ecuData.Status.ToString("f0");
 			//保存记录并写文件
 			WriteStr(content);
 		}
