@@ -45,21 +45,21 @@ namespace METV5
 		/// <param name="pro"></param>
 		public void CreateFile2(Proctrol pro, int types = 0)
 		{
-			string ss = "TestInfo";
-			string motorModel = iniHelper.ReadValue(ss,"motorModel","");
-			string propellerModel = iniHelper.ReadValue(ss, "propellerModel", "");
-			string ztwModel = iniHelper.ReadValue(ss, "ztwModel", "");
-			string testerName = iniHelper.ReadValue(ss, "testerName", "张三");
-			string powerModel = iniHelper.ReadValue(ss, "powerModel", "");
-            string memo = iniHelper.ReadValue(ss, "memo", "");
+			string sectionName = "TestInfo";
+			string motorModel = iniHelper.ReadValue(sectionName,"motorModel","");
+			string propellerModel = iniHelper.ReadValue(sectionName, "propellerModel", "");
+			string ztwModel = iniHelper.ReadValue(sectionName, "ztwModel", "");
+			string testerName = iniHelper.ReadValue(sectionName, "testerName", "张三");
+			string powerModel = iniHelper.ReadValue(sectionName, "powerModel", "");
+            string memo = iniHelper.ReadValue(sectionName, "memo", "");
 			string FilterNum = iniDataAnalyse.ReadValue("system", "numOfValid", "20");
-			string testType = iniHelper.ReadValue(ss, "testMode", "未知");
+			string testType = iniHelper.ReadValue(sectionName, "testMode", "未知");
 			string deviceTypeStr = iniHelper.ReadValue("System", "testbenchmodelValue", "");
 			deviceTypeStr = deviceTypeStr.Replace(" ", "");
 			// deviceRunMode and the four sensor flags are stored in fields because the WriteLog
 			// methods read them later. A file must be created before any rows are written, or the
 			// columns will not line up.
-			this.deviceRunMode = iniHelper.ReadValue(ss, "deviceRunMode", (int)Const.DeviceRunMode.NORMAL);
+			this.deviceRunMode = iniHelper.ReadValue(sectionName, "deviceRunMode", (int)Const.DeviceRunMode.NORMAL);
 			this.airSpeedEnable = pro.parameterData.AirSpeedEnable;
 			this.airPressureEnable = pro.parameterData.AirPressureEnable;
 			this.humidityEnable = pro.parameterData.HumidityEnable;
@@ -75,53 +75,53 @@ namespace METV5
 				string str = string.Empty;
 				// This array must have a slot for every STRINFO index used below. Any slot left
 				// unset is written as an empty line.
-				string[] str2 = new string[12]; // 自定义了文件头
+				string[] headerLines = new string[12]; // 自定义了文件头
 
 				/*
 				 * 存储文件头
 				 */
 				// {"测试记录"},
-				str2[(int)Const.STRINFO.BANNER] = "-----------Zentor-" + deviceTypeStr + " " + ConstValues.UAVTitleName + "-----------";
+				headerLines[(int)Const.STRINFO.BANNER] = "-----------Zentor-" + deviceTypeStr + " " + ConstValues.UAVTitleName + "-----------";
 				// 产品ID-ID号，软件版本-v ，硬件版本-v
-				str2[(int)Const.STRINFO.DEVICEINFO] = 
+				headerLines[(int)Const.STRINFO.DEVICEINFO] = 
 					ConstValues.protuctIDName + "：," + pro.parameterData.ProductID.ToString() +
 					"," + ConstValues.softVersionName + "：," + pro.parameterData.SoftVerson.ToString() +
 					"," + ConstValues.hardVersionName + "：," + pro.parameterData.HardWareVerson.ToString();
 				// 测试模式
-				str2[(int)Const.STRINFO.OPERATIONMODE] = ConstValues.RunModelName + "：," + testType + "," + ConstValues.FilterNumName + "：," + FilterNum;
+				headerLines[(int)Const.STRINFO.OPERATIONMODE] = ConstValues.RunModelName + "：," + testType + "," + ConstValues.FilterNumName + "：," + FilterNum;
 
 				// 测试时间
-				str2[(int)Const.STRINFO.TESTTIME] = ConstValues.TestTimeName + "：," + System.DateTime.Now.ToString("yyyy-MM-dd HH:mm");
+				headerLines[(int)Const.STRINFO.TESTTIME] = ConstValues.TestTimeName + "：," + System.DateTime.Now.ToString("yyyy-MM-dd HH:mm");
 
 				// 测试工程师
-				str2[(int)Const.STRINFO.TESTER] = ConstValues.TesterName + "：," + testerName;
+				headerLines[(int)Const.STRINFO.TESTER] = ConstValues.TesterName + "：," + testerName;
 
 				// 电机型号
-				str2[(int)Const.STRINFO.MOTORTYPE] = ConstValues.MotorModelName + "：," + motorModel;
+				headerLines[(int)Const.STRINFO.MOTORTYPE] = ConstValues.MotorModelName + "：," + motorModel;
 
 				// 电机极对数   螺旋桨桨叶片数
-				str2[(int)Const.STRINFO.MOTORFEATURE] =
+				headerLines[(int)Const.STRINFO.MOTORFEATURE] =
 					 ConstValues.MotorPolePairsName + "：," + pro.parameterData.PolesNum.ToString() +
 					"," + ConstValues.PropellerNumTitle + "：," + pro.parameterData.BladeNum.ToString(); ;
 				// 螺旋桨型号
-				str2[(int)Const.STRINFO.PROP_TYPE] = ConstValues.PropellerModelName + "：," + propellerModel;
+				headerLines[(int)Const.STRINFO.PROP_TYPE] = ConstValues.PropellerModelName + "：," + propellerModel;
 
 				// 电调型号
-				str2[(int)Const.STRINFO.SERVO_TYPE] = ConstValues.ElectricControlModelName + "：," + ztwModel;
+				headerLines[(int)Const.STRINFO.SERVO_TYPE] = ConstValues.ElectricControlModelName + "：," + ztwModel;
 
 				// 动力型号
-				str2[(int)Const.STRINFO.POVDERMODEL] = ConstValues.PowerModelName + "：," + powerModel;
+				headerLines[(int)Const.STRINFO.POVDERMODEL] = ConstValues.PowerModelName + "：," + powerModel;
 
 				// 备注
-				str2[(int)Const.STRINFO.MARK] = ConstValues.RemarksName + "：," + memo;
+				headerLines[(int)Const.STRINFO.MARK] = ConstValues.RemarksName + "：," + memo;
 
 
-				str2[(int)Const.STRINFO.COMPANY] =	"------------www.zentor.example--------------";
+				headerLines[(int)Const.STRINFO.COMPANY] =	"------------www.zentor.example--------------";
 
 				// 将文件头写入记录文件
-				for (int i = 0; i < str2.Length; i++)
+				for (int i = 0; i < headerLines.Length; i++)
 				{
-					sw.WriteLine(str2[i]);
+					sw.WriteLine(headerLines[i]);
 				}
 
 				/*
@@ -191,18 +191,18 @@ namespace METV5
 		/// <param name="pro"></param>
 		public void CreateFileWithDoublePropeller(Proctrol pro)
 		{
-			string ss = "TestInfo";
-			string motorModel = iniHelper.ReadValue(ss, "motorModel", "");
-			string propellerModel = iniHelper.ReadValue(ss, "propellerModel", "");
-			string ztwModel = iniHelper.ReadValue(ss, "ztwModel", "");
-			string testerName = iniHelper.ReadValue(ss, "testerName", "张三");
-			string powerModel = iniHelper.ReadValue(ss, "powerModel", "");
-            string memo = iniHelper.ReadValue(ss, "memo", "");
+			string sectionName = "TestInfo";
+			string motorModel = iniHelper.ReadValue(sectionName, "motorModel", "");
+			string propellerModel = iniHelper.ReadValue(sectionName, "propellerModel", "");
+			string ztwModel = iniHelper.ReadValue(sectionName, "ztwModel", "");
+			string testerName = iniHelper.ReadValue(sectionName, "testerName", "张三");
+			string powerModel = iniHelper.ReadValue(sectionName, "powerModel", "");
+            string memo = iniHelper.ReadValue(sectionName, "memo", "");
 			string FilterNum = iniDataAnalyse.ReadValue("system", "numOfValid", "20");
 			string benchModel = iniHelper.ReadValue("System", "testbenchmodelValue", "");
 			benchModel = benchModel.Replace(" ", "");
-			string testType = iniHelper.ReadValue(ss, "testMode", "未知");
-			this.deviceRunMode = iniHelper.ReadValue(ss, "deviceRunMode", (int)Const.DeviceRunMode.NORMAL);
+			string testType = iniHelper.ReadValue(sectionName, "testMode", "未知");
+			this.deviceRunMode = iniHelper.ReadValue(sectionName, "deviceRunMode", (int)Const.DeviceRunMode.NORMAL);
 			this.airSpeedEnable = pro.parameterData.AirSpeedEnable;
 			this.airPressureEnable = pro.parameterData.AirPressureEnable;
 			this.humidityEnable = pro.parameterData.HumidityEnable;
@@ -213,53 +213,53 @@ namespace METV5
 				sw = new StreamWriter(FilePath, true, Encoding.UTF8);
 
 				string str = string.Empty;
-				string[] str2 = new string[12]; // 自定义了文件头
+				string[] headerLines = new string[12]; // 自定义了文件头
 
 				/*
 				 * 存储文件头
 				 */
 				// {"测试记录"},
-				str2[(int)Const.STRINFO.BANNER] = "-----------Zentor-DW" + benchModel + " " + ConstValues.UAVTitleName + "-----------";
+				headerLines[(int)Const.STRINFO.BANNER] = "-----------Zentor-DW" + benchModel + " " + ConstValues.UAVTitleName + "-----------";
 				// 产品ID-ID号，软件版本-v ，硬件版本-v
-				str2[(int)Const.STRINFO.DEVICEINFO] =
+				headerLines[(int)Const.STRINFO.DEVICEINFO] =
 					 ConstValues.protuctIDName + "：," + pro.parameterData.ProductID.ToString() +
 					"," + ConstValues.softVersionName + "：," + pro.parameterData.SoftVerson.ToString() +
 					"," + ConstValues.hardVersionName + "：," + pro.parameterData.HardWareVerson.ToString();
 				// 测试模式
-				str2[(int)Const.STRINFO.OPERATIONMODE] = ConstValues.RunModelName + "：," + testType + "," + ConstValues.FilterNumName + "：," + FilterNum;
+				headerLines[(int)Const.STRINFO.OPERATIONMODE] = ConstValues.RunModelName + "：," + testType + "," + ConstValues.FilterNumName + "：," + FilterNum;
 
 				// 测试时间
-				str2[(int)Const.STRINFO.TESTTIME] = ConstValues.TestTimeName + "：," + System.DateTime.Now.ToString("yyyy-MM-dd HH:mm");
+				headerLines[(int)Const.STRINFO.TESTTIME] = ConstValues.TestTimeName + "：," + System.DateTime.Now.ToString("yyyy-MM-dd HH:mm");
 
 				// 测试工程师
-				str2[(int)Const.STRINFO.TESTER] = ConstValues.TesterName + "：," + testerName;
+				headerLines[(int)Const.STRINFO.TESTER] = ConstValues.TesterName + "：," + testerName;
 
 				// 电机型号
-				str2[(int)Const.STRINFO.MOTORTYPE] = ConstValues.MotorModelName + "：," + motorModel;
+				headerLines[(int)Const.STRINFO.MOTORTYPE] = ConstValues.MotorModelName + "：," + motorModel;
 
 				// 电机极对数   螺旋桨桨叶片数
-				str2[(int)Const.STRINFO.MOTORFEATURE] =
+				headerLines[(int)Const.STRINFO.MOTORFEATURE] =
 					 ConstValues.MotorPolePairsName + "：," + pro.parameterData.PolesNum.ToString() +
 					"," + ConstValues.PropellerNumTitle + "：," + pro.parameterData.BladeNum.ToString(); ;
 				// 螺旋桨型号
-				str2[(int)Const.STRINFO.PROP_TYPE] = ConstValues.PropellerModelName + "：," + propellerModel;
+				headerLines[(int)Const.STRINFO.PROP_TYPE] = ConstValues.PropellerModelName + "：," + propellerModel;
 
 				// 电调型号
-				str2[(int)Const.STRINFO.SERVO_TYPE] = ConstValues.ElectricControlModelName + "：," + ztwModel;
+				headerLines[(int)Const.STRINFO.SERVO_TYPE] = ConstValues.ElectricControlModelName + "：," + ztwModel;
 
 				// 动力型号
-				str2[(int)Const.STRINFO.POVDERMODEL] = ConstValues.PowerModelName + "：," + powerModel;
+				headerLines[(int)Const.STRINFO.POVDERMODEL] = ConstValues.PowerModelName + "：," + powerModel;
 
 				// 备注
-				str2[(int)Const.STRINFO.MARK] = ConstValues.RemarksName + "：," + memo;
+				headerLines[(int)Const.STRINFO.MARK] = ConstValues.RemarksName + "：," + memo;
 
 
-				str2[(int)Const.STRINFO.COMPANY] = "------------www.zentor.example--------------";
+				headerLines[(int)Const.STRINFO.COMPANY] = "------------www.zentor.example--------------";
 
 				// 将文件头写入记录文件
-				for (int i = 0; i < str2.Length; i++)
+				for (int i = 0; i < headerLines.Length; i++)
 				{
-					sw.WriteLine(str2[i]);
+					sw.WriteLine(headerLines[i]);
 				}
 
 				/*
@@ -334,17 +334,17 @@ namespace METV5
 		/// </summary>
 		public void CreateFileDorlaVik(Proctrol pro)
 		{
-			string ss = "TestInfo";
-			string motorModel = iniHelper.ReadValue(ss, "motorModel", "");
-			string propellerModel = iniHelper.ReadValue(ss, "propellerModel", "");
-			string ztwModel = iniHelper.ReadValue(ss, "ztwModel", "");
-			string testerName = iniHelper.ReadValue(ss, "testerName", "张三");
-			string powerModel = iniHelper.ReadValue(ss, "powerModel", "");
-            string memo = iniHelper.ReadValue(ss, "memo", "");
+			string sectionName = "TestInfo";
+			string motorModel = iniHelper.ReadValue(sectionName, "motorModel", "");
+			string propellerModel = iniHelper.ReadValue(sectionName, "propellerModel", "");
+			string ztwModel = iniHelper.ReadValue(sectionName, "ztwModel", "");
+			string testerName = iniHelper.ReadValue(sectionName, "testerName", "张三");
+			string powerModel = iniHelper.ReadValue(sectionName, "powerModel", "");
+            string memo = iniHelper.ReadValue(sectionName, "memo", "");
 			string FilterNum = iniDataAnalyse.ReadValue("system", "numOfValid", "20");
-			string testType = iniHelper.ReadValue(ss, "testMode", "未知");
+			string testType = iniHelper.ReadValue(sectionName, "testMode", "未知");
 
-			this.deviceRunMode = iniHelper.ReadValue(ss, "deviceRunMode", (int)Const.DeviceRunMode.NORMAL);
+			this.deviceRunMode = iniHelper.ReadValue(sectionName, "deviceRunMode", (int)Const.DeviceRunMode.NORMAL);
 			this.airSpeedEnable = pro.parameterData.AirSpeedEnable;
 			this.airPressureEnable = pro.parameterData.AirPressureEnable;
 			this.humidityEnable = pro.parameterData.HumidityEnable;
@@ -355,52 +355,52 @@ namespace METV5
 				sw = new StreamWriter(FilePath, true, Encoding.UTF8);
 
 				string str = string.Empty;
-				string[] str2 = new string[12]; // 自定义了文件头
+				string[] headerLines = new string[12]; // 自定义了文件头
 
 				/*
 				 * 存储文件头
 				 */
 				// {"测试记录"},
-				str2[(int)Const.STRINFO.BANNER] = "-----------Zentor-30KGF" + ConstValues.UAVTitleName + "-----------";
+				headerLines[(int)Const.STRINFO.BANNER] = "-----------Zentor-30KGF" + ConstValues.UAVTitleName + "-----------";
 				// 产品ID-ID号，软件版本-v ，硬件版本-v
-				str2[(int)Const.STRINFO.DEVICEINFO] =
+				headerLines[(int)Const.STRINFO.DEVICEINFO] =
 					 ConstValues.protuctIDName + "：," + pro.parameterData.ProductID.ToString() +
 					"," + ConstValues.softVersionName + "：," + pro.parameterData.SoftVerson.ToString() +
 					"," + ConstValues.hardVersionName + "：," + pro.parameterData.HardWareVerson.ToString();
 				// 测试模式
-				str2[(int)Const.STRINFO.OPERATIONMODE] = ConstValues.RunModelName + "：," + testType + "," + ConstValues.FilterNumName + "：," + FilterNum;
+				headerLines[(int)Const.STRINFO.OPERATIONMODE] = ConstValues.RunModelName + "：," + testType + "," + ConstValues.FilterNumName + "：," + FilterNum;
 
 				// 测试时间
-				str2[(int)Const.STRINFO.TESTTIME] = ConstValues.TestTimeName + "：," + System.DateTime.Now.ToString("yyyy-MM-dd HH:mm");
+				headerLines[(int)Const.STRINFO.TESTTIME] = ConstValues.TestTimeName + "：," + System.DateTime.Now.ToString("yyyy-MM-dd HH:mm");
 
 				// 测试工程师
-				str2[(int)Const.STRINFO.TESTER] = ConstValues.TesterName + "：," + testerName;
+				headerLines[(int)Const.STRINFO.TESTER] = ConstValues.TesterName + "：," + testerName;
 
 				// 电机型号
-				str2[(int)Const.STRINFO.MOTORTYPE] = ConstValues.MotorModelName + "：," + motorModel;
+				headerLines[(int)Const.STRINFO.MOTORTYPE] = ConstValues.MotorModelName + "：," + motorModel;
 
 				// 电机极对数
-				str2[(int)Const.STRINFO.MOTORFEATURE] =
+				headerLines[(int)Const.STRINFO.MOTORFEATURE] =
 					 ConstValues.MotorPolePairsName + "：," + pro.parameterData.PolesNum.ToString();
 				// 螺旋桨型号
-				str2[(int)Const.STRINFO.PROP_TYPE] = ConstValues.PropellerModelName + "：," + propellerModel;
+				headerLines[(int)Const.STRINFO.PROP_TYPE] = ConstValues.PropellerModelName + "：," + propellerModel;
 
 				// 电调型号
-				str2[(int)Const.STRINFO.SERVO_TYPE] = ConstValues.ElectricControlModelName + "：," + ztwModel;
+				headerLines[(int)Const.STRINFO.SERVO_TYPE] = ConstValues.ElectricControlModelName + "：," + ztwModel;
 
 				// 动力型号
-				str2[(int)Const.STRINFO.POVDERMODEL] = ConstValues.PowerModelName + "：," + powerModel;
+				headerLines[(int)Const.STRINFO.POVDERMODEL] = ConstValues.PowerModelName + "：," + powerModel;
 
 				// 备注
-				str2[(int)Const.STRINFO.MARK] = ConstValues.RemarksName + "：," + memo;
+				headerLines[(int)Const.STRINFO.MARK] = ConstValues.RemarksName + "：," + memo;
 
 
-				str2[(int)Const.STRINFO.COMPANY] = "------------www.zentor.example--------------";
+				headerLines[(int)Const.STRINFO.COMPANY] = "------------www.zentor.example--------------";
 
 				// 将文件头写入记录文件
-				for (int i = 0; i < str2.Length; i++)
+				for (int i = 0; i < headerLines.Length; i++)
 				{
-					sw.WriteLine(str2[i]);
+					sw.WriteLine(headerLines[i]);
 				}
 
 				/*
@@ -580,21 +580,21 @@ namespace METV5
 				// If the length does not fit in an int, TryParse leaves i at 0, no bytes are read, and
 				// the empty array is reported as UTF-8.
 				int.TryParse(fs.Length.ToString(), out i);
-				byte[] ss = reader.ReadBytes(i);
+				byte[] fileBytes = reader.ReadBytes(i);
 
 				// IsUTF8Bytes runs first, so pure ASCII and any BOM-less valid UTF-8 come back as
-				// UTF8. An empty file also returns true here, so the short-circuit means ss[0] is
+				// UTF8. An empty file also returns true here, so the short-circuit means fileBytes[0] is
 				// never read for it. A non-empty file under three bytes that fails the check indexes
 				// past the end and throws, and OpenLogFile catches that.
-				if (IsUTF8Bytes(ss) || (ss[0] == 0xEF && ss[1] == 0xBB && ss[2] == 0xBF))
+				if (IsUTF8Bytes(fileBytes) || (fileBytes[0] == 0xEF && fileBytes[1] == 0xBB && fileBytes[2] == 0xBF))
 				{
 					r = Encoding.UTF8;
 				}
-				else if (ss[0] == 0xFE && ss[1] == 0xFF && ss[2] == 0x00)
+				else if (fileBytes[0] == 0xFE && fileBytes[1] == 0xFF && fileBytes[2] == 0x00)
 				{
 					r = Encoding.BigEndianUnicode;
 				}
-				else if (ss[0] == 0xFF && ss[1] == 0xFE)
+				else if (fileBytes[0] == 0xFF && fileBytes[1] == 0xFE)
 				{
 					r = Encoding.Unicode;
 				}
