@@ -767,8 +767,6 @@ namespace METV5.Home
         /// <param name="state"></param>
         private void SencendTask(object state)
         {
-            // This Random is never read.
-            Random rand = new Random();
             Dispatcher.BeginInvoke(new Action(() =>
             {
                 // While paused or disconnected, no points are added and index1 does not advance.
@@ -1234,12 +1232,12 @@ namespace METV5.Home
                         {
                             button_StopContinue.IsEnabled = false;
                         }
-                        string ee;
-                        ee = proctrol.GetErrStatu();
-                        if (ee != null)
+                        string errText;
+                        errText = proctrol.GetErrStatu();
+                        if (errText != null)
                         {
 
-                            text_Message.Text += ee;
+                            text_Message.Text += errText;
                         }
                         // The flag is cleared before handling, so each parameter frame is
                         // processed once.
@@ -1476,11 +1474,11 @@ namespace METV5.Home
                         {
                             button_StopContinue.IsEnabled = false;
                         }
-                        string ss;
-                        ss = proctrol.GetErrStatu();
-                        if (ss != null)
+                        string errText;
+                        errText = proctrol.GetErrStatu();
+                        if (errText != null)
                         {
-                            text_Message.Text += ss;
+                            text_Message.Text += errText;
                         }
                         if (proctrol.UpDataParaFlg)
                         {
@@ -1831,7 +1829,6 @@ namespace METV5.Home
         /// <param name="chartTitle"></param>
         private void AddChart(string name, string xtitle, string ytitle, string chartTitle)
         {
-            string rl = ytitle;
             METV5.ChartView.RTChart chart = new METV5.ChartView.RTChart();
             chart.Name = name;
             stackPanel_Chart.Children.Add(chart);
@@ -1865,7 +1862,7 @@ namespace METV5.Home
             {
                 // Single mode uses the y-axis text as the series name. Dual mode always adds two
                 // series, Dev1 and Dev2, at indexes 0 and 1.
-                chart.AddSerise(rl, 0);
+                chart.AddSerise(ytitle, 0);
             }
         }
         /// <summary>
