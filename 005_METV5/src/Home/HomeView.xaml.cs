@@ -312,7 +312,7 @@ namespace METV5.Home
             }
             this.Closed += HomeView_Closed;
             ToolFunction.CheckSettingFile();
-            deviceRunMode = iniHelper.ReadValue("TestInfo", "deviceRunMode", 0);
+            deviceRunMode = iniHelper.ReadValue("TestInfo", "deviceRunMode", (int)Const.DeviceRunMode.NORMAL);
             // The mode defaults to 1, single rig. It is written back so the ini file always holds
             // an explicit mode. Values outside 0 to 3 fall through with the default layout.
             TestBench.Mode = iniHelper.ReadValue("System", "testbenchmode", 1);
@@ -466,7 +466,7 @@ namespace METV5.Home
         {
             Rdata_Doub.Visibility = Visibility.Collapsed;
             Rdata_One.Visibility = Visibility.Visible;
-            if (deviceRunMode == 1)
+            if (deviceRunMode == (int)Const.DeviceRunMode.AUTOMATIC)
             {
                 spanOutPutF.Visibility = Visibility.Visible;
                 spanPropellerEF.Visibility = Visibility.Visible;
@@ -1148,13 +1148,13 @@ namespace METV5.Home
                         // was refused.
                         if (CommunicationStatus())
                         {
-                            switch (proctrol.pDataOld.DeviceStatuMessage)
+                            switch ((CurrentStatu)proctrol.pDataOld.DeviceStatuMessage)
                             {
-                                case 3:
+                                case CurrentStatu.CmdRecivied:
                                     {
                                         break;
                                     }
-                                case 0:
+                                case CurrentStatu.None:
                                     {
                                         // The "collecting" text never overwrites a disconnected
                                         // message, so that message stays visible until the device
@@ -1171,7 +1171,7 @@ namespace METV5.Home
                                         }
                                         break;
                                     }
-                                case 2:
+                                case CurrentStatu.ParameterSet:
                                     {
                                         string infoStr = "参数已更新";
                                         if (!GlobalClass.IsChinese)
@@ -1181,7 +1181,7 @@ namespace METV5.Home
                                         ShowInfoInLabel(infoStr);
                                         break;
                                     }
-                                case 4:
+                                case CurrentStatu.ThrottleLocked:
                                     {
                                         ThroLocked_Monitor = true;
                                         proctrol.ThrottleLock = true;
@@ -1193,14 +1193,14 @@ namespace METV5.Home
                                         }
                                         break;
                                     }
-                                case 1:
+                                case CurrentStatu.ThrottleUnlocked:
                                     {
 
                                         ThroLocked_Monitor = false;
                                         proctrol.ThrottleLock = false;
                                         break;
                                     }
-                                case 6:
+                                case CurrentStatu.RefuseCmd:
                                     {
                                         string infoStr = "命令被拒绝";
                                         if (!GlobalClass.IsChinese)
@@ -1210,7 +1210,7 @@ namespace METV5.Home
                                         ShowInfoInLabel(infoStr);
                                         break;
                                     }
-                                case 5:
+                                case CurrentStatu.RefuseParameter:
                                     {
                                         string infoStr = "命令被拒绝";
                                         if (!GlobalClass.IsChinese)
@@ -1394,13 +1394,13 @@ namespace METV5.Home
                         label_Time.Content = (proctrol.pDataOld.Time1 / 10).ToString();
                         if (CommunicationStatus())
                         {
-                            switch (proctrol.pDataOld.DeviceStatuMessage)
+                            switch ((CurrentStatu)proctrol.pDataOld.DeviceStatuMessage)
                             {
-                                case 3:
+                                case CurrentStatu.CmdRecivied:
                                     {
                                         break;
                                     }
-                                case 0:
+                                case CurrentStatu.None:
                                     {
                                         string msgStr = label_message.Content.ToString();
                                         if (msgStr != "设备已断开" && msgStr != "Device disconnected")
@@ -1414,7 +1414,7 @@ namespace METV5.Home
                                         }
                                         break;
                                     }
-                                case 2:
+                                case CurrentStatu.ParameterSet:
                                     {
                                         string infoStr = "参数已更新";
                                         if (!GlobalClass.IsChinese)
@@ -1424,7 +1424,7 @@ namespace METV5.Home
                                         ShowInfoInLabel(infoStr);
                                         break;
                                     }
-                                case 4:
+                                case CurrentStatu.ThrottleLocked:
                                     {
                                         ThroLocked_Monitor = true;
                                         proctrol.ThrottleLock = true;
@@ -1436,13 +1436,13 @@ namespace METV5.Home
                                         }
                                         break;
                                     }
-                                case 1:
+                                case CurrentStatu.ThrottleUnlocked:
                                     {
                                         ThroLocked_Monitor = false;
                                         proctrol.ThrottleLock = false;
                                         break;
                                     }
-                                case 6:
+                                case CurrentStatu.RefuseCmd:
                                     {
                                         string infoStr = "命令被拒绝";
                                         if (!GlobalClass.IsChinese)
@@ -1452,7 +1452,7 @@ namespace METV5.Home
                                         ShowInfoInLabel(infoStr, "D1", lightColor);
                                         break;
                                     }
-                                case 5:
+                                case CurrentStatu.RefuseParameter:
                                     {
                                         string infoStr = "命令被拒绝";
                                         if (!GlobalClass.IsChinese)
