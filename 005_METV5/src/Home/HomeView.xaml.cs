@@ -1938,9 +1938,9 @@ namespace METV5.Home
                     {
                         if (!IsChartExist("Vol"))
                         {
-                            string voltex = StringResource.chart_Vol + ": V";
+                            string ytitle = StringResource.chart_Vol + ": V";
                             string titletex = StringResource.chart_Vol + " " + StringResource.chartMoniter;
-                            AddChart("Vol", "t", voltex, titletex);
+                            AddChart("Vol", "t", ytitle, titletex);
                         }
                         break;
                     }
@@ -1948,9 +1948,9 @@ namespace METV5.Home
                     {
                         if (!IsChartExist("Current"))
                         {
-                            string voltex = StringResource.chart_Curr + ": A";
+                            string ytitle = StringResource.chart_Curr + ": A";
                             string titletex = StringResource.chart_Curr + " " + StringResource.chartMoniter;
-                            AddChart("Current", "t", voltex, titletex);
+                            AddChart("Current", "t", ytitle, titletex);
                         }
                         break;
                     }
@@ -1958,9 +1958,9 @@ namespace METV5.Home
                     {
                         if (!IsChartExist("Pull"))
                         {
-                            string voltex = StringResource.chart_Pull + ": gf";
+                            string ytitle = StringResource.chart_Pull + ": gf";
                             string titletex = StringResource.chart_Pull + " " + StringResource.chartMoniter;
-                            AddChart("Pull", "t", voltex, titletex);
+                            AddChart("Pull", "t", ytitle, titletex);
                         }
                         break;
                     }
@@ -1968,9 +1968,9 @@ namespace METV5.Home
                     {
                         if (!IsChartExist("Torque"))
                         {
-                            string voltex = StringResource.chart_Torque + ": N*m";
+                            string ytitle = StringResource.chart_Torque + ": N*m";
                             string titletex = StringResource.chart_Torque + " " + StringResource.chartMoniter;
-                            AddChart("Torque", "t", voltex, titletex);
+                            AddChart("Torque", "t", ytitle, titletex);
                         }
                         break;
                     }
@@ -1978,9 +1978,9 @@ namespace METV5.Home
                     {
                         if (!IsChartExist("Power"))
                         {
-                            string voltex = StringResource.chart_Power + ": W";
+                            string ytitle = StringResource.chart_Power + ": W";
                             string titletex = StringResource.chart_Power + " " + StringResource.chartMoniter;
-                            AddChart("Power", "t", voltex, titletex);
+                            AddChart("Power", "t", ytitle, titletex);
                         }
                         break;
                     }
@@ -1988,9 +1988,9 @@ namespace METV5.Home
                     {
                         if (!IsChartExist("Temp"))
                         {
-                            string voltex = StringResource.chart_Temp + ": ℃";
+                            string ytitle = StringResource.chart_Temp + ": ℃";
                             string titletex = StringResource.chart_Temp + " " + StringResource.chartMoniter;
-                            AddChart("Temp", "t", voltex, titletex);
+                            AddChart("Temp", "t", ytitle, titletex);
                         }
                         break;
                     }
@@ -1998,9 +1998,9 @@ namespace METV5.Home
                     {
                         if (!IsChartExist("RSpeed"))
                         {
-                            string voltex = StringResource.m_ele_RPM + ": RPM";
+                            string ytitle = StringResource.m_ele_RPM + ": RPM";
                             string titletex = StringResource.m_ele_RPM + " " + StringResource.chartMoniter;
-                            AddChart("RSpeed", "t", voltex, titletex);
+                            AddChart("RSpeed", "t", ytitle, titletex);
                         }
                         break;
                     }
@@ -2008,9 +2008,9 @@ namespace METV5.Home
                     {
                         if (!IsChartExist("AS"))
                         {
-                            string voltex = StringResource.Airspeed + ": m/s";
+                            string ytitle = StringResource.Airspeed + ": m/s";
                             string titletex = StringResource.Airspeed + " " + StringResource.chartMoniter;
-                            AddChart("AS", "t", voltex, titletex);
+                            AddChart("AS", "t", ytitle, titletex);
                         }
                         break;
                     }
@@ -2018,9 +2018,9 @@ namespace METV5.Home
                     {
                         if (!IsChartExist("MotorRate"))
                         {
-                            string voltex = StringResource.chart_motoRate + ": %";
+                            string ytitle = StringResource.chart_motoRate + ": %";
                             string titletex = StringResource.chart_motoRate + " " + StringResource.chartMoniter;
-                            AddChart("MotorRate", "t", voltex, titletex);
+                            AddChart("MotorRate", "t", ytitle, titletex);
                         }
                         break;
                     }
@@ -2028,9 +2028,9 @@ namespace METV5.Home
                     {
                         if (!IsChartExist("propellerFEffect"))
                         {
-                            string voltex = StringResource.chart_proEffect + ": gf/W";
+                            string ytitle = StringResource.chart_proEffect + ": gf/W";
                             string titletex = StringResource.chart_proEffect + " " + StringResource.chartMoniter;
-                            AddChart("propellerFEffect", "t", voltex, titletex);
+                            AddChart("propellerFEffect", "t", ytitle, titletex);
                         }
                         break;
                     }
@@ -2038,9 +2038,9 @@ namespace METV5.Home
                     {
                         if (!IsChartExist("OutPutPower"))
                         {
-                            string voltex = StringResource.chart_motoPower + ": W";
+                            string ytitle = StringResource.chart_motoPower + ": W";
                             string titletex = StringResource.chart_motoPower + " " + StringResource.chartMoniter;
-                            AddChart("OutPutPower", "t", voltex, titletex);
+                            AddChart("OutPutPower", "t", ytitle, titletex);
                         }
                         break;
                     }
@@ -2048,9 +2048,9 @@ namespace METV5.Home
                     {
                         if (!IsChartExist("SysPowerEffect"))
                         {
-                            string voltex = StringResource.chart_sysEffect + ": gf/W";
+                            string ytitle = StringResource.chart_sysEffect + ": gf/W";
                             string titletex = StringResource.chart_sysEffect + " " + StringResource.chartMoniter;
-                            AddChart("SysPowerEffect", "t", voltex, titletex);
+                            AddChart("SysPowerEffect", "t", ytitle, titletex);
                         }
                         break;
                     }
@@ -2058,9 +2058,9 @@ namespace METV5.Home
                     {
                         if (!IsChartExist("sysRateDymanic"))
                         {
-                            string voltex = StringResource.chart_outRate + ": %";
+                            string ytitle = StringResource.chart_outRate + ": %";
                             string titletex = StringResource.chart_outRate + " " + StringResource.chartMoniter;
-                            AddChart("sysRateDymanic", "t", voltex, titletex);
+                            AddChart("sysRateDymanic", "t", ytitle, titletex);
                         }
                         break;
                     }
@@ -2068,9 +2068,9 @@ namespace METV5.Home
                     {
                         if (!IsChartExist("outPutF"))
                         {
-                            string voltex = StringResource.chart_outPower + ": W";
+                            string ytitle = StringResource.chart_outPower + ": W";
                             string titletex = StringResource.chart_outPower + " " + StringResource.chartMoniter;
-                            AddChart("outPutF", "t", voltex, titletex);
+                            AddChart("outPutF", "t", ytitle, titletex);
                         }
                         break;
                     }
@@ -2078,9 +2078,9 @@ namespace METV5.Home
                     {
                         if (!IsChartExist("propellerEfficiency"))
                         {
-                            string voltex = StringResource.chart_proRate + ": %";
+                            string ytitle = StringResource.chart_proRate + ": %";
                             string titletex = StringResource.chart_proRate + " " + StringResource.chartMoniter;
-                            AddChart("propellerEfficiency", "t", voltex, titletex);
+                            AddChart("propellerEfficiency", "t", ytitle, titletex);
                         }
                         break;
                     }
@@ -2088,9 +2088,9 @@ namespace METV5.Home
                     {
                         if (!IsChartExist("LightEleSpeed"))
                         {
-                            string voltex = StringResource.chart_optRPM + ": RPM";
+                            string ytitle = StringResource.chart_optRPM + ": RPM";
                             string titletex = StringResource.chart_optRPM + " " + StringResource.chartMoniter;
-                            AddChart("LightEleSpeed", "t", voltex, titletex);
+                            AddChart("LightEleSpeed", "t", ytitle, titletex);
                         }
                         break;
                     }
@@ -2098,9 +2098,9 @@ namespace METV5.Home
                     {
                         if (!IsChartExist("Flow"))
                         {
-                            string voltex = StringResource.check_Flow + ": ml/min";
+                            string ytitle = StringResource.check_Flow + ": ml/min";
                             string titletex = StringResource.check_Flow + " " + StringResource.chartMoniter;
-                            AddChart("Flow", "t", voltex, titletex);
+                            AddChart("Flow", "t", ytitle, titletex);
                         }
                         break;
                     }
@@ -2108,9 +2108,9 @@ namespace METV5.Home
                     {
                         if (!IsChartExist("OilUsed"))
                         {
-                            string voltex = StringResource.check_OilUsed + ": L";
+                            string ytitle = StringResource.check_OilUsed + ": L";
                             string titletex = StringResource.check_OilUsed + " " + StringResource.chartMoniter;
-                            AddChart("OilUsed", "t", voltex, titletex);
+                            AddChart("OilUsed", "t", ytitle, titletex);
                         }
                         break;
                     }
@@ -2118,9 +2118,9 @@ namespace METV5.Home
                     {
                         if (!IsChartExist("MaxVibrate"))
                         {
-                            string voltex = StringResource.check_MaxVibrate + ": mm/s";
+                            string ytitle = StringResource.check_MaxVibrate + ": mm/s";
                             string titletex = StringResource.check_MaxVibrate + " " + StringResource.chartMoniter;
-                            AddChart("MaxVibrate", "t", voltex, titletex);
+                            AddChart("MaxVibrate", "t", ytitle, titletex);
                         }
                         break;
                     }
