@@ -36,14 +36,14 @@ namespace METV5
         /// </summary>
         private void InitTestInfo()
         {
-            String fileSetOrInstrument = "TestInfo";
-            String motorModel = iniHelper.ReadValue(fileSetOrInstrument, "motorModel", "");
-            String propellerModel = iniHelper.ReadValue(fileSetOrInstrument, "propellerModel", "");
-            String ztwModel = iniHelper.ReadValue(fileSetOrInstrument, "ztwModel", "");
+            String sectionName = "TestInfo";
+            String motorModel = iniHelper.ReadValue(sectionName, "motorModel", "");
+            String propellerModel = iniHelper.ReadValue(sectionName, "propellerModel", "");
+            String ztwModel = iniHelper.ReadValue(sectionName, "ztwModel", "");
             // A tester name has a non-empty default, while all other fields default to empty.
-            String tester = iniHelper.ReadValue(fileSetOrInstrument, "testerName", "张三");
-            String powerModel = iniHelper.ReadValue(fileSetOrInstrument, "powerModel", "");
-            String memo = iniHelper.ReadValue(fileSetOrInstrument, "memo", "");
+            String tester = iniHelper.ReadValue(sectionName, "testerName", "张三");
+            String powerModel = iniHelper.ReadValue(sectionName, "powerModel", "");
+            String memo = iniHelper.ReadValue(sectionName, "memo", "");
 
             txt_MotorModel.Text = motorModel;
             txt_PropellerModel.Text = propellerModel;
@@ -70,13 +70,13 @@ namespace METV5
                 String powerModel = txt_Powermodel.Text;
                 String memo = txt_Memo.Text;
 
-                String fileSetOrInstrument = "TestInfo";
-                iniHelper.WriteValue(fileSetOrInstrument, "motorModel", motorModel);
-                iniHelper.WriteValue(fileSetOrInstrument, "propellerModel", propellerModel);
-                iniHelper.WriteValue(fileSetOrInstrument, "ztwModel", ztwModel);
-                iniHelper.WriteValue(fileSetOrInstrument, "testerName", tester);
-                iniHelper.WriteValue(fileSetOrInstrument, "powerModel", powerModel);
-                iniHelper.WriteValue(fileSetOrInstrument, "memo", memo);
+                String sectionName = "TestInfo";
+                iniHelper.WriteValue(sectionName, "motorModel", motorModel);
+                iniHelper.WriteValue(sectionName, "propellerModel", propellerModel);
+                iniHelper.WriteValue(sectionName, "ztwModel", ztwModel);
+                iniHelper.WriteValue(sectionName, "testerName", tester);
+                iniHelper.WriteValue(sectionName, "powerModel", powerModel);
+                iniHelper.WriteValue(sectionName, "memo", memo);
                 flag = true;
             }
             catch (Exception e)
