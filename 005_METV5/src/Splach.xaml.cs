@@ -10,7 +10,7 @@ namespace METV5
     public partial class Splach : Window
     {
         /// <summary>
-        /// 定义MyEvent事件的Handler
+        /// 定义SplachProcessDone事件的Handler
         /// </summary>
         public event RoutedEventHandler SplachProcessDoneEventHandler
         {
@@ -28,7 +28,7 @@ namespace METV5
             typeof(EventHandler<SplachProcessDoneEventArgs>), typeof(Window));
 
 
-        double i = 0.002;
+        double fadeExtra = 0.002;
         public Splach()
         {
             InitializeComponent();
@@ -46,8 +46,8 @@ namespace METV5
         {
             // The fade speeds up: the first step removes 0.012, the next 0.0124, then 0.01288,
             // because the extra part grows by 1.2 each tick.
-            image.Opacity = image.Opacity - 0.01 - i;
-            i = i * 1.2;
+            image.Opacity = image.Opacity - 0.01 - fadeExtra;
+            fadeExtra = fadeExtra * 1.2;
             if (image.Opacity <= 0)
             {
                 // The window is closed before the event is raised, so handlers run after the
