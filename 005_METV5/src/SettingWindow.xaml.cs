@@ -151,7 +151,7 @@ namespace METV5
 
         //代表Config.xml参数
         APPSetting setting = new APPSetting("config.xml");
-        //代表Config.ini：参数
+        //代表Engine.ini：参数
         MILETEC.TOOL.INIHelper iniHelper = new MILETEC.TOOL.INIHelper("Engine");
         //操作自动测试信息
         AutoThrottle autoThrottle = new AutoThrottle();
