@@ -118,10 +118,10 @@ namespace XHUpdate
             }
 
             //递归子文件夹
-            string[] files = Directory.GetDirectories(AsSourceFilePath);
-            foreach (string dir1 in files)
+            string[] dirs = Directory.GetDirectories(AsSourceFilePath);
+            foreach (string dir in dirs)
             {
-                DirectoryInfo dirInfo = new DirectoryInfo(dir1);
+                DirectoryInfo dirInfo = new DirectoryInfo(dir);
                 string dirName = dirInfo.Name;
                 if ( dirName.ToLower() ==  "backup" || dirName.ToLower() ==  "download" || dirName.ToLower() == "update") continue;
 
@@ -129,7 +129,7 @@ namespace XHUpdate
                 {
                     Directory.CreateDirectory(AsDestinationPath + dirName);
                 }
-                FileCopyOrReplace(dir1, AsDestinationPath + dirName, AsLogKey);
+                FileCopyOrReplace(dir, AsDestinationPath + dirName, AsLogKey);
             }
         }
 
