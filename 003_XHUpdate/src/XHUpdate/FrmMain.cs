@@ -86,9 +86,9 @@ namespace XHUpdate
 
             _Cfg.AQMBackupPath = backFilePath;
             _Cfg.AQMBackupZip = backFilename;
-            string excExe = _Cfg.AUpdateAppPath + "ZipBakExclude.list";
+            string excludeList = _Cfg.AUpdateAppPath + "ZipBakExclude.list";
 
-            Tools.Zip(_Cfg.AQMBackupPath + _Cfg.AQMBackupZip, _Cfg.AQMAppPath, excExe); 
+            Tools.Zip(_Cfg.AQMBackupPath + _Cfg.AQMBackupZip, _Cfg.AQMAppPath, excludeList); 
         }
 
         /// <summary>
