@@ -140,9 +140,7 @@ namespace XHUpdate
         /// <returns></returns>
         private string[] GetConfig(string key)
         {
-            string str = ConfigurationSettings.AppSettings[key].ToString();
-            string[] strArr = str.Split(char.Parse(","));
-            return strArr;
+            return ConfigurationSettings.AppSettings[key].Split(',');
         }
 
 
