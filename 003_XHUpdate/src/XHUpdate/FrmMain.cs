@@ -442,10 +442,10 @@ namespace XHUpdate
         {
             
             bool rtVal = true;
-            string str = "[FULL]";
+            string fullTag = "[FULL]";
             //根据全包文件标签是否存在来判断 
-            if (!AsFilename.Contains(str) || Path.GetExtension(AsFilename).ToUpper() != ".ZIP") return true;
-            string strFile = AsFilename.Substring(0, AsFilename.IndexOf(str));
+            if (!AsFilename.Contains(fullTag) || Path.GetExtension(AsFilename).ToUpper() != ".ZIP") return true;
+            string strFile = AsFilename.Substring(0, AsFilename.IndexOf(fullTag));
             string strPath = _Cfg.AQMAppPath + strFile;
             if (Directory.Exists(strPath))
             {
