@@ -471,8 +471,7 @@ namespace XHUpdate
             
 
             string centerURL = this.CenterURL;
-            string fs = System.Configuration.ConfigurationManager.AppSettings["xmlFile_List"].ToString();
-            _xmlCommon.XmlPath = centerURL + fs;
+            _xmlCommon.XmlPath = centerURL + System.Configuration.ConfigurationManager.AppSettings["xmlFile_List"].ToString();
             string curVersionPath = _Cfg.AUpdateAppPath.TrimEnd(Path.DirectorySeparatorChar) + "\\download\\" + _Cfg.AppVersion_Center + Path.DirectorySeparatorChar;
             downPath = curVersionPath + "UpdateFiles\\";
  
