@@ -764,7 +764,7 @@ namespace XHUpdate
             string LocalVersion = "0.0.0";
             string ServerVersion, info;
             string localFile = _Cfg.AUpdateAppPath + "\\" + CfgConst.AppVersionFilename_XHU;
-            string Zipfile = "";
+            string serverFile = "";
 
   
             XmlCommon localXmlCommon = new XmlCommon(); 
@@ -786,9 +786,9 @@ namespace XHUpdate
                 }
 
                 if (!(_sCenterURL[_sCenterURL.Length - 1] == '/')) _sCenterURL += "/";
-                Zipfile = _sCenterURL + "AutoUpdate/" + CfgConst.AppVersionFilename_XHU;
+                serverFile = _sCenterURL + "AutoUpdate/" + CfgConst.AppVersionFilename_XHU;
 
-                serverXmlCommon.XmlPath = Zipfile;
+                serverXmlCommon.XmlPath = serverFile;
                 ServerVersion = serverXmlCommon.GetNodeValue("//version");
                 if (ServerVersion != "")
                 {
