@@ -876,7 +876,6 @@ namespace XHUpdate
         private bool SelfStartUpgrade(string AsFullZipFile)
         { 
             bool rtVal = true;
-            string sourceZip = AsFullZipFile;
             string targetZip = _Cfg.AUpdateDownloadPath; 
             string sourceFile, targetFile;
 
@@ -889,8 +888,8 @@ namespace XHUpdate
                 Thread.Sleep(50); 
                 if (!Directory.Exists(zipBackupPath)) Directory.CreateDirectory(zipBackupPath);
 
-                Tools.log("正在解压文件: " + sourceZip);
-                Tools.UnZip(sourceZip, targetZip); 
+                Tools.log("正在解压文件: " + AsFullZipFile);
+                Tools.UnZip(AsFullZipFile, targetZip); 
                 List<string> ls = Tools.GetFileList(targetZip, SearchOption.AllDirectories); 
                
                 if (ls != null && ls.Count==0)
