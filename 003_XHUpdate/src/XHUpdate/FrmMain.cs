@@ -876,7 +876,7 @@ namespace XHUpdate
         private bool SelfStartUpgrade(string AsFullZipFile)
         { 
             bool rtVal = true;
-            string targetZip = _Cfg.AUpdateDownloadPath; 
+            string unzipPath = _Cfg.AUpdateDownloadPath; 
             string sourceFile, targetFile;
 
             string zipBackupPath = _Cfg.AUpdateBackupPath;
@@ -889,8 +889,8 @@ namespace XHUpdate
                 if (!Directory.Exists(zipBackupPath)) Directory.CreateDirectory(zipBackupPath);
 
                 Tools.log("正在解压文件: " + AsFullZipFile);
-                Tools.UnZip(AsFullZipFile, targetZip); 
-                List<string> ls = Tools.GetFileList(targetZip, SearchOption.AllDirectories); 
+                Tools.UnZip(AsFullZipFile, unzipPath); 
+                List<string> ls = Tools.GetFileList(unzipPath, SearchOption.AllDirectories); 
                
                 if (ls != null && ls.Count==0)
                 {
