@@ -890,9 +890,9 @@ namespace XHUpdate
 
                 Tools.log("正在解压文件: " + AsFullZipFile);
                 Tools.UnZip(AsFullZipFile, unzipPath); 
-                List<string> ls = Tools.GetFileList(unzipPath, SearchOption.AllDirectories); 
+                List<string> newFiles = Tools.GetFileList(unzipPath, SearchOption.AllDirectories); 
                
-                if (ls != null && ls.Count==0)
+                if (newFiles != null && newFiles.Count==0)
                 {
                     ShowWaiting("下载后文件解压未成功（没有发现解压后的文件），请重新启动更新程序并重试！", true, true);
                     return false;
@@ -902,7 +902,7 @@ namespace XHUpdate
                 Tools.log("下载文件：" + localFileURL);
                 Tools.DownloadFile(localFileURL, _Cfg.AUpdateDownloadPath + CfgConst.AppVersionFilename_XHU);
 
-                foreach (string s in ls)
+                foreach (string s in newFiles)
                 {
                     if (Path.GetExtension(s).ToLower() == ".zip") continue; 
                      
@@ -930,8 +930,8 @@ namespace XHUpdate
                 //还原
                 string dt = DateTime.Now.ToString("yyyyMMdd_hhmmss");
 
-                List<string> lss = Tools.GetFileList(zipBackupPath, SearchOption.AllDirectories);
-                foreach (string s in lss)
+                List<string> backupFiles = Tools.GetFileList(zipBackupPath, SearchOption.AllDirectories);
+                foreach (string s in backupFiles)
                 {
                     targetFile = s; 
                     string fn = Path.GetFileName(targetFile);
