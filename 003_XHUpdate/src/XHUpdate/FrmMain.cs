@@ -947,8 +947,7 @@ namespace XHUpdate
                 ShowWaiting("更新程序的所有文件已还原，程序将自动重启...", true);
             }
             Thread.Sleep(2000);
-            string Runargs = _RunAgrs;
-            ProcessManager.StartProcess(_Cfg.AUpdateAppPath + "LansaNo.exe", Runargs);
+            ProcessManager.StartProcess(_Cfg.AUpdateAppPath + "LansaNo.exe", _RunAgrs);
             Thread.Sleep(100);
             
             Application.Exit();
