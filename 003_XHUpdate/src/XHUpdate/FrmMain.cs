@@ -998,9 +998,7 @@ namespace XHUpdate
             {
                 if (AblSaveVersionToFile)
                 {
-                    string appVer = CfgConst.AppCenterVersionFilename;
-
-                    string saveFile = _Cfg.AUpdateAppPath + appVer;
+                    string saveFile = _Cfg.AUpdateAppPath + CfgConst.AppCenterVersionFilename;
                     SaveCenterVersion(saveFile, rtVersion);
                 }
  
