@@ -1067,8 +1067,8 @@ namespace XHUpdate
 
         private void pnl_Bottom_DoubleClick(object sender, EventArgs e)
         {
-            string tt = _Cfg.AQMBackupPath + "aa\\xx\\zz";
-            if (!Directory.Exists(tt)) Directory.CreateDirectory(tt);
+            string testDir = _Cfg.AQMBackupPath + "aa\\xx\\zz";
+            if (!Directory.Exists(testDir)) Directory.CreateDirectory(testDir);
         }
 
         /// <summary>
