@@ -24,14 +24,14 @@ namespace XHUpdate
                 // Every dash is removed and case is ignored, so "check", "-check" and "--Check"
                 // all match. Only the first argument is read, and any other value exits without
                 // showing anything.
-                string args = Args[0].Replace("-", "").Trim().ToUpper();
-                if (args.Equals("CHECK"))
+                string command = Args[0].Replace("-", "").Trim().ToUpper();
+                if (command.Equals("CHECK"))
                 {
                     //启动后台检测
                     FrmMain main = new FrmMain(false, true, Args[0]);
                     main.TryGetCenterURLAndVersion(false, true);
                 }
-                else if (args.Equals("UPGRADE"))
+                else if (command.Equals("UPGRADE"))
                 {
                     //升级
                     FrmMain main = new FrmMain(true, false, "");
