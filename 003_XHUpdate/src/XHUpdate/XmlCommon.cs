@@ -402,9 +402,9 @@ namespace XHUpdate
             this.xmlDoc.XmlResolver = null;
             this.xmlDoc.Load(this.xmlPath_);
             XmlNode xmlNode = this.xmlDoc.SelectSingleNode(parnetNode);
-            XmlNode xmlNode2 = this.xmlDoc.CreateElement(childNode);
-            xmlNode2.InnerText = NodeValue;
-            xmlNode.AppendChild(xmlNode2);
+            XmlNode newChild = this.xmlDoc.CreateElement(childNode);
+            newChild.InnerText = NodeValue;
+            xmlNode.AppendChild(newChild);
             this.xmlDoc.Save(this.xmlPath_);
         }
         public XmlNode GetXmlRoot()
