@@ -5,7 +5,7 @@ namespace XHUpdate
 {
     /// <summary>
     /// Reads and edits one XML file through XPath. Every method except the XmlCreate overloads and
-    /// the four-argument CreateNode overloads works on xmlPath_, which must be set by the
+    /// the CreateNode overloads taking a FilePath works on xmlPath_, which must be set by the
     /// constructor or XmlPath first.
     /// </summary>
     public class XmlCommon : IDisposable
