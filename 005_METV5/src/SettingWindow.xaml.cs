@@ -208,7 +208,7 @@ namespace METV5
 
             // Mode 1 is single motor, 2 is double, and 3 is engine. Any other value uses the
             // single-motor page.
-            if (TestBench.Mode == 2)
+            if (TestBench.Mode == (int)Const.DeviceMode.FourSyncDoubleMachine)
             {
                 DoubleProPage();
             }
@@ -1194,7 +1194,7 @@ namespace METV5
                 ToolFunction.ShowMessage(infotitle);
             }
             //第二路油门
-            if (TestBench.Mode == 2)
+            if (TestBench.Mode == (int)Const.DeviceMode.FourSyncDoubleMachine)
             {
                 int pwmL2 = 1100;
                 int pwmH2 = 1900;
@@ -1695,7 +1695,7 @@ namespace METV5
         private void button_GetParameter_Click(object sender, RoutedEventArgs e)
         {
             this.Proctrol.SendCmd(CMD.GetPara);
-            if (TestBench.Mode == 2)
+            if (TestBench.Mode == (int)Const.DeviceMode.FourSyncDoubleMachine)
             {
                 proctrol2.SendCmd(CMD.GetPara);
             }
@@ -1704,7 +1704,7 @@ namespace METV5
         private void button_DevReboot_Click(object sender, RoutedEventArgs e)
         {
             this.Proctrol.SendCmd(CMD.DevRoboot);
-            if (TestBench.Mode == 2)
+            if (TestBench.Mode == (int)Const.DeviceMode.FourSyncDoubleMachine)
             {
                 proctrol2.SendCmd(CMD.DevRoboot);
             }

@@ -51,7 +51,7 @@ namespace METV5
         /// </summary>
         public void ReSaveData(bool save = true)
         {
-            if (Mode == 2)
+            if (Mode == (int)Const.DeviceMode.FourSyncDoubleMachine)
             {
                 proctrol.Log.CreateFileWithDoublePropeller(proctrol);
             }
@@ -84,7 +84,7 @@ namespace METV5
                 {
                     return;
                 }
-                if (Mode == 2)
+                if (Mode == (int)Const.DeviceMode.FourSyncDoubleMachine)
                 {
                     proctrol.Log.WriteLogNew(p, proctrol2.pDataOld);
                 }

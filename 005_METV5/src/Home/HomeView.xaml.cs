@@ -316,7 +316,7 @@ namespace METV5.Home
             // The mode defaults to 1, single rig. It is written back so the ini file always holds
             // an explicit mode. Values outside 0 to 3 fall through with the default layout.
             TestBench.Mode = iniHelper.ReadValue("System", "testbenchmode", 1);
-            if (TestBench.Mode == 2)
+            if (TestBench.Mode == (int)Const.DeviceMode.FourSyncDoubleMachine)
             {
                 iniHelper.WriteValue("System", "testbenchmode", "2");
                 DoubleProPage();
@@ -568,7 +568,7 @@ namespace METV5.Home
         private void SendCMDThroUnLock()
         {
             proctrol.SendCmd(CMD.ThrottleUnlock);
-            if (TestBench.Mode == 2)
+            if (TestBench.Mode == (int)Const.DeviceMode.FourSyncDoubleMachine)
             {
                 testBench.proctrol2.SendCmd(CMD.ThrottleUnlock);
             }
@@ -579,13 +579,13 @@ namespace METV5.Home
         private void SendCMDThroLock()
         {
             proctrol.SendCmd(CMD.ThrottleLock);
-            if (TestBench.Mode == 2)
+            if (TestBench.Mode == (int)Const.DeviceMode.FourSyncDoubleMachine)
             {
                 testBench.proctrol2.SendCmd(CMD.ThrottleLock);
             }
             Thread.Sleep(100);
             proctrol.SendCmd(CMD.ThrottleLock);
-            if (TestBench.Mode == 2)
+            if (TestBench.Mode == (int)Const.DeviceMode.FourSyncDoubleMachine)
             {
                 testBench.proctrol2.SendCmd(CMD.ThrottleLock);
             }
@@ -597,7 +597,7 @@ namespace METV5.Home
         private void SendCMDPara()
         {
             proctrol.SendCmd(CMD.GetPara);
-            if (TestBench.Mode == 2)
+            if (TestBench.Mode == (int)Const.DeviceMode.FourSyncDoubleMachine)
             {
                 testBench.proctrol2.SendCmd(CMD.GetPara);
             }
@@ -775,7 +775,7 @@ namespace METV5.Home
                     if (IsChartExist("Vol"))
                     {
                         GetChart("Vol").AddPoint(index1, proctrol.pDataOld.Vol, 0);
-                        if (TestBench.Mode == 2)
+                        if (TestBench.Mode == (int)Const.DeviceMode.FourSyncDoubleMachine)
                         {
                             GetChart("Vol").AddPoint(index1, testBench.proctrol2.pDataOld.Vol, 1);
                         }
@@ -783,7 +783,7 @@ namespace METV5.Home
                     if (IsChartExist("Current"))
                     {
                         GetChart("Current").AddPoint(index1, proctrol.pDataOld.Current, 0);
-                        if (TestBench.Mode == 2)
+                        if (TestBench.Mode == (int)Const.DeviceMode.FourSyncDoubleMachine)
                         {
                             GetChart("Current").AddPoint(index1, testBench.proctrol2.pDataOld.Current, 1);
                         }
@@ -791,7 +791,7 @@ namespace METV5.Home
                     if (IsChartExist("Pull"))
                     {
                         GetChart("Pull").AddPoint(index1, proctrol.pDataOld.Pull, 0);
-                        if (TestBench.Mode == 2)
+                        if (TestBench.Mode == (int)Const.DeviceMode.FourSyncDoubleMachine)
                         {
                             GetChart("Pull").AddPoint(index1, testBench.proctrol2.pDataOld.Pull, 1);
                         }
@@ -799,7 +799,7 @@ namespace METV5.Home
                     if (IsChartExist("Torque"))
                     {
                         GetChart("Torque").AddPoint(index1, proctrol.pDataOld.Torque, 0);
-                        if (TestBench.Mode == 2)
+                        if (TestBench.Mode == (int)Const.DeviceMode.FourSyncDoubleMachine)
                         {
                             GetChart("Torque").AddPoint(index1, testBench.proctrol2.pDataOld.Torque, 1);
                         }
@@ -807,7 +807,7 @@ namespace METV5.Home
                     if (IsChartExist("Power"))
                     {
                         GetChart("Power").AddPoint(index1, proctrol.pDataOld.SysPower, 0);
-                        if (TestBench.Mode == 2)
+                        if (TestBench.Mode == (int)Const.DeviceMode.FourSyncDoubleMachine)
                         {
                             GetChart("Power").AddPoint(index1, testBench.proctrol2.pDataOld.SysPower, 1);
                         }
@@ -815,7 +815,7 @@ namespace METV5.Home
                     if (IsChartExist("Temp"))
                     {
                         GetChart("Temp").AddPoint(index1, proctrol.pDataOld.Temp, 0);
-                        if (TestBench.Mode == 2)
+                        if (TestBench.Mode == (int)Const.DeviceMode.FourSyncDoubleMachine)
                         {
                             GetChart("Temp").AddPoint(index1, testBench.proctrol2.pDataOld.Temp, 1);
                         }
@@ -823,7 +823,7 @@ namespace METV5.Home
                     if (IsChartExist("RSpeed"))
                     {
                         GetChart("RSpeed").AddPoint(index1, proctrol.pDataOld.RSpeed, 0);
-                        if (TestBench.Mode == 2)
+                        if (TestBench.Mode == (int)Const.DeviceMode.FourSyncDoubleMachine)
                         {
                             GetChart("RSpeed").AddPoint(index1, testBench.proctrol2.pDataOld.RSpeed, 1);
                         }
@@ -832,7 +832,7 @@ namespace METV5.Home
                     if (IsChartExist("OutPutPower"))
                     {
                         GetChart("OutPutPower").AddPoint(index1, proctrol.pDataOld.MotorPower, 0);
-                        if (TestBench.Mode == 2)
+                        if (TestBench.Mode == (int)Const.DeviceMode.FourSyncDoubleMachine)
                         {
                             GetChart("OutPutPower").AddPoint(index1, testBench.proctrol2.pDataOld.MotorPower, 1);
                         }
@@ -840,7 +840,7 @@ namespace METV5.Home
                     if (IsChartExist("MotorRate"))
                     {
                         GetChart("MotorRate").AddPoint(index1, proctrol.pDataOld.MotorRate, 0);
-                        if (TestBench.Mode == 2)
+                        if (TestBench.Mode == (int)Const.DeviceMode.FourSyncDoubleMachine)
                         {
                             GetChart("MotorRate").AddPoint(index1, testBench.proctrol2.pDataOld.MotorRate, 1);
                         }
@@ -848,7 +848,7 @@ namespace METV5.Home
                     if (IsChartExist("propellerFEffect"))
                     {
                         GetChart("propellerFEffect").AddPoint(index1, proctrol.pDataOld.PropellerEffect, 0);
-                        if (TestBench.Mode == 2)
+                        if (TestBench.Mode == (int)Const.DeviceMode.FourSyncDoubleMachine)
                         {
                             GetChart("propellerFEffect").AddPoint(index1, testBench.proctrol2.pDataOld.PropellerEffect, 1);
                         }
@@ -856,7 +856,7 @@ namespace METV5.Home
                     if (IsChartExist("SysPowerEffect"))
                     {
                         GetChart("SysPowerEffect").AddPoint(index1, proctrol.pDataOld.SysPowerEffect, 0);
-                        if (TestBench.Mode == 2)
+                        if (TestBench.Mode == (int)Const.DeviceMode.FourSyncDoubleMachine)
                         {
                             GetChart("SysPowerEffect").AddPoint(index1, testBench.proctrol2.pDataOld.SysPowerEffect, 1);
 
@@ -865,7 +865,7 @@ namespace METV5.Home
                     if (IsChartExist("LightEleSpeed"))
                     {
                         GetChart("LightEleSpeed").AddPoint(index1, proctrol.pDataOld.LightSpeedV, 0);
-                        if (TestBench.Mode == 2)
+                        if (TestBench.Mode == (int)Const.DeviceMode.FourSyncDoubleMachine)
                         {
                             GetChart("LightEleSpeed").AddPoint(index1, testBench.proctrol2.pDataOld.LightSpeedV, 1);
                         }
@@ -873,7 +873,7 @@ namespace METV5.Home
                     if (IsChartExist("AS"))
                     {
                         GetChart("AS").AddPoint(index1, proctrol.pDataOld.AirSpeed, 0);
-                        if (TestBench.Mode == 2)
+                        if (TestBench.Mode == (int)Const.DeviceMode.FourSyncDoubleMachine)
                         {
                             GetChart("AS").AddPoint(index1, testBench.proctrol2.pDataOld.AirSpeed, 1);
                         }
@@ -923,7 +923,7 @@ namespace METV5.Home
                 if (portname != "")
                 {
                     this.log4.WriteErrorInfo("搜索新串口" + portname);
-                    if (TestBench.Mode == 2)
+                    if (TestBench.Mode == (int)Const.DeviceMode.FourSyncDoubleMachine)
                     {
                         if (portname != comPort1 && portname != comPort2)
                         {
@@ -1044,7 +1044,7 @@ namespace METV5.Home
             Dispatcher.BeginInvoke(new Action(() =>
             {
                 //串口1操作
-                if (TestBench.Mode != 2)
+                if (TestBench.Mode != (int)Const.DeviceMode.FourSyncDoubleMachine)
                 {
                     if (proctrol.comPort.IsOpen)
                     {
@@ -1341,7 +1341,7 @@ namespace METV5.Home
                     }
                 }
                 //串口2操作
-                else if (TestBench.Mode == 2)
+                else if (TestBench.Mode == (int)Const.DeviceMode.FourSyncDoubleMachine)
                 {
 
                     if (proctrol.comPort.IsOpen)
@@ -1853,7 +1853,7 @@ namespace METV5.Home
             chart.SetTitle(xtitle, ytitle);
             chart.Margin = new Thickness(3, 1, 3, 1);
             chart.Title = chartTitle;
-            if (TestBench.Mode == 2)
+            if (TestBench.Mode == (int)Const.DeviceMode.FourSyncDoubleMachine)
             {
                 chart.AddSerise("Dev1", 0);
                 chart.AddSerise("Dev2", 1);
@@ -2322,7 +2322,7 @@ namespace METV5.Home
 
             if (comport2 != "")
             {
-                if (TestBench.Mode == 2)
+                if (TestBench.Mode == (int)Const.DeviceMode.FourSyncDoubleMachine)
                 {
                     testBench.proctrol2.OpenPort(comport2);
                     testBench.proctrol2.SendCmd(CMD.ThrottleLock);
@@ -2399,7 +2399,7 @@ namespace METV5.Home
                     }
                 }
             }
-            else if (TestBench.Mode == 2 || TestBench.Mode == 0)
+            else if (TestBench.Mode == (int)Const.DeviceMode.FourSyncDoubleMachine || TestBench.Mode == 0)
             {
                 string comport = comb_PortName.Text;
                 string comport2 = comb_PortName2.Text;
@@ -3271,7 +3271,7 @@ namespace METV5.Home
         private void ClearElePowerLoss()
         {
             proctrol.SendCmd(CMD.ClearPowerLoss);
-            if (TestBench.Mode == 2)
+            if (TestBench.Mode == (int)Const.DeviceMode.FourSyncDoubleMachine)
             {
                 testBench.proctrol2.SendCmd(CMD.ClearPowerLoss);
             }
@@ -3280,7 +3280,7 @@ namespace METV5.Home
         private void ClearEleCurr()
         {
             proctrol.SendCmd(CMD.ClearEleCurrent);
-            if (TestBench.Mode == 2)
+            if (TestBench.Mode == (int)Const.DeviceMode.FourSyncDoubleMachine)
             {
                 testBench.proctrol2.SendCmd(CMD.ClearEleCurrent);
             }
@@ -3289,7 +3289,7 @@ namespace METV5.Home
         private void ClearAirSpeed()
         {
             proctrol.SendCmd(CMD.ClearAirspeed);
-            if (TestBench.Mode == 2)
+            if (TestBench.Mode == (int)Const.DeviceMode.FourSyncDoubleMachine)
             {
                 testBench.proctrol2.SendCmd(CMD.ClearAirspeed);
             }
@@ -3297,7 +3297,7 @@ namespace METV5.Home
         private void ClearPull()
         {
             proctrol.SendCmd(CMD.ClearPull);
-            if (TestBench.Mode == 2)
+            if (TestBench.Mode == (int)Const.DeviceMode.FourSyncDoubleMachine)
             {
                 testBench.proctrol2.SendCmd(CMD.ClearPull);
             }
@@ -3318,7 +3318,7 @@ namespace METV5.Home
                     throSize2 = throSize;
                 }
 
-                if (TestBench.Mode == 2)
+                if (TestBench.Mode == (int)Const.DeviceMode.FourSyncDoubleMachine)
                 {
                     newValue = Convert.ToInt32((throSize2 * (testBench.proctrol2.parameterData.PwmH - testBench.proctrol2.parameterData.PwmL)) / 100 + testBench.proctrol2.parameterData.PwmL);
                     testBench.proctrol2.SendCmd(CMD.SetThrottle, Convert.ToInt32(throSize2 * 100), newValue);
@@ -3441,7 +3441,7 @@ namespace METV5.Home
 
         private void button_AdvanceThrottle_Click(object sender, RoutedEventArgs e)
         {
-            if (TestBench.Mode == 2)
+            if (TestBench.Mode == (int)Const.DeviceMode.FourSyncDoubleMachine)
             {
                 gridRow_Control.Height = new GridLength(400);
                 gridRow_Data.Height = new GridLength(100, GridUnitType.Star);

@@ -80,7 +80,7 @@ namespace METV5.view
         /// </summary>
         public void Refresh()
         {
-            Visibility v = TestBench.Mode == 2 ? Visibility.Visible : Visibility.Collapsed;
+            Visibility v = TestBench.Mode == (int)Const.DeviceMode.FourSyncDoubleMachine ? Visibility.Visible : Visibility.Collapsed;
             labD2.Visibility = v;
             foreach (ParaRow row in rows)
             {
@@ -119,7 +119,7 @@ namespace METV5.view
             {
                 Proctrol.SendCmd(row.Cmd, value);
             }
-            if (TestBench.Mode == 2 && Proctrol2 != null && int.TryParse(row.Text2.Text, out value))
+            if (TestBench.Mode == (int)Const.DeviceMode.FourSyncDoubleMachine && Proctrol2 != null && int.TryParse(row.Text2.Text, out value))
             {
                 Proctrol2.SendCmd(row.Cmd, value);
             }
@@ -131,7 +131,7 @@ namespace METV5.view
             {
                 Proctrol.SendCmd(CMD.GetPara);
             }
-            if (TestBench.Mode == 2 && Proctrol2 != null)
+            if (TestBench.Mode == (int)Const.DeviceMode.FourSyncDoubleMachine && Proctrol2 != null)
             {
                 Proctrol2.SendCmd(CMD.GetPara);
             }
