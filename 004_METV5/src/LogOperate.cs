@@ -34,7 +34,7 @@ namespace METV5
             string memo = iniHelper.ReadValue(sname, "memo", String.Empty);//备注信息
             string teststyle = iniHelper.ReadValue(sname, "testMode", "未知");//测试模式
             //固件区别
-            deviceRunMode = iniHelper.ReadValue(sname, "deviceRunMode", 0);
+            deviceRunMode = iniHelper.ReadValue(sname, "deviceRunMode", (int)Const.DeviceRunMode.NORMAL);
             airSpeedEnable = pro.parameterData.AirSpeedEnable;
             airPressureEnable = pro.parameterData.AirPressureEnable;
             humidityEnable = pro.parameterData.HumidityEnable;
@@ -70,7 +70,7 @@ namespace METV5
                 firstLine += ",时间";
                 firstLine += ",油门 - %";
                 firstLine += ",PWM - us";
-                if (deviceRunMode == 1 && airSpeedEnable)
+                if (deviceRunMode == (int)Const.DeviceRunMode.AUTOMATIC && airSpeedEnable)
                 {
                     firstLine += ",空速 - m/s";
                 }
@@ -86,12 +86,12 @@ namespace METV5
                 firstLine += ",电机温度 - ℃";
                 firstLine += ",总（电）功率 - W";
                 firstLine += ",轴功率 - W";
-                if (deviceRunMode == 1)
+                if (deviceRunMode == (int)Const.DeviceRunMode.AUTOMATIC)
                 {
                     firstLine += ",输出功率 - W";
                 }
                 firstLine += ",电机效率 - %";
-                if (deviceRunMode == 1)
+                if (deviceRunMode == (int)Const.DeviceRunMode.AUTOMATIC)
                 {
                     firstLine += ",桨效率 - %";
                     firstLine += ",系统效率 - %";
@@ -110,7 +110,7 @@ namespace METV5
                     firstLine += ",大气压 - kPa";
                     firstLine += ",空气质量";
                 }
-                if (deviceRunMode == 0 && airSpeedEnable)
+                if (deviceRunMode == (int)Const.DeviceRunMode.NORMAL && airSpeedEnable)
                 {
                     firstLine += ",空速 - m/s";
                 }
@@ -291,7 +291,7 @@ namespace METV5
             dataline += "," + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff");
             dataline += "," + pdata.PwmOut.ToString("f2");
             dataline += "," + pwm.ToString();
-            if (deviceRunMode == 1 && airSpeedEnable)
+            if (deviceRunMode == (int)Const.DeviceRunMode.AUTOMATIC && airSpeedEnable)
             {
                 dataline += "," + pdata.AirSpeed.ToString("f2"); //空速
             }
@@ -307,13 +307,13 @@ namespace METV5
             dataline += "," + tempstr; //温度
             dataline += "," + pdata.SysPower.ToString("f2");
             dataline += "," + pdata.MotorPower.ToString("f2");
-            if (deviceRunMode == 1)
+            if (deviceRunMode == (int)Const.DeviceRunMode.AUTOMATIC)
             {
                 dataline += "," + pdata.PropellerPowerDymanic.ToString("f2");
             }
             dataline += "," + pdata.MotorRate.ToString("f2");
             //机翼模式
-            if (deviceRunMode == 1)
+            if (deviceRunMode == (int)Const.DeviceRunMode.AUTOMATIC)
             {
                 dataline += "," + pdata.PropellerRateDymanic.ToString("f2");
                 dataline += "," + pdata.SysRateDymanic.ToString("f2");
@@ -334,7 +334,7 @@ namespace METV5
                 dataline += "," + pdata.AirQulity.ToString();
             }
             //多旋翼模式
-            if (deviceRunMode == 0 && airSpeedEnable)
+            if (deviceRunMode == (int)Const.DeviceRunMode.NORMAL && airSpeedEnable)
             {
                 dataline += "," + pdata.AirSpeed.ToString("f2"); //空速
             }
